@@ -130,7 +130,7 @@ public class ADsManager: MonoBehaviour {
         // Guards against the ad unit setting coming back empty.
         if (adUnitId.Equals(string.Empty))
         {
-            NortevikUtils.NortevikDebugError("TIMETRAP ADsManager : RequestInterstitialAd | adUnitId is empty");
+            HdoUtils.HdoDebugError("TIMETRAP ADsManager : RequestInterstitialAd | adUnitId is empty");
             return;
         }
         Debug.Log("TIMETRAP ADsManager : RequestHighInterstitialAd with ID - " + adUnitId);
@@ -187,7 +187,7 @@ public class ADsManager: MonoBehaviour {
 		}
         if (adUnitId.Equals(string.Empty))
         {
-            NortevikUtils.NortevikDebugError("TIMETRAP ADsManager : RequestInterstitialAd | adUnitId is empty");
+            HdoUtils.HdoDebugError("TIMETRAP ADsManager : RequestInterstitialAd | adUnitId is empty");
             return;
         }
         Debug.Log("TIMETRAP ADsManager : RequestHighInterstitialAd with ID - " + adUnitId);
@@ -232,7 +232,7 @@ public class ADsManager: MonoBehaviour {
 		}
         if (adUnitId.Equals(string.Empty))
         {
-            NortevikUtils.NortevikDebugError("TIMETRAP ADsManager : RequestInterstitialAd | adUnitId is empty");
+            HdoUtils.HdoDebugError("TIMETRAP ADsManager : RequestInterstitialAd | adUnitId is empty");
             return;
         }
         Debug.Log("TIMETRAP ADsManager : RequestLowInterstitialAd with ID - " + adUnitId);
@@ -285,7 +285,7 @@ public class ADsManager: MonoBehaviour {
         string adUnitId = "ca-app-pub-0000000000000000/0000000002";
         if (adUnitId.Equals(string.Empty))
         {
-            NortevikUtils.NortevikDebugError("TIMETRAP ADsManager : RequestInterstitialAd | adUnitId is empty");
+            HdoUtils.HdoDebugError("TIMETRAP ADsManager : RequestInterstitialAd | adUnitId is empty");
             return;
         }
         Debug.Log("TIMETRAP ADsManager : RequestLowInterstitialAd with ID - " + adUnitId);
@@ -328,7 +328,7 @@ public class ADsManager: MonoBehaviour {
                 FirebaseAnalytics.LogEvent("NoInternetConnectionForAds");
             }
             isShouldShowAd = false;
-        } else if (AppController.Instance.nortevikPlayer.FeatureUnlockNoAds && isShouldShowAd) {
+        } else if (AppController.Instance.hdoPlayer.FeatureUnlockNoAds && isShouldShowAd) {
 			noAdsReason = "NoAdsEnabled";
 			Debug.Log ("TIMETRAP ADsManager : NortevikShowInterstitial : user has NoAds feature");
 			isShouldShowAd = false;
@@ -358,7 +358,7 @@ public class ADsManager: MonoBehaviour {
 				}
 			} catch (Exception ex) {
 				isShouldShowAd = false;
-				NortevikUtils.NortevikDebugError ("TIMETRAP ADsManager : NortevikShowInterstitial | _Interstitial.Show exception: " + ex.Message);
+				HdoUtils.HdoDebugError ("TIMETRAP ADsManager : NortevikShowInterstitial | _Interstitial.Show exception: " + ex.Message);
 			}
 		}
 
@@ -527,7 +527,7 @@ public class ADsManager: MonoBehaviour {
                     break;
                 case SuggestDialogManager.DialogType.PreviewHint:
                     GameButtonsPanel.Instance.WallGO.SetActive(false);
-                    AppController.Instance.nortevikPlayer.AddPreviewHint(3);
+                    AppController.Instance.hdoPlayer.AddPreviewHint(3);
                     break;
                 case SuggestDialogManager.DialogType.Skip:
                     GameButtonsPanel.Instance.WallGO.SetActive(false);

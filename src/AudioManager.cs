@@ -46,7 +46,7 @@ public class AudioManager : MonoBehaviour
 
     private void OnApplicationQuit()
     {
-        NortevikUtils.NortevikDebugOut("***** AudioManager:OnApplicationQuit");
+        HdoUtils.HdoDebugOut("***** AudioManager:OnApplicationQuit");
         StopAllCoroutines();
     }
 

@@ -88,7 +88,7 @@ public class GameLogicFind : MonoBehaviour
     }
 
 	void Start () {
-        NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFind : Start()");
+        HdoUtils.HdoDebugOut("NORTEVIK GameLogicFind : Start()");
         if (initOnStart)
         {
             InitGameLogicFind();
@@ -119,7 +119,7 @@ public class GameLogicFind : MonoBehaviour
 
 	public void InitGameLogicFind()
     {
-        NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFind : InitGameLogicFind()");
+        HdoUtils.HdoDebugOut("NORTEVIK GameLogicFind : InitGameLogicFind()");
         sLevelParameters item = AppController.getLevelParameters(SceneManager.GetActiveScene().name);
         // A negative ItemScore turns off clicking and skips all setup, so selectedItems and the
         // panel stay empty for this level.
@@ -172,7 +172,7 @@ public class GameLogicFind : MonoBehaviour
         try
         {
             scope.text = GUIHelper.GetScopeString(-1);
-            this.keepPreviewHintCount = AppController.Instance.nortevikPlayer.FeaturePreviewHint;
+            this.keepPreviewHintCount = AppController.Instance.hdoPlayer.FeaturePreviewHint;
             // The "FindGame" + buildIndex counter chooses the item set: no key gives the first
             // list, 1 the second, 2 the third, and any other value a random pick.
             if (!PlayerPrefs.HasKey("FindGame" + SceneManager.GetActiveScene().buildIndex))
@@ -194,11 +194,11 @@ public class GameLogicFind : MonoBehaviour
                 AddRandomItemsToSelectedItems(ItemsToFind - needItems.Count());
             }
             
-            NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFind : selectedItems - " + this.selectedItems.Count + " elements");
+            HdoUtils.HdoDebugOut("NORTEVIK GameLogicFind : selectedItems - " + this.selectedItems.Count + " elements");
         }
         catch (UnityException e)
         {
-            NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFind : UnityException - " + e.Message);
+            HdoUtils.HdoDebugOut("NORTEVIK GameLogicFind : UnityException - " + e.Message);
         }
 
         // Falls back to a random pick when the chosen list is empty or the exception above left
@@ -219,7 +219,7 @@ public class GameLogicFind : MonoBehaviour
 
     public void AddSelectedItemsToTextPanel()
     {
-        NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFind : AddSelectedItemsToTextPanel");
+        HdoUtils.HdoDebugOut("NORTEVIK GameLogicFind : AddSelectedItemsToTextPanel");
         var textPanelWorker = TextPanel.GetComponent<TextPanelWorker>();
         if (index < selectedItems.Count)
         {
@@ -250,7 +250,7 @@ public class GameLogicFind : MonoBehaviour
                         ActivateSelectedItems(itemName);
                     }
                 }
-                else if (addWordRes == TextPanelWorker.AddWordResult.IsDuplicated)
+                else if (addWordRes == TextPanelWorker.AddWordResult.AlreadyAdded)
                 {
                    // A duplicate word is skipped without activating its object.
                    index++;
@@ -287,7 +287,7 @@ public class GameLogicFind : MonoBehaviour
             }
         }
 
-        NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFind : ActivateSelectedItems - " + itemName);
+        HdoUtils.HdoDebugOut("NORTEVIK GameLogicFind : ActivateSelectedItems - " + itemName);
 
         // Runs backwards because matching entries are removed with RemoveAt during the loop.
         for (int i = this.selectedItems.Count - 1; i >= 0; i--)
@@ -319,9 +319,9 @@ public class GameLogicFind : MonoBehaviour
     }
 
 	void Update () {
-        if (this.keepPreviewHintCount != AppController.Instance.nortevikPlayer.FeaturePreviewHint)
+        if (this.keepPreviewHintCount != AppController.Instance.hdoPlayer.FeaturePreviewHint)
         {
-            this.keepPreviewHintCount = AppController.Instance.nortevikPlayer.FeaturePreviewHint;
+            this.keepPreviewHintCount = AppController.Instance.hdoPlayer.FeaturePreviewHint;
             scope.text = GUIHelper.GetScopeString(-1);
         }
 
@@ -425,7 +425,7 @@ public class GameLogicFind : MonoBehaviour
             this.countBlack += Time.deltaTime;
             if (this.countBlack > this.maxCountBlack)
             {
-                NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFind : Update - black ends");
+                HdoUtils.HdoDebugOut("NORTEVIK GameLogicFind : Update - black ends");
                 this.black.SetActive(false);
                 this.countPress = 0;
                 this.timeClick = 0f;
@@ -442,12 +442,12 @@ public class GameLogicFind : MonoBehaviour
                 // A touch that moved more than 10 pixels is treated as a drag, not a random tap.
                 if (AppController.Instance.summaryTouchMoving > 10f)
                 {
-                    NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFind : summaryTouchMoving = " + AppController.Instance.summaryTouchMoving);
+                    HdoUtils.HdoDebugOut("NORTEVIK GameLogicFind : summaryTouchMoving = " + AppController.Instance.summaryTouchMoving);
                 }
                 else
                 {
                     this.countPress++;
-                    NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFind : Update - countPress = " + this.countPress);
+                    HdoUtils.HdoDebugOut("NORTEVIK GameLogicFind : Update - countPress = " + this.countPress);
                 }
             }
 
@@ -461,7 +461,7 @@ public class GameLogicFind : MonoBehaviour
             // the first.
             if (this.timeClick > this.maxTimeClick && this.countPress < this.maxCountPress)
             {
-                NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFind : Update - timer ends && not enought clicks");
+                HdoUtils.HdoDebugOut("NORTEVIK GameLogicFind : Update - timer ends && not enought clicks");
                 this.countPress = 0;
                 this.timeClick = 0f;
             }
@@ -473,12 +473,12 @@ public class GameLogicFind : MonoBehaviour
                 // simply discarded.
                 if (endScreenResiser != null && endScreenResiser.gameObject.activeSelf)
                 {
-                    NortevikUtils.NortevikDebugOut("Skip bonus - score dialog is opened");
+                    HdoUtils.HdoDebugOut("Skip bonus - score dialog is opened");
                     this.countPress = 0;
                 }
                 else
                 {
-                    NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFind : Update - PlayPenalty");
+                    HdoUtils.HdoDebugOut("NORTEVIK GameLogicFind : Update - PlayPenalty");
                     this.black.SetActive(true);
                     this.countBlack = 0f;
                     this.countBlackScreen++;

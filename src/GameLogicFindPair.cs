@@ -122,7 +122,7 @@ public class GameLogicFindPair : MonoBehaviour
 
 	private void Start()
 	{
-		NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFindPair : Start()");
+		HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : Start()");
 		if (initOnStart)
 		{
 			InitGameLogicFind();
@@ -151,7 +151,7 @@ public class GameLogicFindPair : MonoBehaviour
 
 	public void InitGameLogicFind()
 	{
-		NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFindPair : InitGameLogicFind()");
+		HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : InitGameLogicFind()");
 		if (logicInitialized)
 		{
 			TextPanelWorker component = TextPanel.GetComponent<TextPanelWorker>();
@@ -166,7 +166,7 @@ public class GameLogicFindPair : MonoBehaviour
 		try
 		{
 			scope.text = GUIHelper.GetScopeString();
-			keepPreviewHintCount = hdoplatform.domain.AppController.Instance.nortevikPlayer.FeaturePreviewHint;
+			keepPreviewHintCount = hdoplatform.domain.AppController.Instance.hdoPlayer.FeaturePreviewHint;
 			// The per-scene PlayerPrefs count picks the fixed first, second or third item set;
 			// from the fourth play on the items are random.
 			if (!PlayerPrefs.HasKey("FindGame" + SceneManager.GetActiveScene().buildIndex))
@@ -191,11 +191,11 @@ public class GameLogicFindPair : MonoBehaviour
 				// needItems gives 6.
 				AddRandomItemsToSelectedItems(ItemsToFind - needItems.Count());
 			}
-			NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFindPair : selectedItems - " + selectedItems.Count + " elements");
+			HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : selectedItems - " + selectedItems.Count + " elements");
 		}
 		catch (UnityException ex)
 		{
-			NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFindPair : UnityException - " + ex.Message);
+			HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : UnityException - " + ex.Message);
 		}
 		// Covers a failed lookup above or an empty fixed list in the inspector, so the level never
 		// starts with nothing to find.
@@ -239,7 +239,7 @@ public class GameLogicFindPair : MonoBehaviour
 	/// </summary>
 	public void AddSelectedItemsToTextPanel()
 	{
-		NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFindPair : AddSelectedItemsToTextPanel");
+		HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : AddSelectedItemsToTextPanel");
 		TextPanelWorker component = TextPanel.GetComponent<TextPanelWorker>();
 		if (index < selectedItems.Count)
 		{
@@ -284,7 +284,7 @@ public class GameLogicFindPair : MonoBehaviour
 
 	private void ActivateSelectedItems(string itemName)
 	{
-		NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFindPair : ActivateSelectedItems - " + itemName);
+		HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : ActivateSelectedItems - " + itemName);
 		// Walks backwards because matching entries are removed as it goes.
 		for (int num = selectedItems.Count - 1; num >= 0; num--)
 		{
@@ -314,9 +314,9 @@ public class GameLogicFindPair : MonoBehaviour
 
 	private void Update()
 	{
-		if (keepPreviewHintCount != hdoplatform.domain.AppController.Instance.nortevikPlayer.FeaturePreviewHint)
+		if (keepPreviewHintCount != hdoplatform.domain.AppController.Instance.hdoPlayer.FeaturePreviewHint)
 		{
-			keepPreviewHintCount = hdoplatform.domain.AppController.Instance.nortevikPlayer.FeaturePreviewHint;
+			keepPreviewHintCount = hdoplatform.domain.AppController.Instance.hdoPlayer.FeaturePreviewHint;
 			scope.text = GUIHelper.GetScopeString();
 		}
 		if (activeItems.Count == 0 && !isEndGame)
@@ -363,7 +363,7 @@ public class GameLogicFindPair : MonoBehaviour
 			countBlack += Time.deltaTime;
 			if (countBlack > maxCountBlack)
 			{
-				NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFindPair : Update - black ends");
+				HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : Update - black ends");
 				black.SetActive(false);
 				countPress = 0;
 				timeClick = 0f;
@@ -380,12 +380,12 @@ public class GameLogicFindPair : MonoBehaviour
 			// tap.
 			if (hdoplatform.domain.AppController.Instance.summaryTouchMoving > 10f)
 			{
-				NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFindPair : summaryTouchMoving = " + hdoplatform.domain.AppController.Instance.summaryTouchMoving);
+				HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : summaryTouchMoving = " + hdoplatform.domain.AppController.Instance.summaryTouchMoving);
 			}
 			else
 			{
 				countPress++;
-				NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFindPair : Update - countPress = " + countPress);
+				HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : Update - countPress = " + countPress);
 			}
 		}
 		if (countPress > 0)
@@ -396,7 +396,7 @@ public class GameLogicFindPair : MonoBehaviour
 		// time resets the count.
 		if (timeClick > maxTimeClick && countPress < maxCountPress)
 		{
-			NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFindPair : Update - timer ends && not enought clicks");
+			HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : Update - timer ends && not enought clicks");
 			countPress = 0;
 			timeClick = 0f;
 		}
@@ -408,11 +408,11 @@ public class GameLogicFindPair : MonoBehaviour
 			// No penalty while the score dialog is shown; the tap count is dropped instead.
 			if (obj != null && obj.gameObject.activeSelf)
 			{
-				NortevikUtils.NortevikDebugOut("Skip bonus - score dialog is opened");
+				HdoUtils.HdoDebugOut("Skip bonus - score dialog is opened");
 				countPress = 0;
 				return;
 			}
-			NortevikUtils.NortevikDebugOut("NORTEVIK GameLogicFindPair : Update - PlayPenalty");
+			HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : Update - PlayPenalty");
 			black.SetActive(true);
 			countBlack = 0f;
 			countBlackScreen++;

@@ -51,11 +51,11 @@ public class GameLogicPuzzle : MonoBehaviour
 	{
 		scope.transform.parent.gameObject.SetActive(true);
 		scope.text = GUIHelper.GetScopeString();
-		keepPreviewHintCount = hdoplatform.domain.AppController.Instance.nortevikPlayer.FeaturePreviewHint;
+		keepPreviewHintCount = hdoplatform.domain.AppController.Instance.hdoPlayer.FeaturePreviewHint;
 		string @string = LanguageController.Instance.GetString("Solve the puzzle");
 		if (@string.Equals(string.Empty))
 		{
-			NortevikUtils.NortevikDebugError("TIMETRAP GameLogicPuzzle : taskPanelText is empty in " + SceneManager.GetActiveScene().name);
+			HdoUtils.HdoDebugError("TIMETRAP GameLogicPuzzle : taskPanelText is empty in " + SceneManager.GetActiveScene().name);
 		}
 		if (null != findText && null != findText.GetComponent<TextPanelWorker>())
 		{
@@ -63,7 +63,7 @@ public class GameLogicPuzzle : MonoBehaviour
 		}
 		else
 		{
-			NortevikUtils.NortevikDebugError("TIMETRAP GameLogicPuzzle : " + SceneManager.GetActiveScene().name + " has empty findText field");
+			HdoUtils.HdoDebugError("TIMETRAP GameLogicPuzzle : " + SceneManager.GetActiveScene().name + " has empty findText field");
 		}
 		// Triangles use 120-degree steps and hexagons 60; if both flags are set, hexagonal wins.
 		if (isTriangles)
@@ -85,7 +85,7 @@ public class GameLogicPuzzle : MonoBehaviour
 
 	private void OnApplicationQuit()
 	{
-		NortevikUtils.NortevikDebugOut("***** GameLogicPuzzle:OnApplicationQuit");
+		HdoUtils.HdoDebugOut("***** GameLogicPuzzle:OnApplicationQuit");
 		StopAllCoroutines();
 	}
 
@@ -93,9 +93,9 @@ public class GameLogicPuzzle : MonoBehaviour
 	{
 		if (!endGame)
 		{
-			if (keepPreviewHintCount != hdoplatform.domain.AppController.Instance.nortevikPlayer.FeaturePreviewHint)
+			if (keepPreviewHintCount != hdoplatform.domain.AppController.Instance.hdoPlayer.FeaturePreviewHint)
 			{
-				keepPreviewHintCount = hdoplatform.domain.AppController.Instance.nortevikPlayer.FeaturePreviewHint;
+				keepPreviewHintCount = hdoplatform.domain.AppController.Instance.hdoPlayer.FeaturePreviewHint;
 				scope.text = GUIHelper.GetScopeString();
 			}
 			sec += Time.deltaTime;
@@ -151,7 +151,7 @@ public class GameLogicPuzzle : MonoBehaviour
 		{
 			num += num2;
 		}
-		NortevikUtils.NortevikDebugOut("Puzzle:: puzzlesRot=" + puzzlesRot + " sum=" + num);
+		HdoUtils.HdoDebugOut("Puzzle:: puzzlesRot=" + puzzlesRot + " sum=" + num);
 		// The level is solved only when the slots sum to the piece count, that is when every slot
 		// is 1.
 		if (num != allActiveItems.Count)
@@ -198,7 +198,7 @@ public class GameLogicPuzzle : MonoBehaviour
 
 	public void GameEnd()
 	{
-		NortevikUtils.NortevikDebugOut("TIMETRAP - GameLogicPuzzle - GameEnd");
+		HdoUtils.HdoDebugOut("TIMETRAP - GameLogicPuzzle - GameEnd");
 		GameObject gameObject = GameObject.Find("GuiPanel");
 		if (null != gameObject)
 		{

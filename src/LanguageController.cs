@@ -62,7 +62,7 @@ public class LanguageController : MonoBehaviour {
             default: lang = "en"; break;
         }
 
-        NortevikUtils.NortevikDebugOut("TIMETRAP LanguageController : systemLanguage - " + Application.systemLanguage + " | lang - " + lang);
+        HdoUtils.HdoDebugOut("TIMETRAP LanguageController : systemLanguage - " + Application.systemLanguage + " | lang - " + lang);
     }
 	
     public string GetString(string key)

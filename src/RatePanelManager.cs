@@ -1,8 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using System.Collections;
-using EasyMobile;
-using Prime31;
 using UnityEngine.UI;
 using hdoplatform.domain;
 using Firebase.Analytics;

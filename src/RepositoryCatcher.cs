@@ -130,7 +130,7 @@ public class RepositoryCatcher : MonoBehaviour
 		// Converts the press to bottom-left local space, matching the InverseTransformPoint
 		// results below. This assumes the tray's pivot is at the origin for those values.
 		Vector2 localPos = new Vector2(temp.x + trans.pivot.x * trans.rect.width, temp.y + trans.pivot.y * trans.rect.height);
-		NortevikUtils.NortevikDebugWarning("REPO_CATCHER : local: x=" + localPos.x + " y=" + localPos.y);
+		HdoUtils.HdoDebugWarning("REPO_CATCHER : local: x=" + localPos.x + " y=" + localPos.y);
 		List<string> items = new List<string>();
 		items.AddRange(repoItemsName());
 
@@ -172,7 +172,7 @@ public class RepositoryCatcher : MonoBehaviour
 
 			if (!(outX || outY))
 			{
-				NortevikUtils.NortevikDebugOut("REPO_CATCHER : item IN the repo name=" + curID + "  positionInRepo=" + positionInRepo );
+				HdoUtils.HdoDebugOut("REPO_CATCHER : item IN the repo name=" + curID + "  positionInRepo=" + positionInRepo );
 				Vector2 curPoint = new Vector2(positionInRepo.x, positionInRepo.y);
 
 				float dist = Vector2.Distance(curPoint, localPos);
@@ -185,22 +185,22 @@ public class RepositoryCatcher : MonoBehaviour
 				}
 			}else
 			{
-				NortevikUtils.NortevikDebugOut("REPO_CATCHER : item OUT of the repo name=" + curID + "  positionInRepo=" + positionInRepo );
+				HdoUtils.HdoDebugOut("REPO_CATCHER : item OUT of the repo name=" + curID + "  positionInRepo=" + positionInRepo );
 			}
 
 		}
 
 		if (curItem == null)
 		{
-			NortevikUtils.NortevikDebugWarning("REPO_CATCHER : no items to move");
+			HdoUtils.HdoDebugWarning("REPO_CATCHER : no items to move");
 		}
 		else
 		{
-			NortevikUtils.NortevikDebugWarning("REPO_CATCHER : selected item " + curItem.name + " dst="+closestDist );	
+			HdoUtils.HdoDebugWarning("REPO_CATCHER : selected item " + curItem.name + " dst="+closestDist );	
 
 			// Dragging is blocked while the find phase still has items to collect.
 			if ( GameLogicFind.Instance != null && GameLogicFind.Instance.isNullItems == false ){
-				NortevikUtils.NortevikDebugWarning("REPO_CATCHER : there are more items to collect" );	
+				HdoUtils.HdoDebugWarning("REPO_CATCHER : there are more items to collect" );	
 				return;
 			}
 
@@ -229,7 +229,7 @@ public class RepositoryCatcher : MonoBehaviour
 				}
 
 			}else{
-				NortevikUtils.NortevikDebugWarning("REPO_CATCHER : no enabled actors");	
+				HdoUtils.HdoDebugWarning("REPO_CATCHER : no enabled actors");	
 			}
 
 		}

@@ -42,8 +42,8 @@ public class SelectLevel : MonoBehaviour {
 		SetLevelClosed();
 
 		// The last played level is stored one-based, so it is highlighted at button number
-		// LastPlayedGameLevel - 1.
-		if (currentLevelNumber == AppController.Instance.LastPlayedGameLevel-1) {
+		// LastPlayedLevel - 1.
+		if (currentLevelNumber == AppController.Instance.LastPlayedLevel-1) {
 			if(null != whiteBackground) {
 				whiteBackground.SetActive(true);
 			}

@@ -5,7 +5,6 @@ using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine.UI;
-using UnityEngine.SocialPlatforms.Impl;
 
 /// <summary>
 /// Builds a loading or intro screen from an XML script: picks the script file from the active
@@ -34,14 +33,14 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
             // 2 gives a negative index and no node.
             int locationsIndex = AppController.Instance.LevelToLoad - 2;
             
-            TextAsset textAsset = (TextAsset)Resources.Load("Images/Map/gamemap", typeof(TextAsset));
-            if (null != textAsset)
+            TextAsset gamemapAsset = (TextAsset)Resources.Load("Images/Map/gamemap", typeof(TextAsset));
+            if (null != gamemapAsset)
             {
                 Debug.Log("Open gamemap");
                 XmlDocument doc = new XmlDocument();
                 try
                 {
-                    doc.LoadXml(textAsset.text);
+                    doc.LoadXml(gamemapAsset.text);
                 }
                 catch (System.Exception e)
                 {

@@ -6,7 +6,6 @@ using Firebase.RemoteConfig;
 using Firebase;
 using Firebase.Analytics;
 using hdoplatform.domain;
-using hdoplatform.api;
 
 /// <summary>
 /// Holds local defaults for remote-config keys and refetches them from Firebase Remote Config.
@@ -109,19 +108,19 @@ public class TAGsManager : MonoBehaviour {
 	/// </summary>
 	private void AddDefaultValues() {
 		// Purchase defaults list granted features as Name:Count, with Ever for permanent ones.
-		_defaultValues.Add(NortevikPurchasing.IapId_FastHint, "FastHint:Ever");
-		_defaultValues.Add(NortevikPurchasing.IapId_UnlockNoAds, "UnlockNoAds:Ever");
-		_defaultValues.Add(NortevikPurchasing.IapId_Skip, "Skip:Ever");
-		_defaultValues.Add(NortevikPurchasing.IapId_GoldMaster, "FastHint:Ever, Skip:Ever, UnlockNoAds:Ever, PreviewHint:Ever");
-		_defaultValues.Add(NortevikPurchasing.IapId_LikeABoss, "FastHint:Ever, Skip:Ever, UnlockNoAds:Ever, PreviewHint:50");
-		_defaultValues.Add(NortevikPurchasing.IapId_PreviewHintPack, "PreviewHint:" + iap_PreviewHintPackDefaultSize);
+		_defaultValues.Add(HdoPurchasing.IapId_FastHint, "FastHint:Ever");
+		_defaultValues.Add(HdoPurchasing.IapId_UnlockNoAds, "UnlockNoAds:Ever");
+		_defaultValues.Add(HdoPurchasing.IapId_Skip, "Skip:Ever");
+		_defaultValues.Add(HdoPurchasing.IapId_GoldMaster, "FastHint:Ever, Skip:Ever, UnlockNoAds:Ever, PreviewHint:Ever");
+		_defaultValues.Add(HdoPurchasing.IapId_LikeABoss, "FastHint:Ever, Skip:Ever, UnlockNoAds:Ever, PreviewHint:50");
+		_defaultValues.Add(HdoPurchasing.IapId_PreviewHintPack, "PreviewHint:" + iap_PreviewHintPackDefaultSize);
 		// The pack size appears both inside the grant string and under its own Size key, so the
 		// two agree by default.
-		_defaultValues.Add(NortevikPurchasing.IapId_PreviewHintPack + "Size", iap_PreviewHintPackDefaultSize.ToString ());
+		_defaultValues.Add(HdoPurchasing.IapId_PreviewHintPack + "Size", iap_PreviewHintPackDefaultSize.ToString ());
 
-		_defaultValues.Add(NortevikPlayer.FeatureId_PreviewHint + "_InitialCount", "3");
+		_defaultValues.Add(HdoPlayer.FeatureId_PreviewHint + "_InitialCount", "3");
 
-		_defaultValues.Add(NortevikPlayer.FeatureId_PreviewHint + "_DefaultRewards", "0");
+		_defaultValues.Add(HdoPlayer.FeatureId_PreviewHint + "_DefaultRewards", "0");
 
 		_defaultValues.Add(feature_ScenesBetweenADs, "0");
 		_defaultValues.Add(feature_ADsTestDeviceIDs, "TEST_DEVICE_ID");

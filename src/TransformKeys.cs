@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using lannebex.domain;
+using hdoplatform.domain;
 using UnityEngine.SceneManagement;
-using UnityEngine.Serialization;
 
 public class TransformKeys : MonoBehaviour
 {

@@ -64,8 +64,7 @@ public struct TextParameters  {
     
     public void initForPC()
     {
-        // Unlike the phone and tablet values, this font path has no "Fonts/" prefix.
-        DefaultFont = "NotoSans-Regular";
+        DefaultFont = "Fonts/NotoSans-Regular";
         DefaultTextColor = new Color(1, 1f, 0.8784314f, 1);
         ScopeSize = 20;
         WordsTextSize = 15;

@@ -58,7 +58,7 @@ public class UnityMainThreadDispatcher : MonoBehaviour {
 	}
 
 	void OnApplicationQuit() {
-        NortevikUtils.NortevikDebugOut ("***** UnityMainThreadDispatcher:OnApplicationQuit");
+        HdoUtils.HdoDebugOut ("***** UnityMainThreadDispatcher:OnApplicationQuit");
 		StopAllCoroutines ();
 	}
 

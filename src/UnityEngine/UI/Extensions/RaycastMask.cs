@@ -162,7 +162,7 @@ namespace UnityEngine.UI.Extensions
             }
             catch (UnityException e)
             {
-                NortevikUtils.NortevikDebugError("TIMETRAP RaycastMask: Texture " +_sprite.texture.name + " is not readable with exeption: " + e );
+                HdoUtils.HdoDebugError("TIMETRAP RaycastMask: Texture " +_sprite.texture.name + " is not readable with exeption: " + e );
                 // Removes this filter after the first failure, so later raycasts fall back to the
                 // Image's normal hit-testing and the error is logged once.
                 Destroy(this);

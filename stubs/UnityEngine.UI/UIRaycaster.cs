@@ -1,0 +1,337 @@
+// Stand-in for Unity's UnityEngine.UI.GraphicRaycaster and GraphicRegistry (engine host program; not
+// rebuilt, plain working replacement): the registry of enabled Graphics and the pointer raycast over them.
+// Unlike Unity, a Canvas needs no GraphicRaycaster component: every canvas in the scene is raycast.
+using System;
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    /// <summary>The enabled Graphics (added in Graphic.OnEnable, removed in OnDisable).</summary>
+    public static class GraphicRegistry
+    {
+        private static readonly List<Graphic> s_Graphics = new List<Graphic>();
+
+        static GraphicRegistry()
+        {
+            Host.OnReset += () => s_Graphics.Clear();
+        }
+
+        public static void RegisterGraphic(Graphic graphic)
+        {
+            if (graphic != null && !s_Graphics.Contains(graphic))
+                s_Graphics.Add(graphic);
+        }
+
+        public static void UnregisterGraphic(Graphic graphic)
+        {
+            s_Graphics.Remove(graphic);
+        }
+
+        /// <summary>The registered graphics whose nearest enabled canvas is canvas.</summary>
+        public static IList<Graphic> GetGraphicsForCanvas(Canvas canvas)
+        {
+            var result = new List<Graphic>();
+            foreach (Graphic g in All())
+            {
+                if (g.canvas == canvas)
+                    result.Add(g);
+            }
+            return result;
+        }
+
+        // The live graphics (destroyed ones are dropped).
+        internal static List<Graphic> All()
+        {
+            s_Graphics.RemoveAll(g => g == null);
+            return new List<Graphic>(s_Graphics);
+        }
+    }
+
+    internal static class UIRaycaster
+    {
+        private struct Hit
+        {
+            public Graphic graphic;
+            public Camera camera;
+            public int sortingOrder;
+            public List<int> path;
+        }
+
+        /// <summary>The graphics under screenPos, topmost first.</summary>
+        public static List<RaycastResult> Raycast(Vector2 screenPos)
+        {
+            var hits = new List<Hit>();
+            List<GameObject> roots = Host.Roots();
+            var space = new OverlaySpace(screenPos);
+            foreach (Graphic g in GraphicRegistry.All())
+            {
+                if (!g.isActiveAndEnabled || !g.raycastTarget)
+                    continue;
+                Canvas canvas = space.CanvasOf(g.transform);
+                if (canvas == null)
+                    continue;
+                RectTransform rt = g.rectTransform;
+                if (rt == null)
+                    continue;
+                Camera camera = EventCamera(canvas);
+                bool inside = camera == null ? space.Contains(rt) : ContainsScreenPoint(rt, screenPos, camera);
+                if (!inside)
+                    continue;
+                if (!g.Raycast(screenPos, camera))
+                    continue;
+                List<int> path = HierarchyPath(g.transform, roots);
+                if (path == null)
+                    continue;
+                hits.Add(new Hit { graphic = g, camera = camera, sortingOrder = SortingOrder(canvas), path = path });
+            }
+
+            hits.Sort((a, b) =>
+            {
+                if (a.sortingOrder != b.sortingOrder)
+                    return b.sortingOrder.CompareTo(a.sortingOrder);
+                // Later in the hierarchy is drawn later, so it is on top.
+                return -ComparePaths(a.path, b.path);
+            });
+
+            var results = new List<RaycastResult>(hits.Count);
+            for (int i = 0; i < hits.Count; i++)
+            {
+                Hit h = hits[i];
+                var r = new RaycastResult();
+                r.gameObject = h.graphic.gameObject;
+                r.eventCamera = h.camera;
+                r.distance = 0f;
+                r.index = i;
+                r.depth = hits.Count - i;
+                r.sortingOrder = h.sortingOrder;
+                r.screenPosition = screenPos;
+                r.worldPosition = new Vector3(screenPos.x, screenPos.y, 0f);
+                r.worldNormal = Vector3.back;
+                results.Add(r);
+            }
+            return results;
+        }
+
+        /// <summary>The sorting order that places the canvas: its own when it is a root canvas or overrides sorting, else its parent canvas's.</summary>
+        internal static int SortingOrder(Canvas canvas)
+        {
+            Canvas c = canvas;
+            while (c != null)
+            {
+                Canvas parent = ParentCanvas(c);
+                if (parent == null || c.overrideSorting)
+                    return c.sortingOrder;
+                c = parent;
+            }
+            return 0;
+        }
+
+        internal static Canvas ParentCanvas(Canvas canvas)
+        {
+            Transform t = canvas.transform.parent;
+            while (t != null)
+            {
+                Canvas c = t.GetComponent<Canvas>();
+                if (c != null && c.isActiveAndEnabled)
+                    return c;
+                t = t.parent;
+            }
+            return null;
+        }
+
+        internal static Canvas RootCanvas(Canvas canvas)
+        {
+            Canvas c = canvas;
+            Canvas parent;
+            while ((parent = ParentCanvas(c)) != null)
+                c = parent;
+            return c;
+        }
+
+        /// <summary>The camera that renders the canvas (null for Screen Space Overlay: world space is screen pixels).</summary>
+        internal static Camera EventCamera(Canvas canvas)
+        {
+            Canvas root = RootCanvas(canvas);
+            if (root.renderMode == RenderMode.ScreenSpaceOverlay)
+                return null;
+            if (root.renderMode == RenderMode.ScreenSpaceCamera && root.worldCamera == null)
+                return null;
+            return root.worldCamera != null ? root.worldCamera : Camera.main;
+        }
+
+        internal static Vector2 WorldToScreen(Vector3 world, Camera camera)
+        {
+            if (camera == null)
+                return new Vector2(world.x, world.y);
+            Vector3 s = camera.WorldToScreenPoint(world);
+            return new Vector2(s.x, s.y);
+        }
+
+        /// <summary>
+        /// Whether the rectangle (as drawn on screen, rotation and scale included) contains the point.
+        /// Edges count as in Rect.Contains: the low edges are inside, the high edges outside.
+        /// </summary>
+        internal static bool ContainsScreenPoint(RectTransform rt, Vector2 screenPos, Camera camera)
+        {
+            if (camera == null)
+            {
+                // Overlay: world space is screen pixels, so the point goes straight into local space.
+                Vector3 local = rt.InverseTransformPoint(new Vector3(screenPos.x, screenPos.y, 0f));
+                Rect r = rt.rect;
+                return r.width > 0f && r.height > 0f && local.x >= r.xMin && local.x < r.xMax && local.y >= r.yMin && local.y < r.yMax;
+            }
+
+            var corners = new Vector3[4];
+            rt.GetWorldCorners(corners);
+            // corners: 0 bottom-left, 1 top-left, 2 top-right, 3 bottom-right.
+            Vector2 c0 = WorldToScreen(corners[0], camera);
+            Vector2 c1 = WorldToScreen(corners[1], camera);
+            Vector2 c3 = WorldToScreen(corners[3], camera);
+            double ax = c3.x - c0.x, ay = c3.y - c0.y;   // local x axis
+            double bx = c1.x - c0.x, by = c1.y - c0.y;   // local y axis
+            double det = ax * by - ay * bx;
+            if (Math.Abs(det) < 1e-9)
+                return false;
+            double px = screenPos.x - c0.x, py = screenPos.y - c0.y;
+            // Solve p = u*a + v*b.
+            double u = (px * by - py * bx) / det;
+            double v = (ax * py - ay * px) / det;
+            const double eps = 1e-6;
+            return u >= -eps && u < 1.0 - eps && v >= -eps && v < 1.0 - eps;
+        }
+
+        /// <summary>
+        /// The screen point in the local space of the transforms of one raycast (Screen Space Overlay:
+        /// world space is screen pixels). Each transform's rect and local point are computed once from its
+        /// parent's, by RectTransform's rules (size = (anchorMax - anchorMin) * parent size + sizeDelta,
+        /// local position = the anchor point in the parent's rect + anchoredPosition), so a raycast costs
+        /// one step per object instead of a walk to the root for every corner of every graphic.
+        /// </summary>
+        private sealed class OverlaySpace
+        {
+            private struct Local
+            {
+                public Rect rect;       // the rect in its own space
+                public Vector3 point;   // the screen point in its own space
+            }
+
+            private readonly Vector3 m_Point;
+            private readonly Dictionary<Transform, Local> m_Locals = new Dictionary<Transform, Local>();
+            private readonly Dictionary<Transform, Canvas> m_Canvases = new Dictionary<Transform, Canvas>();
+
+            public OverlaySpace(Vector2 screenPos)
+            {
+                m_Point = new Vector3(screenPos.x, screenPos.y, 0f);
+            }
+
+            /// <summary>The nearest enabled Canvas at or above t (Graphic.canvas), remembered for the raycast.</summary>
+            public Canvas CanvasOf(Transform t)
+            {
+                Canvas c;
+                if (m_Canvases.TryGetValue(t, out c))
+                    return c;
+                c = OwnCanvas(t);
+                if (c == null && t.parent != null)
+                    c = CanvasOf(t.parent);
+                m_Canvases[t] = c;
+                return c;
+            }
+
+            private static Canvas OwnCanvas(Transform t)
+            {
+                Canvas c = t.GetComponent<Canvas>();
+                return c != null && c.isActiveAndEnabled ? c : null;
+            }
+
+            public bool Contains(RectTransform rt)
+            {
+                Local l = LocalOf(rt);
+                Rect r = l.rect;
+                if (r.width <= 0f || r.height <= 0f)
+                    return false;
+                return l.point.x >= r.xMin && l.point.x < r.xMax && l.point.y >= r.yMin && l.point.y < r.yMax;
+            }
+
+            private Local LocalOf(Transform t)
+            {
+                Local l;
+                if (m_Locals.TryGetValue(t, out l))
+                    return l;
+
+                Vector3 inParent = m_Point;
+                Rect parentRect = new Rect(0f, 0f, 0f, 0f);
+                if (t.parent != null)
+                {
+                    Local pl = LocalOf(t.parent);
+                    inParent = pl.point;
+                    if (t.parent is RectTransform)
+                        parentRect = pl.rect;
+                }
+
+                Vector3 localPosition;
+                RectTransform rt = t as RectTransform;
+                if (rt == null)
+                {
+                    localPosition = t.localPosition;
+                }
+                else if (t.GetComponent<Canvas>() != null)
+                {
+                    // A canvas drives its own rect (a root canvas covers the screen): ask the RectTransform.
+                    l.rect = rt.rect;
+                    localPosition = t.localPosition;
+                }
+                else
+                {
+                    Vector2 aMin = rt.anchorMin, aMax = rt.anchorMax, pivot = rt.pivot, sizeDelta = rt.sizeDelta;
+                    Vector3 anchored = rt.anchoredPosition3D;
+                    float w = (aMax.x - aMin.x) * parentRect.width + sizeDelta.x;
+                    float h = (aMax.y - aMin.y) * parentRect.height + sizeDelta.y;
+                    l.rect = new Rect(-pivot.x * w, -pivot.y * h, w, h);
+                    float ax = aMin.x + (aMax.x - aMin.x) * pivot.x;
+                    float ay = aMin.y + (aMax.y - aMin.y) * pivot.y;
+                    localPosition = new Vector3(parentRect.x + parentRect.width * ax + anchored.x,
+                                                parentRect.y + parentRect.height * ay + anchored.y, anchored.z);
+                }
+
+                // Transform.InverseTransformPoint, one level.
+                Vector3 d = Quaternion.Inverse(t.localRotation) * (inParent - localPosition);
+                Vector3 s = t.localScale;
+                l.point = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
+                m_Locals[t] = l;
+                return l;
+            }
+        }
+
+        // Indices from the scene root down (root's place among Host.Roots(), then sibling indices): the
+        // depth-first draw order. Null when the object is not in the scene.
+        private static List<int> HierarchyPath(Transform t, List<GameObject> roots)
+        {
+            var path = new List<int>();
+            Transform cur = t;
+            while (cur.parent != null)
+            {
+                path.Add(cur.GetSiblingIndex());
+                cur = cur.parent;
+            }
+            int rootIndex = roots.IndexOf(cur.gameObject);
+            if (rootIndex < 0)
+                return null;
+            path.Add(rootIndex);
+            path.Reverse();
+            return path;
+        }
+
+        private static int ComparePaths(List<int> a, List<int> b)
+        {
+            int n = Math.Min(a.Count, b.Count);
+            for (int i = 0; i < n; i++)
+            {
+                if (a[i] != b[i])
+                    return a[i].CompareTo(b[i]);
+            }
+            // An ancestor is drawn before its descendants.
+            return a.Count.CompareTo(b.Count);
+        }
+    }
+}
