@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The build's scene list. Each builder makes what the scene file would hold.
 /// </summary>
-static class Scenes
+static partial class Scenes
 {
     // Levels in build order (build index 2 onward); Images/Map/gamemap lists the same names.
     public static readonly string[] Levels = { "Attic", "Garage", "Mosaic", "Kitchen", "Lock" };
@@ -92,85 +92,5 @@ static class Scenes
         Build.Text(Build.Ui("Message", dialog, 960, 540, 800, 200), string.Empty);
         Build.Button(Build.Ui("OkButton", dialog, 960, 360, 240, 90), null);
         return Build.Prefab(dialog);
-    }
-
-    // ---- scene 1: the map
-
-    static void MainMenu()
-    {
-        Build.EventSystem();
-        GameObject canvas = Build.Canvas("MapCanvas");
-        Build.Image(Build.Panel("MapBackground", canvas), "map_background");
-        GameObject indicator = Build.Inactive(Build.Ui("ActivityIndicator", canvas, 960, 540, 100, 100));
-        Build.Image(indicator, "activity_indicator");
-        for (int i = 0; i < Levels.Length + 1; i++)
-        {
-            // Button n loads build index n + 1, so Level1Button opens the first level.
-            GameObject button = Build.Ui("Level" + i + "Button", canvas, 300 + i * 300, 540, 200, 200);
-            if (i == 0) button.SetActive(false);
-            SelectLevel select = button.AddComponent<SelectLevel>();
-            Build.Button(button, select.OpenSelectedLevel);
-            select.whiteBackground = Build.Inactive(Build.Ui("Highlight", button, 100, 100, 220, 220));
-            Build.Image(select.whiteBackground, "level_highlight");
-            select.lockImage = Build.Ui("Lock", button, 100, 100, 80, 80);
-            Build.Image(select.lockImage, "level_lock");
-            select.starsImage = Build.Inactive(Build.Ui("Stars", button, 100, 20, 180, 60));
-            Build.Image(select.starsImage, "stars_0");
-            select.countText = Build.Ui("Count", button, 100, 180, 180, 40);
-            Build.Text(select.countText, (i).ToString());
-            select.activityIndicator = indicator;
-            select.oneStar = Build.Art("stars_1", 180, 60);
-            select.twoStar = Build.Art("stars_2", 180, 60);
-            select.threeStar = Build.Art("stars_3", 180, 60);
-        }
-    }
-
-    // ---- the levels
-
-    static void Level(string name)
-    {
-        Build.EventSystem();
-        GameObject canvas = Build.Canvas("LevelCanvas");
-        Build.Image(Build.Panel("BackgroundArt", canvas), name.ToLower() + "_background");
-    }
-
-    // ---- the last scene: the loading screen with the XML-scripted story
-
-    static void Loading()
-    {
-        Build.EventSystem();
-        GameObject canvas = Build.Canvas("LoadingCanvas");
-        canvas.GetComponent<CanvasScaler>().uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
-        canvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2(1920, 1080);
-        GameObject indicator = Build.Inactive(Build.Ui("ActivityIndicator", canvas, 960, 540, 100, 100));
-        Build.Image(indicator, "activity_indicator");
-
-        // Script coordinates run from the top-left corner of a design-size area at the centre.
-        GameObject script = new GameObject("ScriptPanel", typeof(RectTransform));
-        script.transform.SetParent(canvas.transform, false);
-        RectTransform scriptRect = script.GetComponent<RectTransform>();
-        scriptRect.anchorMin = scriptRect.anchorMax = new Vector2(0.5f, 0.5f);
-        scriptRect.pivot = new Vector2(0, 1);
-        scriptRect.sizeDelta = new Vector2(1920, 1080);
-        scriptRect.anchoredPosition = new Vector2(-960, 540);
-        SetupLoadscreenSceneManager setup = script.AddComponent<SetupLoadscreenSceneManager>();
-        script.AddComponent<LoadSceneAnimationController>().activityIndicator = indicator;
-
-        GameObject image = new GameObject("ImageElement", typeof(RectTransform));
-        image.AddComponent<Image>();
-        image.AddComponent<LoadscreenImageAndTextManager>();
-        setup.imagePrefab = Build.Prefab(image);
-
-        GameObject text = new GameObject("TextElement", typeof(RectTransform));
-        text.AddComponent<Text>().resizeTextForBestFit = true;
-        text.AddComponent<LoadscreenImageAndTextManager>();
-        setup.textPrefab = Build.Prefab(text);
-
-        GameObject imageWithText = new GameObject("ImageWithTextElement", typeof(RectTransform));
-        imageWithText.AddComponent<Image>();
-        LoadscreenImageAndTextManager manager = imageWithText.AddComponent<LoadscreenImageAndTextManager>();
-        manager.textGO = Build.Panel("Text", imageWithText);
-        manager.textGO.AddComponent<Text>().resizeTextForBestFit = true;
-        setup.imageWithTextPrefab = Build.Prefab(imageWithText);
     }
 }

@@ -36,7 +36,7 @@ namespace UnityEngine.UI
         {
             if (!isActiveAndEnabled)
                 return true;
-            return UIRaycaster.ContainsScreenPoint(rectTransform, sp, eventCamera);
+            return RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
         }
     }
 
@@ -58,7 +58,7 @@ namespace UnityEngine.UI
         {
             if (!isActiveAndEnabled)
                 return true;
-            return UIRaycaster.ContainsScreenPoint(rectTransform, sp, eventCamera);
+            return RectTransformUtility.RectangleContainsScreenPoint(rectTransform, sp, eventCamera);
         }
     }
 }

@@ -64,6 +64,7 @@ namespace UnityEngine.UI
             var hits = new List<Hit>();
             List<GameObject> roots = Host.Roots();
             var space = new OverlaySpace(screenPos);
+            var cameras = new Dictionary<Canvas, Camera>();
             foreach (Graphic g in GraphicRegistry.All())
             {
                 if (!g.isActiveAndEnabled || !g.raycastTarget)
@@ -74,9 +75,10 @@ namespace UnityEngine.UI
                 RectTransform rt = g.rectTransform;
                 if (rt == null)
                     continue;
-                Camera camera = EventCamera(canvas);
-                bool inside = camera == null ? space.Contains(rt) : ContainsScreenPoint(rt, screenPos, camera);
-                if (!inside)
+                Camera camera;
+                if (!cameras.TryGetValue(canvas, out camera))
+                    cameras[canvas] = camera = EventCamera(canvas);
+                if (!space.Contains(rt))
                     continue;
                 if (!g.Raycast(screenPos, camera))
                     continue;
@@ -149,7 +151,11 @@ namespace UnityEngine.UI
             return c;
         }
 
-        /// <summary>The camera that renders the canvas (null for Screen Space Overlay: world space is screen pixels).</summary>
+        /// <summary>
+        /// The camera given to the raycast filters: null for Screen Space Overlay, else the canvas's camera.
+        /// (The stand-in engine lays every canvas out in screen pixels and its cameras map world to screen
+        /// one to one, so the hit test itself needs no camera.)
+        /// </summary>
         internal static Camera EventCamera(Canvas canvas)
         {
             Canvas root = RootCanvas(canvas);
@@ -160,50 +166,9 @@ namespace UnityEngine.UI
             return root.worldCamera != null ? root.worldCamera : Camera.main;
         }
 
-        internal static Vector2 WorldToScreen(Vector3 world, Camera camera)
-        {
-            if (camera == null)
-                return new Vector2(world.x, world.y);
-            Vector3 s = camera.WorldToScreenPoint(world);
-            return new Vector2(s.x, s.y);
-        }
-
         /// <summary>
-        /// Whether the rectangle (as drawn on screen, rotation and scale included) contains the point.
-        /// Edges count as in Rect.Contains: the low edges are inside, the high edges outside.
-        /// </summary>
-        internal static bool ContainsScreenPoint(RectTransform rt, Vector2 screenPos, Camera camera)
-        {
-            if (camera == null)
-            {
-                // Overlay: world space is screen pixels, so the point goes straight into local space.
-                Vector3 local = rt.InverseTransformPoint(new Vector3(screenPos.x, screenPos.y, 0f));
-                Rect r = rt.rect;
-                return r.width > 0f && r.height > 0f && local.x >= r.xMin && local.x < r.xMax && local.y >= r.yMin && local.y < r.yMax;
-            }
-
-            var corners = new Vector3[4];
-            rt.GetWorldCorners(corners);
-            // corners: 0 bottom-left, 1 top-left, 2 top-right, 3 bottom-right.
-            Vector2 c0 = WorldToScreen(corners[0], camera);
-            Vector2 c1 = WorldToScreen(corners[1], camera);
-            Vector2 c3 = WorldToScreen(corners[3], camera);
-            double ax = c3.x - c0.x, ay = c3.y - c0.y;   // local x axis
-            double bx = c1.x - c0.x, by = c1.y - c0.y;   // local y axis
-            double det = ax * by - ay * bx;
-            if (Math.Abs(det) < 1e-9)
-                return false;
-            double px = screenPos.x - c0.x, py = screenPos.y - c0.y;
-            // Solve p = u*a + v*b.
-            double u = (px * by - py * bx) / det;
-            double v = (ax * py - ay * px) / det;
-            const double eps = 1e-6;
-            return u >= -eps && u < 1.0 - eps && v >= -eps && v < 1.0 - eps;
-        }
-
-        /// <summary>
-        /// The screen point in the local space of the transforms of one raycast (Screen Space Overlay:
-        /// world space is screen pixels). Each transform's rect and local point are computed once from its
+        /// The screen point in the local space of the transforms of one raycast (world space is screen
+        /// pixels). Edges count as in Rect.Contains: the low edges are inside, the high edges outside. Each transform's rect and local point are computed once from its
         /// parent's, by RectTransform's rules (size = (anchorMax - anchorMin) * parent size + sizeDelta,
         /// local position = the anchor point in the parent's rect + anchoredPosition), so a raycast costs
         /// one step per object instead of a walk to the root for every corner of every graphic.
