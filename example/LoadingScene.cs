@@ -32,7 +32,8 @@ static partial class Scenes
         screen.storyText = Build.Ui("StoryText", story, 960, 200, 1600, 200);
         Build.Text(screen.storyText, string.Empty);
         Build.Text(Build.Ui("TapText", story, 960, 60, 800, 60), string.Empty).gameObject
-            .AddComponent<TextLocalizationController>().key = "tap_to_continue";
+            .AddComponent<TextLocalizationController>().key = "Tap to continue";
+        // The scene's caption from the key "Loadingmessage".
         LocalizationManager messages = story.AddComponent<LocalizationManager>();
         messages.message = Build.Text(Build.Ui("Message", story, 960, 440, 800, 60), string.Empty);
         screen.activityIndicator = indicator;
@@ -45,7 +46,7 @@ static partial class Scenes
     /// A level whose Levels/&lt;scene&gt; file names a pre_script plays it on this canvas over the
     /// level; the canvas hides itself when the script ends.
     /// </summary>
-    public static void PresceneScript(string level)
+    static void PresceneScript(string level)
     {
         TextAsset data = Resources.Load<TextAsset>("Levels/" + level);
         if (data == null || !data.text.Contains("pre_script=")) return;

@@ -37,7 +37,7 @@ public class AnimatedItemController : MonoBehaviour
     private Image thisImage;
     private Sprite firstSprite;
     private RectTransform thisRect;
-    private float kZoom;
+    private float kZoom = 1f;
     private float deviceHeight, deviceWidth;
     
     private bool isPanorama = false;
@@ -101,8 +101,8 @@ public class AnimatedItemController : MonoBehaviour
         {
             CalculateAspect();
         }
-        // Each trigger is consumed at once so it starts at most one run; the sprite run restarts
-        // from frame 0.
+        // Each trigger is consumed at once so it starts at most one run, from frame 0 or keypoint
+        // 0.
         if (animationSpritesList.Count > 0 && !isLooped && triggerActive)
         {
             triggerActive = false;
@@ -112,6 +112,7 @@ public class AnimatedItemController : MonoBehaviour
         if (keypointsList.Count > 0 && !isLooped && triggerActive)
         {
             triggerActive = false;
+            currentKeypointIndex = 0;
             StartAnimationCoroutine();
         }
     }
@@ -119,7 +120,7 @@ public class AnimatedItemController : MonoBehaviour
     /// <summary>
     /// Reads the zoom from the "BackgroundArt" object. The puzzle scene uses PuzzleResiser and
     /// other scenes use LevelController. In panorama, sizeDelta is left alone and only kZoom is
-    /// multiplied, which compounds on each call.
+    /// multiplied, from 1, so it follows the art's zoom over all fits.
     /// </summary>
     private void CalculateAspect()
     {
@@ -417,8 +418,8 @@ public class AnimatedItemController : MonoBehaviour
     }
 
     /// <summary>
-    /// Past the last keypoint, a looped item restarts from 0; a non-looped one stops and keeps the
-    /// index, so later triggers start nothing unless the index is reset.
+    /// Past the last keypoint, a looped item restarts from 0; a non-looped one stops until the next
+    /// trigger starts it from 0 again.
     /// </summary>
     public void StartAnimationCoroutine()
     {
@@ -518,11 +519,11 @@ public class AnimatedItemController : MonoBehaviour
 
             Vector3 toPosition;
 
-            // Only (0,0,0) keeps the current position. The (-1,-1,-1) sentinel does not match
-            // here, so it is placed at (1,1)*kZoom.
-            if (currentKeypoint.pos == Vector3.zero)
+            // The (-1,-1,-1) sentinel keeps the current position, stored with x negated like the
+            // others.
+            if (currentKeypoint.pos == new Vector3(-1, -1, -1))
             {
-                toPosition = thisRect.anchoredPosition;
+                toPosition = new Vector3(-thisRect.anchoredPosition.x, thisRect.anchoredPosition.y, 0);
             }
             else
             {

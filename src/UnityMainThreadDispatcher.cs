@@ -63,7 +63,8 @@ public class UnityMainThreadDispatcher : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		// Clears the static reference so Exists() reports false once the object is gone.
-		_instance = null;
+		// Clears the static reference so Exists() reports false once the live instance is gone; a
+		// second copy destroying itself leaves it set.
+		if (_instance == this) _instance = null;
 	}
 }

@@ -1,0 +1,193 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using Firebase.RemoteConfig;
+using hdoplatform.domain;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+public class LoadingTests : GameTest
+{
+    [Fact]
+    public void TheLoadingScreenPlaysTheLevelsStoryThenThePreScriptOverTheLevel()
+    {
+        Start();
+        Play("wait 5.5", "tap 900 500");
+        Assert.Equal(7, Scene);
+        string story = Text("ScriptPanel/Level0text");
+        Assert.StartsWith("The attic", story);
+        Assert.Equal(story, Text("StoryText"));
+        Assert.NotNull(GameObject.Find("ScriptPanel/story_background"));
+        Assert.Equal(2, GameObject.Find("ScriptPanel/candle").GetComponent<AnimatedItemController>().animationSpritesList.Count);
+
+        // The tap came before 2 s; the script then ends by itself and the level opens under its
+        // pre-script, which blocks the level's taps until it ends.
+        Play("wait 2.5");
+        Assert.Equal(2, Scene);
+        Assert.StartsWith("Someone", Text("PresceneScriptCanvas/ScriptPanel/note/Text"));
+        Assert.False(GameObject.Find("LevelCanvas").GetComponent<CanvasGroup>().blocksRaycasts);
+        Play("wait 3.5");
+        Assert.Null(GameObject.Find("PresceneScriptCanvas"));
+        Assert.True(GameObject.Find("LevelCanvas").GetComponent<CanvasGroup>().blocksRaycasts);
+    }
+
+    [Fact]
+    public void TheEndingWaitsForATapOr20SecondsThenTheMapOpensDirectly()
+    {
+        Start();
+        Play("wait 8");
+        AppController.Instance.MoveToLevel(7, false);
+        Play("wait 5");
+        Assert.Equal(7, Scene);
+        Assert.Equal(Text("ScriptPanel/common_message_end"), Text("StoryText"));
+        Play("tap 900 500");
+        Assert.Equal(1, Scene);
+
+        AppController.Instance.MoveToLevel(7, false);
+        Play("wait 19.5");
+        Assert.Equal(7, Scene);
+        Play("wait 1");
+        Assert.Equal(1, Scene);
+        Assert.Equal(2, AppController.Instance.LastPlayedLevel);
+    }
+
+    [Fact]
+    public void AnimatedItemsKeepTheirPlaceReplayOnEachTriggerAndMoveInPanoramas()
+    {
+        string xml = Path.Combine(AppContext.BaseDirectory, "Resources", "Images", "test_bird.xml");
+        File.WriteAllText(xml, "<anim><object><key dt=\"0.2\" x=\"500\" y=\"200\"/></object></anim>");
+        try
+        {
+            Start();
+            Play("wait 8");
+            GameObject art = GameObject.Find("BackgroundArt");
+            art.AddComponent<LevelController>();
+            art.AddComponent<PanoramaScrollingManager>().enabled = false;
+            GameObject bird = new GameObject("bird", typeof(RectTransform), typeof(Image));
+            bird.SetActive(false);
+            bird.transform.SetParent(GameObject.Find("LevelCanvas").transform, false);
+            AnimatedItemController item = bird.AddComponent<AnimatedItemController>();
+            item.xmlPath = "Images/test_bird";
+            item.isLooped = false;
+            bird.SetActive(true);
+            RectTransform rect = bird.GetComponent<RectTransform>();
+            for (int run = 0; run < 2; run++)
+            {
+                rect.anchoredPosition = new Vector2(300, -200);
+                item.triggerActive = true;
+                Play("wait 0.05");
+                Assert.InRange(rect.anchoredPosition.x, 300, 400);
+                Play("wait 1");
+                Assert.Equal(500, rect.anchoredPosition.x, 1);
+                Assert.Equal(-200, rect.anchoredPosition.y, 1);
+            }
+        }
+        finally
+        {
+            File.Delete(xml);
+        }
+    }
+
+    [Fact]
+    public void RemoteSettingsAnswerFetchedValuesFallBackToDefaultsAndRefetchAfter15Hours()
+    {
+        string remote = Path.GetTempFileName();
+        File.WriteAllText(remote, "feature_ScenesBetweenADs=3\nHintTimeout=\n");
+        Environment.SetEnvironmentVariable("FIREBASE_REMOTE_CONFIG", remote);
+        try
+        {
+            Start();
+            Assert.Equal("3", Tag(TAGsManager.feature_ScenesBetweenADs, "3"));
+            Assert.Equal("30", Tag(TAGsManager.feature_HintTimeout, "30"));
+            Assert.Equal("5", Tag(TAGsManager.feature_ScenesBetweenRateDialog, "5"));
+            Assert.Null(AppController.Instance.TAGsManager.getTAGsValue("no_such_tag"));
+
+            File.WriteAllText(remote, "feature_ScenesBetweenADs=4\n");
+            FetchedHoursAgo(14);
+            Assert.Equal("3", Tag(TAGsManager.feature_ScenesBetweenADs, "4"));
+            FetchedHoursAgo(16);
+            Assert.Equal("4", Tag(TAGsManager.feature_ScenesBetweenADs, "4"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("FIREBASE_REMOTE_CONFIG", null);
+            File.Delete(remote);
+        }
+    }
+
+    [Fact]
+    public void TheSystemLanguagePicksTheStringsAndMissingKeysFallBack()
+    {
+        Environment.SetEnvironmentVariable("UNITY_LANGUAGE", "Swedish");
+        try
+        {
+            Start();
+            Play("wait 5.5");
+            Assert.Equal("en", LanguageController.Instance.GetLanguage());
+            Assert.Equal("story_image_en", GameObject.Find("StoryImage").GetComponent<Image>().sprite.name);
+            Assert.Equal("Loading...", Text("StoryScreen/Message"));
+            Assert.Equal("Tap to continue", Text("TapText"));
+            Assert.Equal("no_such_key", LanguageController.Instance.GetString("no_such_key"));
+
+            Environment.SetEnvironmentVariable("UNITY_LANGUAGE", "Russian");
+            Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", "1");
+            Start();
+            Assert.Equal("ru", LanguageController.Instance.GetLanguage());
+            Assert.Equal("wrong key", LanguageController.Instance.GetString("Level0text"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("UNITY_LANGUAGE", null);
+            Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", null);
+        }
+    }
+
+    [Fact]
+    public void WorkQueuedFromAnotherThreadRunsOnTheNextFrameAfterScene0LoadsAgain()
+    {
+        Start();
+        Play("wait 1");
+        SceneManager.LoadScene(0);
+        Play("wait 0.1");
+        bool ran = false;
+        Task.Run(() => UnityMainThreadDispatcher.Instance().Enqueue(Run(() => ran = true))).Wait();
+        Assert.False(ran);
+        Host.Frame();
+        Assert.True(ran);
+    }
+
+    static string Text(string name)
+    {
+        return GameObject.Find(name).GetComponent<Text>().text;
+    }
+
+    static IEnumerator Run(Action action)
+    {
+        action();
+        yield break;
+    }
+
+    /// <summary>The TAG's value once it is the expected one, or after a second of frames.</summary>
+    static string Tag(string key, string expected)
+    {
+        string value = null;
+        for (int i = 0; i < 50 && value != expected; i++)
+        {
+            Host.Frame();
+            Thread.Sleep(20);
+            value = AppController.Instance.TAGsManager.getTAGsValue(key);
+        }
+        return value;
+    }
+
+    static void FetchedHoursAgo(double hours)
+    {
+        typeof(FirebaseRemoteConfig).GetField("fetchTime", BindingFlags.NonPublic | BindingFlags.Static)
+            .SetValue(null, DateTime.Now.AddHours(-hours));
+    }
+}
