@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
@@ -102,6 +104,24 @@ static class Build
     public static GameObject Prefab(GameObject go)
     {
         return Host.AsPrefab(go);
+    }
+
+    /// <summary>
+    /// AddComponent, with empty lists and arrays in the script's serialized fields that are still
+    /// null, as a scene file gives them.
+    /// </summary>
+    public static T Add<T>(GameObject go) where T : Component
+    {
+        T component = go.AddComponent<T>();
+        foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+        {
+            Type type = field.FieldType;
+            bool list = type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>);
+            if (field.GetValue(component) != null || !(list || type.IsArray)) continue;
+            if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) continue;
+            field.SetValue(component, list ? Activator.CreateInstance(type) : Array.CreateInstance(type.GetElementType(), 0));
+        }
+        return component;
     }
 
     public static GameObject Inactive(GameObject go)

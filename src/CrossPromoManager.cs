@@ -299,7 +299,7 @@ public class CrossPromoManager : MonoBehaviour
 			case "com.zenvozo.hiddenobjectgames.loveromance":
 				promoImage.GetComponent<Image>().sprite = promoGraphics[3];
 				break;
-			case "com.zenvozo.80days":
+			case "com.zenvozo.hiddenobjectadventure.aroundtheworld":
 				promoImage.GetComponent<Image>().sprite = promoGraphics[4];
 				break;
 		}

@@ -153,6 +153,7 @@ public class GameButtonsPanel : MonoBehaviour
 			SteamDialogGO.SetActive(true);
 			SteamDialogGO.GetComponent<PanelFadeAnimationScript>().resetPanel = true;
 			SteamDialogGO.GetComponent<PanelFadeAnimationScript>().openPanel = true;
+			SteamDialogGO.GetComponent<GetMoreStarsPanel>().StartGetMoreStarsPanel();
 		} else {
 			Firebase.Analytics.FirebaseAnalytics.LogEvent("LoadNextLevel");
 			AppController.Instance.MoveToLevel (SceneManager.GetActiveScene ().buildIndex + 1, true);

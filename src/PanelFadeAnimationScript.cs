@@ -101,6 +101,7 @@ public class PanelFadeAnimationScript : MonoBehaviour {
             scale += 0.05f;
             yield return new WaitForEndOfFrame();
         }
+        panelRectTransform.localScale = new Vector3(targetScale, targetScale, targetScale);
 
     }
 
