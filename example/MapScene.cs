@@ -23,7 +23,7 @@ static partial class Scenes
         GameObject canvas = Build.Canvas("LevelCanvas");
         GameObject levelPanel = Build.Panel("LevelPanel", canvas);
         GameObject map = Strip("MapPanel", levelPanel, 3600);
-        Build.Image(Build.Ui("BackgroundArt", map, 1800, 540, 3600, 1080), "map_background").gameObject.AddComponent<LevelController>();
+        Build.Image(Corner(Build.Ui("BackgroundArt", map, 0, 0, 3600, 1080), 0), "map_background").gameObject.AddComponent<LevelController>();
         ScrollRect scroll = levelPanel.AddComponent<ScrollRect>();
         scroll.content = map.GetComponent<RectTransform>();
         scroll.vertical = false;
@@ -61,7 +61,7 @@ static partial class Scenes
         GameObject back = Build.Canvas("BackCanvas", -1);
         GameObject parallaxGO = Build.Panel("Parallax", back);
         GameObject hills = Strip("HillsPanel", parallaxGO, 3600);
-        Build.Image(Build.Ui("Hills", hills, 1800, 540, 3600, 1080), "map_hills").gameObject.AddComponent<LevelController>();
+        Build.Image(Corner(Build.Ui("Hills", hills, 0, 0, 3600, 1080), 0), "map_hills").gameObject.AddComponent<LevelController>();
         ParallaxScrollviewManager parallax = parallaxGO.AddComponent<ParallaxScrollviewManager>();
         parallax.parallaxValue = -0.5f;
         parallax.scrollPanel = hills.GetComponent<RectTransform>();
@@ -160,12 +160,16 @@ static partial class Scenes
         Build.Button(Build.Ui("GalleryButton", gui, 1800, 650, 100, 100), gallery.PressOpenButton);
     }
 
-    /// <summary>A wide panel anchored at its parent's left middle, for sideways scrolling.</summary>
+    /// <summary>
+    /// A wide panel at its parent's left edge and as high, for sideways scrolling; the art on it
+    /// (LevelController) is fitted to that height.
+    /// </summary>
     static GameObject Strip(string name, GameObject parent, float width)
     {
-        GameObject go = Build.Ui(name, parent, 0, 0, width, 1080);
+        GameObject go = Build.Ui(name, parent, 0, 0, width, 0);
         RectTransform rect = go.GetComponent<RectTransform>();
-        rect.anchorMin = rect.anchorMax = rect.pivot = new Vector2(0, 0.5f);
+        rect.anchorMax = new Vector2(0, 1);
+        rect.pivot = new Vector2(0, 0.5f);
         rect.anchoredPosition = Vector2.zero;
         return go;
     }

@@ -46,6 +46,7 @@ static partial class Scenes
         AppController controller = app.AddComponent<AppController>();
         controller.subPlatform = AndroidSubPlatform.GooglePlay;
         controller.dialogPrefab = MessageDialogPrefab();
+        controller.instantHintBonusPanelPrefab = InstantHintBonusPrefab();
 
         Build.EventSystem();
 

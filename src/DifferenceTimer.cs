@@ -27,6 +27,7 @@ public class DifferenceTimer : MonoBehaviour
     public float maxCountBlack = 3f;
     public int maxCountPress = 6;
     public int countPress;              // random taps, set back to 0 by each find
+    private bool pressOnItem;
 
     void Awake()
     {
@@ -81,7 +82,12 @@ public class DifferenceTimer : MonoBehaviour
             return;
         }
 
-        if (Input.GetButtonUp("Fire1") && GUIHelper.IsPlayArea(Input.mousePosition) && !GUIHelper.IsActiveItem(Input.mousePosition))
+        // A find takes its difference off the lists on release, so the press tells if it was one.
+        if (Input.GetButtonDown("Fire1"))
+        {
+            this.pressOnItem = GUIHelper.IsActiveItem(Input.mousePosition);
+        }
+        if (Input.GetButtonUp("Fire1") && !this.pressOnItem && GUIHelper.IsPlayArea(Input.mousePosition) && !GUIHelper.IsActiveItem(Input.mousePosition))
         {
             if (Input.mousePresent)
             {

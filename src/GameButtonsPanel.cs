@@ -383,10 +383,6 @@ public class GameButtonsPanel : MonoBehaviour
 			}
 
 			else if (hintsType == HintsType.puzzle) {
-				// Set before the list is built, so the hint counts and the button blocks even when
-				// no piece is chosen.
-				useHints = true;
-
 				// Новый алгоритм подсказки для Пазлов
 				List<GameObject> itemForHints = new List<GameObject>();
 
@@ -401,11 +397,14 @@ public class GameButtonsPanel : MonoBehaviour
 
 				int hintNumber = 0;
 				// Random.Range with integer bounds excludes the upper bound, so the index is valid
-				// when at least one piece is rotated. With no rotated pieces the list is empty and
-				// indexing it throws, while useHints has already been set to true.
-				hintNumber = Random.Range(0, itemForHints.Count);
-				hintObj = itemForHints[hintNumber].gameObject;
-				StartCoroutine(PuzzleRotateHits());
+				// when at least one piece is rotated; with none, no hint is given and the button is
+				// not blocked.
+				if (itemForHints.Count > 0) {
+					useHints = true;
+					hintNumber = Random.Range(0, itemForHints.Count);
+					hintObj = itemForHints[hintNumber].gameObject;
+					StartCoroutine(PuzzleRotateHits());
+				}
 			}
 
 			else if (hintsType == HintsType.difference) {

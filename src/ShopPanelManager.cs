@@ -46,7 +46,6 @@ public class ShopPanelManager : MonoBehaviour
     public void OpenShopDialog()
     {
         HdoUtils.HdoDebugOut("ShopPanelManager : OpenShopDialog");
-        gameObject.SetActive(true);
 
         for (int i = 0; i < productIDs.Length; i++)
         {
@@ -63,6 +62,9 @@ public class ShopPanelManager : MonoBehaviour
                 LanguageController.Instance.GetString(productDescriptions[i]),
                 price, productIDs[i]);
         }
+        // Shown after the rows are made, so the panel's fade (PanelFadeAnimationScript), which
+        // wakes on the first showing, counts them.
+        gameObject.SetActive(true);
     }
 
     /// <summary>

@@ -14,6 +14,15 @@ public class TransNeedEl : MonoBehaviour
     private bool checkPress;
     private Transform slot;
 
+    /// <summary>
+    /// Waiting in its slot, the item leaves presses to the tray under it: the tray's catcher picks
+    /// the item nearest the press and starts the drag.
+    /// </summary>
+    void OnEnable()
+    {
+        gameObject.GetComponent<CanvasGroup>().blocksRaycasts = false;
+    }
+
     void Update()
     {
         if (checkPress)
@@ -41,8 +50,6 @@ public class TransNeedEl : MonoBehaviour
         rect.sizeDelta = size;
         rect.position = Input.mousePosition;
         transform.SetAsLastSibling();
-        // Pointer events pass through the dragged item to the places beneath it.
-        gameObject.GetComponent<CanvasGroup>().blocksRaycasts = false;
         checkPress = true;
     }
 
@@ -53,7 +60,6 @@ public class TransNeedEl : MonoBehaviour
             return;
         }
         checkPress = false;
-        gameObject.GetComponent<CanvasGroup>().blocksRaycasts = true;
 
         GameObject place = GetPlaceUnderPointer();
         if (place != null)

@@ -20,9 +20,15 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("UNITY_PLAYERPREFS", prefsPath);
     }
 
-    protected void Start()
+    /// <summary>Starts as a player who has seen the first level's tutorials, unless tutorials is set.</summary>
+    protected void Start(bool tutorials = false)
     {
         Player.Start();
+        // Unity seeds Random anew each run; the tests fix the seed so every run plays the same.
+        UnityEngine.Random.InitState(1);
+        if (tutorials) return;
+        foreach (string key in new[] { "HintInfoPanelShown", "zoomInfoPanelWasShown", "mapInfoPanelShown" })
+            PlayerPrefs.SetInt(key, 1);
     }
 
     protected void Play(params string[] commands)
