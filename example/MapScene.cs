@@ -104,6 +104,8 @@ static partial class Scenes
         for (int i = 0; i < Levels.Length; i++)
             Stand(Levels[i], i, levels.transform.GetChild(0).gameObject);
         RatePanel(popups);
+        GameObject shop = ShopPanel(popups);
+        Build.Button(Build.Ui("ShopButton", gui, 1200, 1010, 100, 100), () => menu.ShopButton(shop));
 
         // The old cross-promo popup shows on every visit; the gallery of games opens from its button.
         GameObject promo = Build.Panel("CrossPromoPanel", popups);

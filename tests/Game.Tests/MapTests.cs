@@ -167,9 +167,9 @@ public class MapTests : GameTest
 
         Play("click GalleryButton", "wait 1");
         Assert.Null(GameObject.Find("LevelCanvas"));
-        Assert.Equal("Sherlock Holmes", GameObject.Find("TopText").GetComponent<Text>().text);
+        Assert.Equal("Promoted game HL", GameObject.Find("TopText").GetComponent<Text>().text);
         Play("drag Game1 300 500", "wait 2");
-        Assert.Equal("Romance", GameObject.Find("TopText").GetComponent<Text>().text);
+        Assert.Equal("Promoted game CH", GameObject.Find("TopText").GetComponent<Text>().text);
         Assert.Contains("market://details?id=com.zenvozo.hiddenobjectgames.loveromance", Urls("click Game2"));
         Play("click CloseGalleryButton");
         Assert.NotNull(GameObject.Find("LevelCanvas"));
