@@ -13,16 +13,6 @@ namespace UnityEngine.EventSystems
         {
             m_Used = false;
         }
-
-        public virtual void Use()
-        {
-            m_Used = true;
-        }
-
-        public virtual bool used
-        {
-            get { return m_Used; }
-        }
     }
 
     public class BaseEventData : AbstractEventData
@@ -33,21 +23,6 @@ namespace UnityEngine.EventSystems
         {
             m_EventSystem = eventSystem;
         }
-
-        public BaseInputModule currentInputModule
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentInputModule : null; }
-        }
-
-        public GameObject selectedObject
-        {
-            get { return m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null; }
-            set
-            {
-                if (m_EventSystem != null)
-                    m_EventSystem.SetSelectedGameObject(value, this);
-            }
-        }
     }
 
     /// <summary>The state of one pointer (the mouse, id -1) as the input module tracks it.</summary>
@@ -55,17 +30,7 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left = 0,
-            Right = 1,
-            Middle = 2
-        }
-
-        public enum FramePressState
-        {
-            Pressed,
-            Released,
-            PressedAndReleased,
-            NotChanged
+            Left = 0
         }
 
         /// <summary>The object the pointer is over (the topmost raycast hit).</summary>
@@ -101,8 +66,6 @@ namespace UnityEngine.EventSystems
         public Vector2 position { get; set; }
         public Vector2 delta { get; set; }
         public Vector2 pressPosition { get; set; }
-        public Vector3 worldPosition { get; set; }
-        public Vector3 worldNormal { get; set; }
         public float clickTime { get; set; }
         public int clickCount { get; set; }
         public Vector2 scrollDelta { get; set; }
@@ -133,11 +96,6 @@ namespace UnityEngine.EventSystems
         public bool IsScrolling()
         {
             return scrollDelta.sqrMagnitude > 0f;
-        }
-
-        public Camera enterEventCamera
-        {
-            get { return pointerCurrentRaycast.eventCamera; }
         }
 
         public Camera pressEventCamera
@@ -181,31 +139,13 @@ namespace UnityEngine.EventSystems
         public float distance;
         public float index;
         public int depth;
-        public int sortingLayer;
         public int sortingOrder;
         public Vector3 worldPosition;
         public Vector3 worldNormal;
         public Vector2 screenPosition;
-        public int displayIndex;
-
         public bool isValid
         {
             get { return m_GameObject != null; }
-        }
-
-        public void Clear()
-        {
-            m_GameObject = null;
-            eventCamera = null;
-            distance = 0f;
-            index = 0f;
-            depth = 0;
-            sortingLayer = 0;
-            sortingOrder = 0;
-            worldPosition = Vector3.zero;
-            worldNormal = Vector3.up;
-            screenPosition = Vector2.zero;
-            displayIndex = 0;
         }
 
         public override string ToString()

@@ -41,25 +41,13 @@ namespace UnityEngine.EventSystems
         private bool m_SelectionGuard;
 
         private GameObject m_FirstSelected;
-        private bool m_sendNavigationEvents = true;
         private int m_DragThreshold = 10;
-
-        public bool sendNavigationEvents
-        {
-            get { return m_sendNavigationEvents; }
-            set { m_sendNavigationEvents = value; }
-        }
 
         /// <summary>Pixels the pointer must move after a press before a drag begins (10, as in Unity).</summary>
         public int pixelDragThreshold
         {
             get { return m_DragThreshold; }
             set { m_DragThreshold = value; }
-        }
-
-        public BaseInputModule currentInputModule
-        {
-            get { return m_CurrentInputModule; }
         }
 
         public GameObject firstSelectedGameObject
@@ -71,16 +59,6 @@ namespace UnityEngine.EventSystems
         public GameObject currentSelectedGameObject
         {
             get { return m_CurrentSelected; }
-        }
-
-        public bool alreadySelecting
-        {
-            get { return m_SelectionGuard; }
-        }
-
-        public bool isFocused
-        {
-            get { return true; }
         }
 
         public void UpdateModules()
@@ -104,11 +82,6 @@ namespace UnityEngine.EventSystems
             m_CurrentSelected = selected;
             ExecuteEvents.Execute(m_CurrentSelected, pointer, ExecuteEvents.selectHandler);
             m_SelectionGuard = false;
-        }
-
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            SetSelectedGameObject(selected, new BaseEventData(this));
         }
 
         /// <summary>True when the mouse pointer was over a UI object at the last input processing.</summary>

@@ -17,15 +17,11 @@ namespace UnityEngine.EventSystems
         Drag = 5,
         Drop = 6,
         Scroll = 7,
-        UpdateSelected = 8,
         Select = 9,
         Deselect = 10,
-        Move = 11,
         InitializePotentialDrag = 12,
         BeginDrag = 13,
-        EndDrag = 14,
-        Submit = 15,
-        Cancel = 16
+        EndDrag = 14
     }
 
     public class EventTrigger : MonoBehaviour,

@@ -12,7 +12,6 @@ namespace UnityEngine.UI
 
         [SerializeField] private Color m_Color = Color.white;
         [SerializeField] private bool m_RaycastTarget = true;
-        private Material m_Material;
 
         /// <summary>A 4x4 white texture (what Unity draws a Graphic without a texture with).</summary>
         protected static Texture2D whiteTexture
@@ -37,35 +36,9 @@ namespace UnityEngine.UI
             set { m_RaycastTarget = value; }
         }
 
-        public virtual Material material
-        {
-            get { return m_Material; }
-            set { m_Material = value; }
-        }
-
         public RectTransform rectTransform
         {
             get { return GetComponent<RectTransform>(); }
-        }
-
-        /// <summary>The nearest enabled Canvas at or above this object.</summary>
-        public Canvas canvas
-        {
-            get
-            {
-                foreach (Canvas c in gameObject.GetComponentsInParent<Canvas>(false))
-                {
-                    if (c != null && c.isActiveAndEnabled)
-                        return c;
-                }
-                return null;
-            }
-        }
-
-        /// <summary>The draw position among the raycast hits (not tracked without drawing: 0).</summary>
-        public int depth
-        {
-            get { return 0; }
         }
 
         public virtual Texture mainTexture
@@ -97,36 +70,6 @@ namespace UnityEngine.UI
 
         public virtual void SetAllDirty()
         {
-        }
-
-        public virtual void SetLayoutDirty()
-        {
-        }
-
-        public virtual void SetVerticesDirty()
-        {
-        }
-
-        public virtual void SetMaterialDirty()
-        {
-        }
-
-        public Rect GetPixelAdjustedRect()
-        {
-            RectTransform rt = rectTransform;
-            return rt != null ? rt.rect : new Rect(0f, 0f, 0f, 0f);
-        }
-
-        /// <summary>Sets the colour at once (no drawing, so there is nothing to fade).</summary>
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            color = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, color.a);
-        }
-
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            Color c = color;
-            color = new Color(c.r, c.g, c.b, alpha);
         }
 
         /// <summary>
@@ -184,20 +127,5 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] private bool m_Maskable = true;
-
-        public bool maskable
-        {
-            get { return m_Maskable; }
-            set { m_Maskable = value; }
-        }
-
-        public virtual void RecalculateMasking()
-        {
-        }
-
-        public virtual void RecalculateClipping()
-        {
-        }
     }
 }

@@ -84,12 +84,6 @@ namespace UnityEngine.UI
             return sb.ToString();
         }
 
-        /// <summary>Marks the layout for rebuilding; it is rebuilt in the next LateUpdate.</summary>
-        public void SetDirty()
-        {
-            m_LastLayoutKey = null;
-        }
-
         public abstract void SetLayoutHorizontal();
 
         public abstract void SetLayoutVertical();
@@ -135,8 +129,8 @@ namespace UnityEngine.UI
 
     public class GridLayoutGroup : LayoutGroup
     {
-        public enum Corner { UpperLeft = 0, UpperRight = 1, LowerLeft = 2, LowerRight = 3 }
-        public enum Axis { Horizontal = 0, Vertical = 1 }
+        public enum Corner { UpperLeft = 0 }
+        public enum Axis { Horizontal = 0 }
         public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
 
         [SerializeField] protected Corner m_StartCorner = Corner.UpperLeft;
@@ -145,18 +139,6 @@ namespace UnityEngine.UI
         [SerializeField] protected Vector2 m_Spacing = Vector2.zero;
         [SerializeField] protected Constraint m_Constraint = Constraint.Flexible;
         [SerializeField] protected int m_ConstraintCount = 2;
-
-        public Corner startCorner
-        {
-            get { return m_StartCorner; }
-            set { m_StartCorner = value; }
-        }
-
-        public Axis startAxis
-        {
-            get { return m_StartAxis; }
-            set { m_StartAxis = value; }
-        }
 
         public Vector2 cellSize
         {
@@ -168,18 +150,6 @@ namespace UnityEngine.UI
         {
             get { return m_Spacing; }
             set { m_Spacing = value; }
-        }
-
-        public Constraint constraint
-        {
-            get { return m_Constraint; }
-            set { m_Constraint = value; }
-        }
-
-        public int constraintCount
-        {
-            get { return m_ConstraintCount; }
-            set { m_ConstraintCount = Mathf.Max(1, value); }
         }
 
         protected override string LayoutKey()

@@ -161,9 +161,6 @@ namespace UnityEngine.EventSystems
     public abstract class PointerInputModule : BaseInputModule
     {
         public const int kMouseLeftId = -1;
-        public const int kMouseRightId = -2;
-        public const int kMouseMiddleId = -3;
-        public const int kFakeTouchesId = -4;
 
         protected Dictionary<int, PointerEventData> m_PointerData = new Dictionary<int, PointerEventData>();
 
@@ -180,11 +177,6 @@ namespace UnityEngine.EventSystems
                 return true;
             }
             return false;
-        }
-
-        protected void RemovePointerData(PointerEventData data)
-        {
-            m_PointerData.Remove(data.pointerId);
         }
 
         protected PointerEventData GetLastPointerEventData(int id)
@@ -281,55 +273,7 @@ namespace UnityEngine.EventSystems
         private Vector2 m_MousePosition;
         private float m_DoubleClickTime = 0.3f;
 
-        private string m_HorizontalAxis = "Horizontal";
-        private string m_VerticalAxis = "Vertical";
-        private string m_SubmitButton = "Submit";
-        private string m_CancelButton = "Cancel";
-        private float m_InputActionsPerSecond = 10;
-        private float m_RepeatDelay = 0.5f;
         private bool m_ForceModuleActive;
-
-        public bool forceModuleActive
-        {
-            get { return m_ForceModuleActive; }
-            set { m_ForceModuleActive = value; }
-        }
-
-        public float inputActionsPerSecond
-        {
-            get { return m_InputActionsPerSecond; }
-            set { m_InputActionsPerSecond = value; }
-        }
-
-        public float repeatDelay
-        {
-            get { return m_RepeatDelay; }
-            set { m_RepeatDelay = value; }
-        }
-
-        public string horizontalAxis
-        {
-            get { return m_HorizontalAxis; }
-            set { m_HorizontalAxis = value; }
-        }
-
-        public string verticalAxis
-        {
-            get { return m_VerticalAxis; }
-            set { m_VerticalAxis = value; }
-        }
-
-        public string submitButton
-        {
-            get { return m_SubmitButton; }
-            set { m_SubmitButton = value; }
-        }
-
-        public string cancelButton
-        {
-            get { return m_CancelButton; }
-            set { m_CancelButton = value; }
-        }
 
         public override void UpdateModule()
         {

@@ -97,28 +97,10 @@ namespace UnityEngine.UI
             set { m_MovementType = value; }
         }
 
-        public float elasticity
-        {
-            get { return m_Elasticity; }
-            set { m_Elasticity = value; }
-        }
-
         public bool inertia
         {
             get { return m_Inertia; }
             set { m_Inertia = value; }
-        }
-
-        public float decelerationRate
-        {
-            get { return m_DecelerationRate; }
-            set { m_DecelerationRate = value; }
-        }
-
-        public float scrollSensitivity
-        {
-            get { return m_ScrollSensitivity; }
-            set { m_ScrollSensitivity = value; }
         }
 
         public RectTransform viewport
@@ -136,12 +118,6 @@ namespace UnityEngine.UI
         protected RectTransform viewRect
         {
             get { return m_Viewport != null ? m_Viewport : (RectTransform)transform; }
-        }
-
-        public Vector2 velocity
-        {
-            get { return m_Velocity; }
-            set { m_Velocity = value; }
         }
 
         public Vector2 normalizedPosition
@@ -233,11 +209,6 @@ namespace UnityEngine.UI
         public override bool IsActive()
         {
             return base.IsActive() && m_Content != null;
-        }
-
-        public virtual void StopMovement()
-        {
-            m_Velocity = Vector2.zero;
         }
 
         public virtual void OnScroll(PointerEventData data)

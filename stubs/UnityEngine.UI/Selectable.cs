@@ -16,9 +16,7 @@ namespace UnityEngine.UI
         public enum Transition
         {
             None,
-            ColorTint,
-            SpriteSwap,
-            Animation
+            ColorTint
         }
 
         [SerializeField] private Transition m_Transition = Transition.ColorTint;
@@ -39,19 +37,6 @@ namespace UnityEngine.UI
         {
             get { return m_Interactable; }
             set { m_Interactable = value; }
-        }
-
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic; }
-            set { m_TargetGraphic = value; }
-        }
-
-        /// <summary>The target graphic as an Image (or null).</summary>
-        public Image image
-        {
-            get { return m_TargetGraphic as Image; }
-            set { m_TargetGraphic = value; }
         }
 
         protected override void Awake()
@@ -100,19 +85,6 @@ namespace UnityEngine.UI
         public virtual bool IsInteractable()
         {
             return m_Interactable && GroupsAllowInteraction();
-        }
-
-        protected bool IsPressed()
-        {
-            return IsActive() && isPointerInside && isPointerDown;
-        }
-
-        public virtual void Select()
-        {
-            EventSystem es = EventSystem.current;
-            if (es == null || es.alreadySelecting)
-                return;
-            es.SetSelectedGameObject(gameObject);
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)

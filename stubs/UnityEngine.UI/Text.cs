@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.UI.Text (engine host program; not rebuilt, plain working
 // replacement). Nothing is drawn. The preferred sizes use a simple font metric in place of the font's
-// glyphs: a character is 0.5 * fontSize wide, a line is 1.2 * fontSize * lineSpacing high.
+// glyphs: a character is 0.5 * fontSize wide, a line is 1.2 * fontSize * m_LineSpacing high.
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 
@@ -22,13 +22,10 @@ namespace UnityEngine.UI
         [SerializeField] private int m_FontSize = 14;
         [SerializeField] private FontStyle m_FontStyle = FontStyle.Normal;
         [SerializeField] private bool m_BestFit;
-        [SerializeField] private int m_MinSize = 10;
         [SerializeField] private int m_MaxSize = 40;
         [SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
-        [SerializeField] private bool m_AlignByGeometry;
         [SerializeField] private bool m_RichText = true;
         [SerializeField] private HorizontalWrapMode m_HorizontalOverflow = HorizontalWrapMode.Wrap;
-        [SerializeField] private VerticalWrapMode m_VerticalOverflow = VerticalWrapMode.Truncate;
         [SerializeField] private float m_LineSpacing = 1f;
 
         /// <summary>The string shown; never null (setting null gives "").</summary>
@@ -62,12 +59,6 @@ namespace UnityEngine.UI
             set { m_BestFit = value; }
         }
 
-        public int resizeTextMinSize
-        {
-            get { return m_MinSize; }
-            set { m_MinSize = value; }
-        }
-
         public int resizeTextMaxSize
         {
             get { return m_MaxSize; }
@@ -78,41 +69,6 @@ namespace UnityEngine.UI
         {
             get { return m_Alignment; }
             set { m_Alignment = value; }
-        }
-
-        public bool alignByGeometry
-        {
-            get { return m_AlignByGeometry; }
-            set { m_AlignByGeometry = value; }
-        }
-
-        public bool supportRichText
-        {
-            get { return m_RichText; }
-            set { m_RichText = value; }
-        }
-
-        public HorizontalWrapMode horizontalOverflow
-        {
-            get { return m_HorizontalOverflow; }
-            set { m_HorizontalOverflow = value; }
-        }
-
-        public VerticalWrapMode verticalOverflow
-        {
-            get { return m_VerticalOverflow; }
-            set { m_VerticalOverflow = value; }
-        }
-
-        public float lineSpacing
-        {
-            get { return m_LineSpacing; }
-            set { m_LineSpacing = value; }
-        }
-
-        public float pixelsPerUnit
-        {
-            get { return 1f; }
         }
 
         /// <summary>The width the text needs without wrapping: its longest line.</summary>
@@ -127,7 +83,7 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>The height the text needs, wrapped to the rect's width when horizontalOverflow is Wrap.</summary>
+        /// <summary>The height the text needs, wrapped to the rect's width when m_HorizontalOverflow is Wrap.</summary>
         public virtual float preferredHeight
         {
             get
@@ -145,16 +101,6 @@ namespace UnityEngine.UI
                 int lines = CountLines(shown, m_FontSize, wrapWidth);
                 return lines * m_FontSize * LineHeightPerFontSize * m_LineSpacing;
             }
-        }
-
-        public virtual float minWidth
-        {
-            get { return 0f; }
-        }
-
-        public virtual float minHeight
-        {
-            get { return 0f; }
         }
 
         public override Texture mainTexture

@@ -30,11 +30,5 @@ namespace UnityEngine.EventSystems
         {
             return isActiveAndEnabled;
         }
-
-        /// <summary>True once the component has been destroyed.</summary>
-        public bool IsDestroyed()
-        {
-            return this == null;
-        }
     }
 }

@@ -28,18 +28,6 @@ namespace UnityEngine.UI
             s_Graphics.Remove(graphic);
         }
 
-        /// <summary>The registered graphics whose nearest enabled canvas is canvas.</summary>
-        public static IList<Graphic> GetGraphicsForCanvas(Canvas canvas)
-        {
-            var result = new List<Graphic>();
-            foreach (Graphic g in All())
-            {
-                if (g.canvas == canvas)
-                    result.Add(g);
-            }
-            return result;
-        }
-
         // The live graphics (destroyed ones are dropped).
         internal static List<Graphic> All()
         {

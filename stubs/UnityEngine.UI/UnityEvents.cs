@@ -8,7 +8,6 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     /// <summary>Common base of the events: the list of runtime listeners.</summary>
     [Serializable]
@@ -23,23 +22,10 @@ namespace UnityEngine.Events
             m_Calls.Clear();
         }
 
-        public int GetPersistentEventCount()
-        {
-            return 0;
-        }
-
         internal void AddCall(Delegate call)
         {
             if (call != null)
                 m_Calls.Add(call);
-        }
-
-        internal void RemoveCall(Delegate call)
-        {
-            if (call == null)
-                return;
-            // Unity removes every registration of the same target and method.
-            m_Calls.RemoveAll(d => d.Target == call.Target && d.Method == call.Method);
         }
 
         internal Delegate[] Snapshot()
@@ -62,11 +48,6 @@ namespace UnityEngine.Events
             AddCall(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveCall(call);
-        }
-
         public void Invoke()
         {
             foreach (Delegate d in Snapshot())
@@ -83,36 +64,10 @@ namespace UnityEngine.Events
             AddCall(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveCall(call);
-        }
-
         public void Invoke(T0 arg0)
         {
             foreach (Delegate d in Snapshot())
                 ((UnityAction<T0>)d)(arg0);
-        }
-    }
-
-    /// <summary>A two-argument event.</summary>
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call)
-        {
-            AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction<T0, T1> call)
-        {
-            RemoveCall(call);
-        }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            foreach (Delegate d in Snapshot())
-                ((UnityAction<T0, T1>)d)(arg0, arg1);
         }
     }
 }

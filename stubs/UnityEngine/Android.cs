@@ -23,7 +23,6 @@ namespace UnityEngine
             if (typeof(ReturnType) == typeof(AndroidJavaObject)) return (ReturnType)(object)new AndroidJavaObject(className + "." + methodName);
             return default(ReturnType);
         }
-        public void Call(string methodName, params object[] args) { }
 
         public FieldType GetStatic<FieldType>(string fieldName)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's asset types and Resources: TextAsset, Texture, Texture2D, Sprite, Font, AudioClip, Material, Resources, text enums (engine host program; not rebuilt, plain working replacement).
+// Stand-in for Unity's asset types and Resources: TextAsset, Texture, Texture2D, Sprite, Font, AudioClip, Resources, text enums (engine host program; not rebuilt, plain working replacement).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,8 +9,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { data = bytes; }
 
         public string text
@@ -21,7 +19,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(data, skip, data.Length - skip);
             }
         }
-        public byte[] bytes { get { return data; } }
         public override string ToString() { return text; }
     }
 
@@ -58,21 +55,11 @@ namespace UnityEngine
             get { return white ?? (white = new Texture2D(4, 4, new Color(1, 1, 1, 1)) { name = "UnityWhite" }); }
         }
 
-        public bool isReadable { get { return readable; } }
-
         void CheckReadable()
         {
             if (!readable) throw new UnityException("Texture '" + name + "' is not readable, the texture memory can not be accessed from scripts.");
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            CheckReadable();
-            if (w == 0 || h == 0) return fill;
-            x = Math.Max(0, Math.Min(w - 1, x));
-            y = Math.Max(0, Math.Min(h - 1, y));
-            return pixels == null ? fill : pixels[y * w + x];
-        }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             CheckReadable();
@@ -95,7 +82,7 @@ namespace UnityEngine
 
         Sprite() { }
 
-        /// <summary>pivot is normalised (0..1 of the rect); Sprite.pivot reports it in pixels, as Unity.</summary>
+        /// <summary>pivot is normalised (0..1 of the rect).</summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
@@ -110,30 +97,22 @@ namespace UnityEngine
         public Texture2D texture { get { return tex; } }
         public Rect rect { get { return area; } }
         public Rect textureRect { get { return area; } }
-        public Vector2 pivot { get { return pivotPixels; } }
         public Vector4 border { get { return Vector4.zero; } }
-        public float pixelsPerUnit { get { return ppu; } }
     }
 
     public sealed class Font : Object
     {
         public Font() { }
-        public Font(string name) { this.name = name; }
     }
 
-    /// <summary>Plays nothing; length 0.</summary>
+    /// <summary>Plays nothing.</summary>
     public sealed class AudioClip : Object
     {
-        public float length { get { return 0f; } }
     }
 
-    /// <summary>Draws nothing; kept for Graphic.material.</summary>
-    public class Material : Object { }
-
-    public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum HorizontalWrapMode { Wrap }
+    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter }
+    public enum FontStyle { Normal }
 
     /// <summary>
     /// Loads from the folder named by UNITY_RESOURCES (default: "Resources" beside the program):
@@ -157,7 +136,6 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (path == null) return null;

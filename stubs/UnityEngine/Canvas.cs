@@ -12,7 +12,6 @@ namespace UnityEngine
         public Camera worldCamera;
         public int sortingOrder;
         public bool overrideSorting;
-        public float referencePixelsPerUnit = 100f;
         float scale = 1f;
 
         /// <summary>Set by CanvasScaler on a root canvas; nested canvases report their root's.</summary>
@@ -54,7 +53,6 @@ namespace UnityEngine
     /// <summary>Alpha and raycast/interaction switches for a subtree; read by the UI raycast.</summary>
     public sealed class CanvasGroup : Behaviour, ICanvasRaycastFilter
     {
-        public float alpha = 1f;
         public bool interactable = true;
         public bool blocksRaycasts = true;
         public bool ignoreParentGroups;

@@ -4,8 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     /// <summary>Draws nothing. Screen/viewport conversions use the whole screen. Every canvas that is
-    /// not world space is laid out like an overlay canvas (world space = screen pixels), so
-    /// WorldToScreenPoint is the identity.</summary>
+    /// not world space is laid out like an overlay canvas (world space = screen pixels).</summary>
     public sealed class Camera : Behaviour
     {
         public float depth;
@@ -33,24 +32,16 @@ namespace UnityEngine
         {
             return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
         }
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
-        }
-        public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
 
     }
 
-    /// <summary>Plays no animation; records the triggers set and the states played.</summary>
+    /// <summary>Plays no animation; records the triggers set.</summary>
     public sealed class Animator : Behaviour
     {
         /// <summary>Every SetTrigger name, in order (for tests and the example).</summary>
         public List<string> triggers = new List<string>();
-        /// <summary>Every state passed to Play, in order.</summary>
-        public List<string> played = new List<string>();
 
         public void SetTrigger(string name) { triggers.Add(name); }
-        public void Play(string stateName) { played.Add(stateName); }
     }
 
     /// <summary>Plays nothing; keeps volume, clip and the playing state.</summary>
@@ -58,8 +49,6 @@ namespace UnityEngine
     {
         float vol = 1f;
         public AudioClip clip;
-        public bool loop;
-        public bool mute;
         bool playing;
 
         public float volume { get { return vol; } set { vol = Mathf.Clamp01(value); } }

@@ -15,7 +15,6 @@ namespace UnityEngine
         string tagName = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, new Type[0]) { }
         public GameObject(string name, params Type[] components)
         {
@@ -62,11 +61,6 @@ namespace UnityEngine
             foreach (Component c in components) if (type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components) if (c.GetType().Name == type) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { return Cast<T>(GetComponents(typeof(T))); }
         public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
         public Component[] GetComponents(Type type)
@@ -78,7 +72,6 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             Component[] all = GetComponentsInChildren(type, includeInactive);
@@ -86,9 +79,6 @@ namespace UnityEngine
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return Cast<T>(GetComponentsInChildren(typeof(T), includeInactive)); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             // depth first, self first
@@ -111,8 +101,6 @@ namespace UnityEngine
         }
         public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
         public T[] GetComponentsInParent<T>(bool includeInactive) { return Cast<T>(GetComponentsInParent(typeof(T), includeInactive)); }
-        public void GetComponentsInParent<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInParent<T>(includeInactive)); }
-        public Component[] GetComponentsInParent(Type type) { return GetComponentsInParent(type, false); }
         public Component[] GetComponentsInParent(Type type, bool includeInactive)
         {
             List<Component> list = new List<Component>();
@@ -159,12 +147,6 @@ namespace UnityEngine
             List<GameObject> list = new List<GameObject>();
             foreach (GameObject go in Engine.SceneObjects(false)) if (go.tagName == tag) list.Add(go);
             return list.ToArray();
-        }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace UnityEngine
             Frame();
         }
 
-        /// <summary>One frame; Time.deltaTime = 1/60 (times Time.timeScale).</summary>
+        /// <summary>One frame; Time.deltaTime = 1/60.</summary>
         public static void Frame() { Engine.Frame(); }
 
         /// <summary>Runs frames until that many seconds of frames (1/60 s each) have passed.</summary>
@@ -72,8 +72,6 @@ namespace UnityEngine
         public static void PointerUp(Vector2 screenPos) { Enqueue(Input.Kind.Up, screenPos); }
         /// <summary>Next frame: Input.GetKeyDown(key) (KeyCode.Escape is Android's back button).</summary>
         public static void KeyDown(KeyCode key) { Input.queue.Enqueue(new Input.Event { kind = Input.Kind.Key, key = key }); }
-        /// <summary>Next frame: Input.GetAxis("Mouse ScrollWheel") = delta.</summary>
-        public static void Scroll(float delta) { Input.queue.Enqueue(new Input.Event { kind = Input.Kind.Scroll, delta = delta }); }
 
         static void Enqueue(Input.Kind kind, Vector2 pos) { Input.queue.Enqueue(new Input.Event { kind = kind, pos = pos }); }
 

@@ -6,23 +6,18 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325
+        None = 0, Escape = 27
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Ended }
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
     /// <summary>
-    /// A mouse, fed by Host.PointerDown/PointerMove/PointerUp/KeyDown/Scroll: each queued event
+    /// A mouse, fed by Host.PointerDown/PointerMove/PointerUp/KeyDown: each queued event
     /// takes effect at the start of the next frame, at most one button change per frame (a press
     /// and a release queued together span two frames). No touches.
     /// </summary>
@@ -77,14 +72,12 @@ namespace UnityEngine
 
         /// <summary>"Fire1" is the left mouse button; "Cancel" is Escape.</summary>
         public static bool GetButtonDown(string buttonName) { return buttonName == "Fire1" ? down : buttonName == "Cancel" && GetKeyDown(KeyCode.Escape); }
-        public static bool GetButton(string buttonName) { return buttonName == "Fire1" ? held : buttonName == "Cancel" && GetKeyDown(KeyCode.Escape); }
         public static bool GetButtonUp(string buttonName) { return buttonName == "Fire1" && up; }
 
         /// <summary>A key pressed with Host.KeyDown is down (and held) for exactly one frame.</summary>
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKey(KeyCode key) { return keysDown.Contains(key); }
 
-        /// <summary>"Mouse ScrollWheel" is the Host.Scroll delta; every other axis is 0.</summary>
+        /// <summary>"Mouse ScrollWheel" is the queued scroll delta; every other axis is 0.</summary>
         public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? scroll : 0f; }
     }
 }

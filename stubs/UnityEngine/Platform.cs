@@ -33,9 +33,7 @@ namespace UnityEngine
         public static float unscaledTime { get { return (float)unscaledNow; } }
         public static float deltaTime { get { return Engine.FrameStep * scale; } }
         public static float unscaledDeltaTime { get { return Engine.FrameStep; } }
-        public static float timeScale { get { return scale; } set { scale = value; } }
         public static int frameCount { get { return frames; } }
-        public static float realtimeSinceStartup { get { return (float)unscaledNow; } }
     }
 
     /// <summary>Size from UNITY_SCREEN ("WIDTHxHEIGHT", default 1920x1080), dpi from UNITY_DPI (320).</summary>
@@ -77,7 +75,7 @@ namespace UnityEngine
         Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -86,7 +84,6 @@ namespace UnityEngine
             get { return (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), Settings.Get("UNITY_PLATFORM", "Android"), true); }
         }
         public static string identifier { get { return Settings.Get("UNITY_IDENTIFIER", "com.example.hiddenobject"); } }
-        public static string version { get { return "1.0"; } }
         public static SystemLanguage systemLanguage
         {
             get
@@ -99,13 +96,7 @@ namespace UnityEngine
         {
             get { return Settings.Get("UNITY_INTERNET", "1") == "0" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
-        public static bool isEditor { get { return false; } }
-        public static int targetFrameRate = -1;
         public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
-        public static string persistentDataPath
-        {
-            get { return Path.GetDirectoryName(Path.GetFullPath(PlayerPrefs.FilePath)); }
-        }
 
         /// <summary>Prints "[OpenURL] url" on stdout.</summary>
         public static void OpenURL(string url) { Console.WriteLine("[OpenURL] " + url); }
@@ -135,12 +126,8 @@ namespace UnityEngine
         }
 
         public static void Log(object message) { Write("Log", message); }
-        public static void Log(object message, Object context) { Write("Log", message); }
-        public static void LogFormat(string format, params object[] args) { Write("Log", string.Format(format, args)); }
         public static void LogWarning(object message) { Write("Warning", message); }
-        public static void LogWarning(object message, Object context) { Write("Warning", message); }
         public static void LogError(object message) { Write("Error", message); }
-        public static void LogError(object message, Object context) { Write("Error", message); }
         public static void LogException(Exception exception) { LogException(exception, null); }
         public static void LogException(Exception exception, Object context)
         {
@@ -151,7 +138,6 @@ namespace UnityEngine
 
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
     }
 }

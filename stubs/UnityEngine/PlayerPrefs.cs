@@ -84,8 +84,6 @@ namespace UnityEngine
         }
 
         public static bool HasKey(string key) { return Entries().ContainsKey(key); }
-        public static void DeleteKey(string key) { if (Entries().Remove(key)) Save(); }
-        public static void DeleteAll() { Entries().Clear(); Save(); }
 
         public static void Save()
         {

@@ -32,7 +32,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex) { Engine.RequestLoad(sceneBuildIndex); }
         public static void LoadScene(string sceneName) { Engine.RequestLoad(Index(sceneName)); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Engine.RequestLoad(sceneBuildIndex); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return Engine.RequestLoad(Index(sceneName)); }
 
         static int Index(string sceneName)
         {

@@ -39,7 +39,6 @@ namespace UnityEngine
             set { localRot = parentTr == null ? Clean(value) : Quaternion.Inverse(parentTr.rotation) * Clean(value); }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
         public Vector3 lossyScale
         {
             get { return parentTr == null ? localScale : Vector3.Scale(parentTr.lossyScale, localScale); }
@@ -55,14 +54,11 @@ namespace UnityEngine
             Vector3 local = localPosition + localRot * Vector3.Scale(localScale, p);
             return parentTr == null ? local : parentTr.TransformPoint(local);
         }
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 local = parentTr == null ? p : parentTr.InverseTransformPoint(p);
             return Divide(Quaternion.Inverse(localRot) * (local - localPosition), localScale);
         }
-        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-        public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
 
         static Vector3 Divide(Vector3 a, Vector3 b)
         {
@@ -70,7 +66,6 @@ namespace UnityEngine
         }
 
         public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self); }
-        public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
         public void Rotate(Vector3 eulers, Space relativeTo)
         {
             Quaternion q = Quaternion.Euler(eulers);

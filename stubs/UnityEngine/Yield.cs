@@ -43,6 +43,5 @@ namespace UnityEngine
     {
         internal bool done;
         public bool isDone { get { return done; } }
-        public float progress { get { return done ? 1f : 0f; } }
     }
 }
