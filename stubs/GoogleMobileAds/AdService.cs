@@ -43,6 +43,17 @@ namespace GoogleMobileAds.Api
                 if (ReferenceEquals(p.owner, owner)) p.cancelled = true;
         }
 
+        /// <summary>Loads an ad: next frame, the loaded or the failed callback.</summary>
+        internal static void Load(object owner, string adUnitId, Action loaded, Action<AdFailedToLoadEventArgs> failed)
+        {
+            bool fails = Fails(adUnitId);
+            Later(owner, 1, () =>
+            {
+                if (fails) failed(new AdFailedToLoadEventArgs { Message = "No fill" });
+                else loaded();
+            });
+        }
+
         internal static bool Fails(string adUnitId)
         {
             string setting = Environment.GetEnvironmentVariable("ADS_FAIL");

@@ -30,20 +30,11 @@ namespace GoogleMobileAds.Api
         {
             if (destroyed) return;
             loaded = false;
-            bool fails = AdService.Fails(adUnitId);
-            AdService.Later(this, 1, () =>
+            AdService.Load(this, adUnitId, () =>
             {
-                if (fails)
-                {
-                    if (OnAdFailedToLoad != null)
-                        OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                }
-                else
-                {
-                    loaded = true;
-                    if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
-                }
-            });
+                loaded = true;
+                if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
+            }, e => { if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, e); });
         }
 
         public bool IsLoaded()

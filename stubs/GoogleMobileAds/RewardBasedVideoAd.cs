@@ -43,20 +43,11 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            bool fails = AdService.Fails(adUnitId);
-            AdService.Later(this, 1, () =>
+            AdService.Load(this, adUnitId, () =>
             {
-                if (fails)
-                {
-                    if (OnAdFailedToLoad != null)
-                        OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
-                }
-                else
-                {
-                    loaded = true;
-                    if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
-                }
-            });
+                loaded = true;
+                if (OnAdLoaded != null) OnAdLoaded(this, EventArgs.Empty);
+            }, e => { if (OnAdFailedToLoad != null) OnAdFailedToLoad(this, e); });
         }
 
         public bool IsLoaded()
