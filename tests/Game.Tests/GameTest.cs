@@ -36,6 +36,17 @@ public abstract class GameTest : IDisposable
         foreach (string command in commands) Player.Run(command, output);
     }
 
+    /// <summary>Plays the commands and returns what the stand-ins printed ([Ad], [OpenURL], [Quit]).</summary>
+    protected string Printed(params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetOut(printed);
+        try { Play(commands); }
+        finally { Console.SetOut(console); }
+        return printed.ToString();
+    }
+
     protected int Scene { get { return SceneManager.GetActiveScene().buildIndex; } }
 
     public void Dispose()

@@ -27,16 +27,6 @@ public class MapTests : GameTest
         return GameObject.Find("Level" + n + "Button").GetComponent<SelectLevel>();
     }
 
-    string Urls(params string[] commands)
-    {
-        TextWriter console = Console.Out;
-        StringWriter urls = new StringWriter();
-        Console.SetOut(urls);
-        try { Play(commands); }
-        finally { Console.SetOut(console); }
-        return urls.ToString();
-    }
-
     [Fact]
     public void MapOpensPlayedLevelsShowsTheirStarsAndScrolls()
     {
@@ -111,7 +101,7 @@ public class MapTests : GameTest
     {
         OpenMap();
         Play("click CloseButton", "wait 1");
-        string urls = Urls("click RateButton", "click MoreGamesButton", "click FacebookButton");
+        string urls = Printed("click RateButton", "click MoreGamesButton", "click FacebookButton");
         Assert.Contains("[OpenURL] market://details?id=" + Application.identifier, urls);
         Assert.Contains("[OpenURL] https://play.google.com/store/apps/developer?id=Example+Game+Studio", urls);
         Assert.Contains("[OpenURL] https://www.facebook.com/", urls);
@@ -122,7 +112,7 @@ public class MapTests : GameTest
         Play("click BackButton", "wait 1");
         Assert.Null(GameObject.Find("OptionsPanel"));
 
-        Urls("click ExitButton");
+        Printed("click ExitButton");
         Assert.True(Host.QuitRequested);
     }
 
@@ -147,7 +137,7 @@ public class MapTests : GameTest
 
         AppController.Instance.PlayedLevelsRateCount = 5;
         AppController.Instance.CheckRateDialog();
-        Assert.Contains("market://", Urls("wait 1", "click ButtonRate", "wait 1"));
+        Assert.Contains("market://", Printed("wait 1", "click ButtonRate", "wait 1"));
         Assert.Equal(1, AppController.Instance.PlayerRatedGame);
         AppController.Instance.PlayedLevelsRateCount = 5;
         AppController.Instance.CheckRateDialog();
@@ -162,7 +152,7 @@ public class MapTests : GameTest
         OpenMap(() => PlayerPrefs.SetString("OpenedPromoIDs", "com.zenvozo.timetrap,com.zenvozo.hiddenobjectgames.loveromance,com.zenvozo.holmes,com.zenvozo.zombies,"));
         Assert.Equal("promo_4", GameObject.Find("PromoImage").GetComponent<Image>().sprite.name);
         Assert.EndsWith("com.zenvozo.hiddenobjectadventure.aroundtheworld,", PlayerPrefs.GetString("OpenedPromoIDs"));
-        Assert.Contains("aroundtheworld", Urls("click PromoImage", "wait 1"));
+        Assert.Contains("aroundtheworld", Printed("click PromoImage", "wait 1"));
         Assert.Null(GameObject.Find("Popup"));
 
         Play("click GalleryButton", "wait 1");
@@ -170,7 +160,7 @@ public class MapTests : GameTest
         Assert.Equal("Promoted game HL", GameObject.Find("TopText").GetComponent<Text>().text);
         Play("drag Game1 300 500", "wait 2");
         Assert.Equal("Promoted game CH", GameObject.Find("TopText").GetComponent<Text>().text);
-        Assert.Contains("market://details?id=com.zenvozo.hiddenobjectgames.loveromance", Urls("click Game2"));
+        Assert.Contains("market://details?id=com.zenvozo.hiddenobjectgames.loveromance", Printed("click Game2"));
         Play("click CloseGalleryButton");
         Assert.NotNull(GameObject.Find("LevelCanvas"));
         Assert.Null(GameObject.Find("NewCrossPromoPanel"));

@@ -15,17 +15,6 @@ public class ShopAdsTests : GameTest
 
     static string TextOf(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
 
-    /// <summary>Plays the commands and returns what the stand-ins printed ([Ad], [OpenURL]).</summary>
-    string Printed(params string[] commands)
-    {
-        TextWriter console = Console.Out;
-        StringWriter printed = new StringWriter();
-        Console.SetOut(printed);
-        try { Play(commands); }
-        finally { Console.SetOut(console); }
-        return printed.ToString();
-    }
-
     [Fact]
     public void TheMapsShopListsTheProductsAndMarksWhatThePlayerOwns()
     {
