@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// On "BackgroundArt" of the find, inventory and panorama levels (the puzzle levels use
-/// PuzzleResiser): fits the level art to the height of its parent, keeping its proportions, and
+/// On "BackgroundArt" of every level but the puzzle ones (those use PuzzleResiser): fits the
+/// level art to the height of its parent, keeping its proportions, and
 /// tells the level's other objects how much it was zoomed. The art's anchors must be a point, so
 /// sizeDelta is its size.
 /// </summary>

@@ -13,7 +13,7 @@ public class TextPanelWorker : MonoBehaviour
     public enum AddWordResult
     {
         WasAdded,
-        AlreadyAdded,   // an entry with this name is still on the panel
+        AlreadyAdded,   // an entry with this name is on the panel and its last copy is not found yet
         NoFreeSpace
     }
 
