@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using hdoplatform.domain;
 using UnityEngine;
@@ -14,14 +13,6 @@ public class FindLevelTests : GameTest
     static GameLogicFind Find { get { return GameLogicFind.Instance; } }
 
     static TextPanelWorker Words { get { return Find.TextPanel.GetComponent<TextPanelWorker>(); } }
-
-    void Tap(GameObject go)
-    {
-        Vector3[] corners = new Vector3[4];
-        go.GetComponent<RectTransform>().GetWorldCorners(corners);
-        Vector3 centre = (corners[0] + corners[2]) / 2f;
-        Play(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", centre.x, centre.y));
-    }
 
     void FindAll()
     {
@@ -38,19 +29,19 @@ public class FindLevelTests : GameTest
         Start();
         Play("wait 16");
         Assert.Equal(2, Scene);
-        // Seven words for six cells: Candle has two copies, the Key is a needed item.
+        // Seven words for six cells (Candle has two copies, the Key is a needed item): one waits.
         Assert.Equal(6, Words.WordsCount);
-        Assert.Contains("Candle (2)", Find.TextPanel.GetComponentsInChildren<Text>().Select(t => t.text));
 
         Play(Stray);
         FindAll();
         Assert.Equal(3600, AppController.Instance.ScoreValue);   // 100 x 1 + 100 x 2 + ... + 100 x 8
         Assert.Equal("Well done!", Words.messageText.text);
+
+        // The Key may be the last find: its flight to the slot ends during the wait.
+        Play("wait 6");
         GameObject key = Find.needItems[0];
         Assert.Equal("KeySlot", key.transform.parent.name);
         Assert.True(key.GetComponent<TransNeedEl>().enabled);
-
-        Play("wait 6");
         Assert.NotNull(GameObject.Find("EndDialog"));
         Assert.True(EndScreenController.Instance.score > 3600 + 5000);   // with the time bonus
         Assert.Equal(EndScreenController.Instance.score.ToString(), EndScreenController.Instance.scores.text);

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using hdoplatform.domain;
@@ -13,14 +12,6 @@ public class InventoryTests : GameTest
 
     static string Parent(string name) { return GameObject.Find(name).transform.parent.name; }
 
-    void StartInLock()
-    {
-        File.WriteAllText(prefsPath, "LastPlayedLevel\tint\t6\n");
-        Start();
-        Play("wait 16");
-        Assert.Equal(6, Scene);
-    }
-
     void FindAll()
     {
         for (int i = 0; i < 20 && !Find.isNullItems; i++)
@@ -30,7 +21,7 @@ public class InventoryTests : GameTest
     [Fact]
     public void FoundItemsLandInTheTrayAndBothPiecesOnTheLockEndTheLevel()
     {
-        StartInLock();
+        StartAt(6);
         FindAll();
         Assert.Equal("Cell0", Parent("Oiler"));
         Assert.Equal("Well done!", Find.TextPanel.GetComponent<TextPanelWorker>().messageText.text);
@@ -56,7 +47,7 @@ public class InventoryTests : GameTest
     [Fact]
     public void TheTrayWaitsForTheFindsAndAPieceDroppedOffItsPlaceGoesBack()
     {
-        StartInLock();
+        StartAt(6);
         Play("drag key_silver KeyHole", "wait 2");
         Assert.Equal("Cell1", Parent("key_silver"));
 
@@ -72,7 +63,7 @@ public class InventoryTests : GameTest
     [Fact]
     public void GenerateBuildsTheItemsOfTheLevelsXmlUnderTheCanvas()
     {
-        StartInLock();
+        StartAt(6);
         GenerationItems generator = Object.FindObjectOfType<GenerationItems>();
         MethodInfo generate = typeof(GenerationItems).GetMethods()
             .Single(method => method.GetCustomAttribute<ContextMenu>() != null && method.GetCustomAttribute<ContextMenu>().menuItem == "Generate");

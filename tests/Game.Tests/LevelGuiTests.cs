@@ -52,23 +52,19 @@ public class LevelGuiTests : GameTest
     public void TheHintBlockIsShorterWithTheFastHintInADebugBuildAndOnTheBonusDay(string feature, int timeout)
     {
         Start();
-        if (feature == "debug") Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", "1");
-        try
-        {
-            if (feature == "FeatureFastHint") AppController.Instance.hdoPlayer.FeatureFastHint = true;
-            if (feature == "HintBonusDay") AppController.Instance.IsDayEndedForHintBonus = false;
-            Play("wait 16", "click Hint", "wait 0.1");
-            Assert.Equal(timeout, Buttons.timeout);
-            // A tap while blocked offers nothing to a fast hint owner, the fast hint in a debug
-            // build, and on the bonus day the instant hint bonus, once per install.
-            Play("click Hint", "wait 0.5");
-            Assert.Equal(feature == "debug", Buttons.DialogGO.activeSelf);
-            Assert.Equal(feature == "HintBonusDay", Active("InstantHintBonusDialog"));
-            if (feature != "HintBonusDay") return;
-            Play("click CloseBonusButton", "wait 0.1", "click Hint", "wait 0.1");
-            Assert.False(Active("InstantHintBonusDialog"));
-        }
-        finally { Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", null); }
+        if (feature == "debug") Setting("UNITY_DEBUG_BUILD", "1");
+        if (feature == "FeatureFastHint") AppController.Instance.hdoPlayer.FeatureFastHint = true;
+        if (feature == "HintBonusDay") AppController.Instance.IsDayEndedForHintBonus = false;
+        Play("wait 16", "click Hint", "wait 0.1");
+        Assert.Equal(timeout, Buttons.timeout);
+        // A tap while blocked offers nothing to a fast hint owner, the fast hint in a debug
+        // build, and on the bonus day the instant hint bonus, once per install.
+        Play("click Hint", "wait 0.5");
+        Assert.Equal(feature == "debug", Buttons.DialogGO.activeSelf);
+        Assert.Equal(feature == "HintBonusDay", Active("InstantHintBonusDialog"));
+        if (feature != "HintBonusDay") return;
+        Play("click CloseBonusButton", "wait 0.1", "click Hint", "wait 0.1");
+        Assert.False(Active("InstantHintBonusDialog"));
     }
 
     [Fact]
@@ -77,7 +73,7 @@ public class LevelGuiTests : GameTest
         Start();
         PlayerPrefs.SetInt(HdoPlayer.FeatureId_PreviewHint, 1);
         Play("wait 16", "click ScopeButton");
-        TaskObjectScript word = GameLogicFind.Instance.TextPanel.GetComponentsInChildren<TaskObjectScript>().First(w => w.name != "Key");
+        TaskObjectScript word = GameLogicFind.Instance.TextPanel.GetComponentsInChildren<TaskObjectScript>().First(w => w.name != "Key" && w.Count == 1);
         Assert.All(GameLogicFind.Instance.TextPanel.GetComponentsInChildren<Button>(), b => Assert.True(b.interactable));
 
         Play("click TextPanel/" + word.name);
@@ -144,7 +140,8 @@ public class LevelGuiTests : GameTest
         Play("click MenuButton", "wait 0.1");
         Assert.True(Active("PhotoHintInfoTab"));
         Assert.False(GameObject.Find("LevelCanvas").GetComponent<CanvasGroup>().blocksRaycasts);
-        Play("click ScopeButton", "click TextPanel/Lamp", "wait 1.1");
+        string word = GameObject.Find("TextPanel").GetComponentInChildren<TaskObjectScript>().name;
+        Play("click ScopeButton", "click TextPanel/" + word, "wait 1.1");
         Assert.True(Buttons.photoHintBG.activeSelf);
         Assert.Equal(3, AppController.Instance.hdoPlayer.FeaturePreviewHint);   // free in the tutorial
         Assert.False(Active("SecondPhotoHintInfoTab"));
@@ -163,30 +160,33 @@ public class LevelGuiTests : GameTest
     [Fact]
     public void OnA4To3ScreenTheBarTheSideMenuAndThePhotoFitAndTapsPassTheCobwebsClearPixels()
     {
-        Environment.SetEnvironmentVariable("UNITY_SCREEN", "1024x768");
-        try
+        Setting("UNITY_SCREEN", "1024x768");
+        Start();
+        Play("wait 16");
+        // 2.4 inches high: the bar takes 19 % of the 600 units of height, its buttons 20 %.
+        Assert.Equal(120f, Size("MenuButton").y, 2);
+        Assert.Equal(0.19f, GameObject.Find("LevelPanel").GetComponent<RectTransform>().anchorMin.y, 3);
+        Assert.Equal(Size("MenuButton").x, Size("TimeJump").x, 2);   // the side menu's squares, stacked
+        Assert.Equal(2 * Size("TimeJump").y, GameObject.Find("TimeJump").GetComponent<RectTransform>().anchoredPosition.y, 2);
+        string word = GameObject.Find("TextPanel").GetComponentInChildren<TaskObjectScript>().name;
+        Play("click ScopeButton", "click TextPanel/" + word, "wait 0.1");
+        Assert.Equal(150f, Size("TopBorder").y, 2);
+        Play("click PhotoHintClose");
+        // The cobweb lies over the Clock, whose word may be the one waiting for a free cell.
+        GameObject clock = GameObject.Find("Items/Clock");
+        if (!GameLogicFind.Instance.activeItems.Contains(clock))
         {
-            Start();
-            Play("wait 16");
-            // 2.4 inches high: the bar takes 19 % of the 600 units of height, its buttons 20 %.
-            Assert.Equal(120f, Size("MenuButton").y, 2);
-            Assert.Equal(0.19f, GameObject.Find("LevelPanel").GetComponent<RectTransform>().anchorMin.y, 3);
-            Assert.Equal(Size("MenuButton").x, Size("TimeJump").x, 2);   // the side menu's squares, stacked
-            Assert.Equal(2 * Size("TimeJump").y, GameObject.Find("TimeJump").GetComponent<RectTransform>().anchoredPosition.y, 2);
-            string word = GameObject.Find("TextPanel").GetComponentInChildren<TaskObjectScript>().name;
-            Play("click ScopeButton", "click TextPanel/" + word, "wait 0.1");
-            Assert.Equal(150f, Size("TopBorder").y, 2);
-            Play("click PhotoHintClose");
-            GameObject clock = GameObject.Find("Items/Clock");
-            Vector3[] corners = new Vector3[4];
-            clock.GetComponent<RectTransform>().GetWorldCorners(corners);
-            Play(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", corners[1].x + 5, corners[1].y - 5));
-            Assert.DoesNotContain(clock, GameLogicFind.Instance.activeItems);
-
-            // The map's panorama fits its art to 768 of 1080 pixels and its buttons with it.
-            Play("key escape", "wait 3");
-            Assert.Equal(200f * 768 / 1080, Size("Level1Button").x, 1);
+            Tap(GameLogicFind.Instance.activeItems.First(item => item.name != "Candle"));
+            Play("wait 2");
         }
-        finally { Environment.SetEnvironmentVariable("UNITY_SCREEN", null); }
+        Assert.Contains(clock, GameLogicFind.Instance.activeItems);
+        Vector3[] corners = new Vector3[4];
+        clock.GetComponent<RectTransform>().GetWorldCorners(corners);
+        Play(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", corners[1].x + 5, corners[1].y - 5));
+        Assert.DoesNotContain(clock, GameLogicFind.Instance.activeItems);
+
+        // The map's panorama fits its art to 768 of 1080 pixels and its buttons with it.
+        Play("key escape", "wait 3");
+        Assert.Equal(200f * 768 / 1080, Size("Level1Button").x, 1);
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using System.Threading.Tasks;
 using Firebase.RemoteConfig;
 using hdoplatform.domain;
@@ -96,55 +95,37 @@ public class LoadingTests : GameTest
     [Fact]
     public void RemoteSettingsAnswerFetchedValuesFallBackToDefaultsAndRefetchAfter15Hours()
     {
-        string remote = Path.GetTempFileName();
-        File.WriteAllText(remote, "feature_ScenesBetweenADs=3\nHintTimeout=\n");
-        Environment.SetEnvironmentVariable("FIREBASE_REMOTE_CONFIG", remote);
-        try
-        {
-            Start();
-            Assert.Equal("3", Tag(TAGsManager.feature_ScenesBetweenADs, "3"));
-            Assert.Equal("30", Tag(TAGsManager.feature_HintTimeout, "30"));
-            Assert.Equal("5", Tag(TAGsManager.feature_ScenesBetweenRateDialog, "5"));
-            Assert.Null(AppController.Instance.TAGsManager.getTAGsValue("no_such_tag"));
+        RemoteConfig("feature_ScenesBetweenADs=3\nHintTimeout=\n");
+        Start();
+        Assert.Equal("3", Tag(TAGsManager.feature_ScenesBetweenADs, "3"));
+        Assert.Equal("30", Tag(TAGsManager.feature_HintTimeout, "30"));
+        Assert.Equal("5", Tag(TAGsManager.feature_ScenesBetweenRateDialog, "5"));
+        Assert.Null(AppController.Instance.TAGsManager.getTAGsValue("no_such_tag"));
 
-            File.WriteAllText(remote, "feature_ScenesBetweenADs=4\n");
-            FetchedHoursAgo(14);
-            Assert.Equal("3", Tag(TAGsManager.feature_ScenesBetweenADs, "4"));
-            FetchedHoursAgo(16);
-            Assert.Equal("4", Tag(TAGsManager.feature_ScenesBetweenADs, "4"));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("FIREBASE_REMOTE_CONFIG", null);
-            File.Delete(remote);
-        }
+        RemoteConfig("feature_ScenesBetweenADs=4\n");
+        FetchedHoursAgo(14);
+        Assert.Equal("3", Tag(TAGsManager.feature_ScenesBetweenADs, "4"));
+        FetchedHoursAgo(16);
+        Assert.Equal("4", Tag(TAGsManager.feature_ScenesBetweenADs, "4"));
     }
 
     [Fact]
     public void TheSystemLanguagePicksTheStringsAndMissingKeysFallBack()
     {
-        Environment.SetEnvironmentVariable("UNITY_LANGUAGE", "Swedish");
-        try
-        {
-            Start();
-            Play("wait 5.5");
-            Assert.Equal("en", LanguageController.Instance.GetLanguage());
-            Assert.Equal("story_image_en", GameObject.Find("StoryImage").GetComponent<Image>().sprite.name);
-            Assert.Equal("Loading...", Text("StoryScreen/Message"));
-            Assert.Equal("Tap to continue", Text("TapText"));
-            Assert.Equal("no_such_key", LanguageController.Instance.GetString("no_such_key"));
+        Setting("UNITY_LANGUAGE", "Swedish");
+        Start();
+        Play("wait 5.5");
+        Assert.Equal("en", LanguageController.Instance.GetLanguage());
+        Assert.Equal("story_image_en", GameObject.Find("StoryImage").GetComponent<Image>().sprite.name);
+        Assert.Equal("Loading...", Text("StoryScreen/Message"));
+        Assert.Equal("Tap to continue", Text("TapText"));
+        Assert.Equal("no_such_key", LanguageController.Instance.GetString("no_such_key"));
 
-            Environment.SetEnvironmentVariable("UNITY_LANGUAGE", "Russian");
-            Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", "1");
-            Start();
-            Assert.Equal("ru", LanguageController.Instance.GetLanguage());
-            Assert.Equal("wrong key", LanguageController.Instance.GetString("Level0text"));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("UNITY_LANGUAGE", null);
-            Environment.SetEnvironmentVariable("UNITY_DEBUG_BUILD", null);
-        }
+        Setting("UNITY_LANGUAGE", "Russian");
+        Setting("UNITY_DEBUG_BUILD", "1");
+        Start();
+        Assert.Equal("ru", LanguageController.Instance.GetLanguage());
+        Assert.Equal("wrong key", LanguageController.Instance.GetString("Level0text"));
     }
 
     [Fact]
@@ -161,28 +142,10 @@ public class LoadingTests : GameTest
         Assert.True(ran);
     }
 
-    static string Text(string name)
-    {
-        return GameObject.Find(name).GetComponent<Text>().text;
-    }
-
     static IEnumerator Run(Action action)
     {
         action();
         yield break;
-    }
-
-    /// <summary>The TAG's value once it is the expected one, or after a second of frames.</summary>
-    static string Tag(string key, string expected)
-    {
-        string value = null;
-        for (int i = 0; i < 50 && value != expected; i++)
-        {
-            Host.Frame();
-            Thread.Sleep(20);
-            value = AppController.Instance.TAGsManager.getTAGsValue(key);
-        }
-        return value;
     }
 
     static void FetchedHoursAgo(double hours)

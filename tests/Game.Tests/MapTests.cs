@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using hdoplatform.domain;
 using UnityEngine;
 using UnityEngine.UI;

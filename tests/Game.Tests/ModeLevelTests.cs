@@ -1,5 +1,3 @@
-using System.Globalization;
-using System.IO;
 using System.Linq;
 using hdoplatform.domain;
 using UnityEngine;
@@ -9,23 +7,6 @@ using Xunit;
 /// <summary>The find-pairs (Garage, 3), puzzle (Mosaic, 4) and spot-the-difference (Kitchen, 5) levels.</summary>
 public class ModeLevelTests : GameTest
 {
-    /// <summary>Starts as a player whose last played level is level; the intro goes to it.</summary>
-    void StartAt(int level)
-    {
-        File.WriteAllText(prefsPath, "LastPlayedLevel\tint\t" + level + "\n");
-        Start();
-        Play("wait 16");
-        Assert.Equal(level, Scene);
-    }
-
-    void Tap(GameObject go)
-    {
-        Vector3[] corners = new Vector3[4];
-        go.GetComponent<RectTransform>().GetWorldCorners(corners);
-        Vector3 centre = (corners[0] + corners[2]) / 2f;
-        Play(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", centre.x, centre.y));
-    }
-
     static string Words(GameObject panel)
     {
         return string.Join(",", panel.GetComponentsInChildren<Text>().Select(t => t.text).OrderBy(t => t));

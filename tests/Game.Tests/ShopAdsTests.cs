@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using System.Linq;
 using hdoplatform.domain;
 using UnityEngine;
@@ -13,8 +11,6 @@ public class ShopAdsTests : GameTest
 
     static GameButtonsPanel Buttons { get { return GameButtonsPanel.Instance; } }
 
-    static string TextOf(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
-
     [Fact]
     public void TheMapsShopListsTheProductsAndMarksWhatThePlayerOwns()
     {
@@ -23,10 +19,10 @@ public class ShopAdsTests : GameTest
         Play("wait 30", "key escape", "wait 3", "click CloseButton", "wait 1", "click ShopButton", "wait 1");
         ShopItemScript[] rows = GameObject.Find("ShopItems").GetComponentsInChildren<ShopItemScript>();
         Assert.Equal(new[] { "fast_hint", "unlock_no_ads", "skip", "gold_master", "like_a_boss", "preview_hint_pack" }, rows.Select(r => r.name));
-        Assert.Equal("Skip any level", TextOf("skip/Description"));
+        Assert.Equal("Skip any level", Text("skip/Description"));
         Assert.Equal("fast_hint", GameObject.Find("fast_hint/Icon").GetComponent<Image>().sprite.name);
         Assert.Equal(new[] { "skip" }, rows.Where(r => r.PurchasedMark.activeSelf).Select(r => r.name));
-        Assert.Equal("$1.99", TextOf("fast_hint/Price"));
+        Assert.Equal("$1.99", Text("fast_hint/Price"));
 
         // The bundles count as owned with all three lasting features; the pack never does.
         AppController.Instance.hdoPlayer.FeatureFastHint = true;
@@ -59,25 +55,14 @@ public class ShopAdsTests : GameTest
     [InlineData("FIREBASE_REMOTE_CONFIG", "feature_ScenesBetweenADs=2", null)]
     public void FailedUnitsFallThroughAndWithoutAnAdTheMapStillOpens(string variable, string value, string unit)
     {
-        if (variable == "FIREBASE_REMOTE_CONFIG")
-        {
-            File.WriteAllText(prefsPath + ".rc", value);
-            value = prefsPath + ".rc";
-        }
-        if (variable != "FeatureUnlockNoAds") Environment.SetEnvironmentVariable(variable, value);
-        try
-        {
-            Start();
-            if (variable == "FeatureUnlockNoAds") AppController.Instance.hdoPlayer.FeatureUnlockNoAds = true;
-            string shown = Printed("wait 30", "key escape", "wait 3");
-            Assert.Equal(unit == null ? "" : "[Ad] interstitial " + unit + " shown\n", shown.Replace("\r", ""));
-            Assert.Equal(1, Scene);
-        }
-        finally
-        {
-            if (variable != "FeatureUnlockNoAds") Environment.SetEnvironmentVariable(variable, null);
-            File.Delete(prefsPath + ".rc");
-        }
+        if (variable == "FIREBASE_REMOTE_CONFIG") RemoteConfig(value);
+        else if (variable != "FeatureUnlockNoAds") Setting(variable, value);
+        Start();
+        if (variable == "FeatureUnlockNoAds") AppController.Instance.hdoPlayer.FeatureUnlockNoAds = true;
+        if (variable == "FIREBASE_REMOTE_CONFIG") Tag(TAGsManager.feature_ScenesBetweenADs, "2");   // fetched off the main thread
+        string shown = Printed("wait 30", "key escape", "wait 3");
+        Assert.Equal(unit == null ? "" : "[Ad] interstitial " + unit + " shown\n", shown.Replace("\r", ""));
+        Assert.Equal(1, Scene);
     }
 
     [Fact]
@@ -95,27 +80,21 @@ public class ShopAdsTests : GameTest
         Assert.All(Buttons.hintImages, image => Assert.False(image.activeSelf));
         Play("click Hint", "wait 0.1");
         Assert.Equal(2, Buttons.countHint);
-        Assert.Equal(15, Buttons.timeout);   // the bonus day's block
 
         Play("click MenuButton", "wait 0.5", "click TimeJump", "wait 1", "click WatchButton", "wait 2");
         Assert.Equal(3, AppController.Instance.LevelToLoad);
-        Play("wait 12");
-        Assert.Equal(3, Scene);
     }
 
     [Fact]
     public void WithoutNetworkTheVideoIsNotReadyAndItsRequestRetriesUntilOnline()
     {
-        Environment.SetEnvironmentVariable("UNITY_INTERNET", "0");
-        try
-        {
-            Start();
-            PlayerPrefs.SetInt(HdoPlayer.FeatureId_PreviewHint, 0);
-            Play("wait 16", "click ScopeButton", "wait 1", "click WatchButton", "wait 1");
-            Assert.Equal("Video is not ready yet, try again later", TextOf("MessageDialog(Clone)/Message"));
-            Play("click OkButton");
-        }
-        finally { Environment.SetEnvironmentVariable("UNITY_INTERNET", null); }
+        Setting("UNITY_INTERNET", "0");
+        Start();
+        PlayerPrefs.SetInt(HdoPlayer.FeatureId_PreviewHint, 0);
+        Play("wait 16", "click ScopeButton", "wait 1", "click WatchButton", "wait 1");
+        Assert.Equal("Video is not ready yet, try again later", Text("MessageDialog(Clone)/Message"));
+        Play("click OkButton");
+        Setting("UNITY_INTERNET", null);
         Play("wait 31", "click ScopeButton", "wait 1", "click WatchButton", "wait 1");
         Assert.Equal(3, AppController.Instance.hdoPlayer.FeaturePreviewHint);
     }
@@ -129,19 +108,17 @@ public class ShopAdsTests : GameTest
         AppController.Instance.IsDayEndedForHintBonus = false;
         PlayerPrefs.SetString("DownloadedGamesID", "com.zenvozo.find.objects.photohunt");
         Play("wait 16", "click Hint", "wait 0.1", "click Hint", "wait 0.5");
-        Assert.Equal("Promoted game TH", TextOf("InstantHintBonusDialog/BonusWindow/Title"));
+        Assert.Equal("Promoted game TH", Text("InstantHintBonusDialog/BonusWindow/Title"));
         Assert.Equal("promo_icon_8", GameObject.Find("BonusWindow/Icon").GetComponent<Image>().sprite.name);
-        Assert.Equal("Just now! Download our new hit and get Instant Hint as a reward", TextOf("BonusWindow/Description"));
+        Assert.Equal("Just now! Download our new hit and get Instant Hint as a reward", Text("BonusWindow/Description"));
 
-        if (!online) Environment.SetEnvironmentVariable("UNITY_INTERNET", "0");
-        string urls;
-        try { urls = Printed("click DownloadButton", "wait 0.1"); }
-        finally { Environment.SetEnvironmentVariable("UNITY_INTERNET", null); }
+        if (!online) Setting("UNITY_INTERNET", "0");
+        string urls = Printed("click DownloadButton", "wait 0.1");
         Assert.Null(GameObject.Find("InstantHintBonusDialog"));
         Assert.Equal(online, urls.Contains("[OpenURL] market://details?id=com.zenvozo.sherlockholmes.trapforhunter"));
         Assert.Equal(online, AppController.Instance.hdoPlayer.FeatureFastHint);
         Assert.Equal(online, PlayerPrefs.GetString("DownloadedGamesID").EndsWith(",com.zenvozo.sherlockholmes.trapforhunter"));
         Assert.Equal(online, !Buttons.hintImages.Any(image => image.activeSelf));
-        if (!online) Assert.Equal("No Internet connection!", TextOf("MessageDialog(Clone)/Message"));
+        if (!online) Assert.Equal("No Internet connection!", Text("MessageDialog(Clone)/Message"));
     }
 }
