@@ -133,31 +133,27 @@ namespace UnityEngine.UI
         /// <summary>0 when the content's left edge is at the view's left edge, 1 when its right edge is at the view's right edge.</summary>
         public float horizontalNormalizedPosition
         {
-            get
-            {
-                UpdateBounds();
-                float contentSize = m_ContentBounds.size.x;
-                float viewSize = m_ViewBounds.size.x;
-                if (contentSize <= viewSize || Mathf.Approximately(contentSize, viewSize))
-                    return (m_ViewBounds.min.x > m_ContentBounds.min.x) ? 1 : 0;
-                return (m_ViewBounds.min.x - m_ContentBounds.min.x) / (contentSize - viewSize);
-            }
+            get { return GetNormalizedPosition(0); }
             set { SetNormalizedPosition(value, 0); }
         }
 
         /// <summary>0 when the content's bottom edge is at the view's bottom edge, 1 when its top edge is at the view's top edge.</summary>
         public float verticalNormalizedPosition
         {
-            get
-            {
-                UpdateBounds();
-                float contentSize = m_ContentBounds.size.y;
-                float viewSize = m_ViewBounds.size.y;
-                if (contentSize <= viewSize || Mathf.Approximately(contentSize, viewSize))
-                    return (m_ViewBounds.min.y > m_ContentBounds.min.y) ? 1 : 0;
-                return (m_ViewBounds.min.y - m_ContentBounds.min.y) / (contentSize - viewSize);
-            }
+            get { return GetNormalizedPosition(1); }
             set { SetNormalizedPosition(value, 1); }
+        }
+
+        private float GetNormalizedPosition(int axis)
+        {
+            UpdateBounds();
+            float contentSize = axis == 0 ? m_ContentBounds.size.x : m_ContentBounds.size.y;
+            float viewSize = axis == 0 ? m_ViewBounds.size.x : m_ViewBounds.size.y;
+            float viewMin = axis == 0 ? m_ViewBounds.min.x : m_ViewBounds.min.y;
+            float contentMin = axis == 0 ? m_ContentBounds.min.x : m_ContentBounds.min.y;
+            if (contentSize <= viewSize || Mathf.Approximately(contentSize, viewSize))
+                return (viewMin > contentMin) ? 1 : 0;
+            return (viewMin - contentMin) / (contentSize - viewSize);
         }
 
         protected virtual void SetNormalizedPosition(float value, int axis)
