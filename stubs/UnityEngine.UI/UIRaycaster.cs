@@ -167,6 +167,9 @@ namespace UnityEngine.UI
             {
                 public Rect rect;       // the rect in its own space
                 public Vector3 point;   // the screen point in its own space
+                public Vector3 ray;     // the screen ray's direction (into the screen, +z) in its own space
+                public bool onPlane;    // whether the ray meets its rect's plane (not seen edge-on)
+                public Vector3 hit;     // where it does, in its own space
             }
 
             private readonly Vector3 m_Point;
@@ -201,9 +204,9 @@ namespace UnityEngine.UI
             {
                 Local l = LocalOf(rt);
                 Rect r = l.rect;
-                if (r.width <= 0f || r.height <= 0f)
+                if (r.width <= 0f || r.height <= 0f || !l.onPlane)
                     return false;
-                return l.point.x >= r.xMin && l.point.x < r.xMax && l.point.y >= r.yMin && l.point.y < r.yMax;
+                return l.hit.x >= r.xMin && l.hit.x < r.xMax && l.hit.y >= r.yMin && l.hit.y < r.yMax;
             }
 
             private Local LocalOf(Transform t)
@@ -213,11 +216,13 @@ namespace UnityEngine.UI
                     return l;
 
                 Vector3 inParent = m_Point;
+                Vector3 rayInParent = Vector3.forward;
                 Rect parentRect = new Rect(0f, 0f, 0f, 0f);
                 if (t.parent != null)
                 {
                     Local pl = LocalOf(t.parent);
                     inParent = pl.point;
+                    rayInParent = pl.ray;
                     if (t.parent is RectTransform)
                         parentRect = pl.rect;
                 }
@@ -247,12 +252,25 @@ namespace UnityEngine.UI
                                                 parentRect.y + parentRect.height * ay + anchored.y, anchored.z);
                 }
 
-                // Transform.InverseTransformPoint, one level.
-                Vector3 d = Quaternion.Inverse(t.localRotation) * (inParent - localPosition);
+                // Transform.InverseTransformPoint and InverseTransformVector, one level.
+                Quaternion inverse = Quaternion.Inverse(t.localRotation);
+                Vector3 d = inverse * (inParent - localPosition);
+                Vector3 v = inverse * rayInParent;
                 Vector3 s = t.localScale;
-                l.point = new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
+                l.point = InverseScale(d, s);
+                l.ray = InverseScale(v, s);
+                // As RectTransformUtility: the ray meets the plane of the rotated rect (its scale does not
+                // move that plane), and that point is taken into the rect's space.
+                l.onPlane = !Mathf.Approximately(v.z, 0f);
+                if (l.onPlane)
+                    l.hit = InverseScale(d - v * (d.z / v.z), s);
                 m_Locals[t] = l;
                 return l;
+            }
+
+            private static Vector3 InverseScale(Vector3 d, Vector3 s)
+            {
+                return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
             }
         }
 
