@@ -12,7 +12,8 @@ using UnityEngine.UI;
 /// The start: plays the Unity player's part for the game's scripts. It registers the build's
 /// scenes, loads scene 0, runs frames and turns typed commands (stdin, or the file given as the
 /// first argument) into input:
-///   click NAME | tap X Y | drag NAME TO (NAME or X Y) | key escape | wait SECONDS | show [NAME] | quit
+///   click NAME | tap X Y | drag NAME TO (NAME or X Y) | key escape | wait SECONDS | show [NAME] |
+///   menu NAME ITEM (the editor's context menu) | quit
 /// </summary>
 public static class Player
 {
@@ -35,7 +36,7 @@ public static class Player
         Host.Start();
     }
 
-    /// <summary>Runs one command; false on quit.</summary>
+    /// <summary>Runs one command; false once the game has quit (Application.Quit).</summary>
     public static bool Run(string line, TextWriter output)
     {
         string[] words = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
@@ -64,11 +65,14 @@ public static class Player
             case "show":
                 Show(words.Length > 1 ? string.Join(" ", words.Skip(1)) : null, output);
                 break;
+            case "menu":
+                ContextMenu(words[1], string.Join(" ", words.Skip(2)), output);
+                break;
             default:
                 output.WriteLine("unknown command: " + line);
                 break;
         }
-        return true;
+        return !Host.QuitRequested;
     }
 
     static float Number(string word)
@@ -114,6 +118,28 @@ public static class Player
         }
         Host.PointerUp(to.Value);
         Host.Frame();
+    }
+
+    /// <summary>The editor's context menu: runs the [ContextMenu(item)] method of NAME's components.</summary>
+    static void ContextMenu(string name, string item, TextWriter output)
+    {
+        GameObject go = GameObject.Find(name);
+        if (go == null)
+        {
+            output.WriteLine("no active object " + name);
+            return;
+        }
+        foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
+        {
+            foreach (System.Reflection.MethodInfo method in behaviour.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            {
+                UnityEngine.ContextMenu menu = (UnityEngine.ContextMenu)Attribute.GetCustomAttribute(method, typeof(UnityEngine.ContextMenu));
+                if (menu == null || menu.menuItem != item) continue;
+                method.Invoke(behaviour, null);
+                return;
+            }
+        }
+        output.WriteLine("no context menu item " + item + " on " + name);
     }
 
     /// <summary>Prints the active objects with their texts and sprite names; nothing is drawn.</summary>

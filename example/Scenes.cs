@@ -66,6 +66,7 @@ static partial class Scenes
         Build.Image(promoImage, "promo_default");
         CrossPromoManager crossPromo = promo.AddComponent<CrossPromoManager>();
         crossPromo.promoImage = promoImage;
+        Build.Button(promoImage, crossPromo.PressPromoButton);
         crossPromo.promoGraphics = new Sprite[5];
         for (int i = 0; i < 5; i++)
             crossPromo.promoGraphics[i] = Build.Art("promo_" + i, 1000, 560);

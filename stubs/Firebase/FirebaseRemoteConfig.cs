@@ -31,7 +31,7 @@ namespace Firebase.RemoteConfig
     /// <summary>
     /// Remote Config without a server: FetchAsync reads the "fetched" values from the file that the
     /// setting FIREBASE_REMOTE_CONFIG names (one key=value per line; no setting or no file means
-    /// nothing was fetched). ActivateFetched makes them active; GetValue answers the active value,
+    /// nothing was fetched; offline it fails). ActivateFetched makes them active; GetValue answers the active value,
     /// else the default from SetDefaults, else "". The game calls this from thread-pool
     /// continuations, so every access is locked. Cleared on Host.OnReset.
     /// </summary>
@@ -71,9 +71,12 @@ namespace Firebase.RemoteConfig
             lock (sync) { defaults = copy; }
         }
 
-        /// <summary>Reads the setting's file now; the returned task is already complete.</summary>
+        /// <summary>Reads the setting's file now; the returned task is already complete. With no
+        /// network (UNITY_INTERNET=0) the fetch fails and nothing is fetched.</summary>
         public static Task FetchAsync(TimeSpan cacheExpiration)
         {
+            if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable)
+                return Task.FromException(new Exception("Remote Config fetch failed: no network"));
             var values = new Dictionary<string, string>();
             string path = Environment.GetEnvironmentVariable("FIREBASE_REMOTE_CONFIG");
             if (!string.IsNullOrEmpty(path) && File.Exists(path))

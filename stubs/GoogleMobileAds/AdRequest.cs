@@ -18,7 +18,7 @@ namespace GoogleMobileAds.Api
                 Keywords = new List<string>();
             }
 
-            // Public here: the game reads their Count (internal in the published plugin; GAPS 2.3).
+            // Public here: the game reads their Count (internal in the published plugin).
             public List<string> TestDevices { get; private set; }
             public List<string> Keywords { get; private set; }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity host program itself (the player that loads scenes and runs frames); stub-only API, see CONTRACT / README.
+// Stand-in for the Unity host program itself (the player that loads scenes and runs frames); stub-only API that the example and the tests drive (README).
 using System;
 using System.Collections.Generic;
 
@@ -58,11 +58,11 @@ namespace UnityEngine
         /// <summary>One frame; Time.deltaTime = 1/60.</summary>
         public static void Frame() { Engine.Frame(); }
 
-        /// <summary>Runs frames until that many seconds of frames (1/60 s each) have passed.</summary>
+        /// <summary>Runs frames until that many seconds of frames (1/60 s each) have passed, or the game quits.</summary>
         public static void Run(float seconds)
         {
             int frames = (int)Math.Ceiling(seconds / Engine.FrameStep - 1e-4);
-            for (int i = 0; i < frames; i++) Frame();
+            for (int i = 0; i < frames && !QuitRequested; i++) Frame();
         }
 
         /// <summary>Next frame: mouse button 0 goes down at pos (GetMouseButtonDown(0), GetButtonDown("Fire1")).</summary>

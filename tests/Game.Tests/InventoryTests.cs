@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using hdoplatform.domain;
 using UnityEngine;
 using UnityEngine.UI;
@@ -64,10 +63,8 @@ public class InventoryTests : GameTest
     public void GenerateBuildsTheItemsOfTheLevelsXmlUnderTheCanvas()
     {
         StartAt(6);
+        Play("menu Generator Generate");
         GenerationItems generator = Object.FindObjectOfType<GenerationItems>();
-        MethodInfo generate = typeof(GenerationItems).GetMethods()
-            .Single(method => method.GetCustomAttribute<ContextMenu>() != null && method.GetCustomAttribute<ContextMenu>().menuItem == "Generate");
-        generate.Invoke(generator, null);
 
         Assert.Equal(new[] { "lock", "lock2", "keysilver" }, generator.items.Select(item => item.name));
         GameObject keysilver = generator.items[2];

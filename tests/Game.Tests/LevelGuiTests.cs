@@ -98,9 +98,11 @@ public class LevelGuiTests : GameTest
         Play("wait 0.5", "click Shop", "wait 1");
         Assert.Equal(new[] { "menuOpen", "menuClose" }, menu.triggers);
         Assert.Equal(6, Buttons.ShopGO.GetComponentsInChildren<ShopItemScript>().Length);
-        Play("click CloseShopButton", "wait 1", "click Shop", "wait 1", "click CloseShopButton", "wait 1");
+        Play("click CloseShopButton", "wait 1", "click Shop", "wait 1");
+        Assert.False(Buttons.ShopGO.activeSelf);   // closed, the menu lets the tap through
+        Play("click MenuButton", "wait 0.5", "click Shop", "wait 1", "click CloseShopButton", "wait 1");
         Assert.False(Buttons.ShopGO.activeSelf);
-        Play("click TimeJump", "wait 1");
+        Play("click MenuButton", "wait 0.5", "click TimeJump", "wait 1");
         Assert.Equal("Skip level", Title(Buttons.DialogGO));
 
         Play("click CloseOfferButton", "wait 1", "click ScopeButton", "key escape");
@@ -114,13 +116,14 @@ public class LevelGuiTests : GameTest
     {
         Start();
         AppController.Instance.hdoPlayer.FeatureSkip = true;
-        Play("wait 16", "click TimeJump", "wait 2.9");
+        Play("wait 16", "click MenuButton", "wait 0.5", "click TimeJump", "wait 2.9");
         Assert.Equal(2, Scene);
         Play("wait 0.2");
         Assert.Equal(3, AppController.Instance.LevelToLoad);
         Assert.True(Buttons.activityIndicator.activeSelf);
         Play("wait 12");
         Assert.Equal(3, Scene);
+        Assert.Equal(3, AppController.Instance.MaxPlayedLevel);   // Garage is open on the map
     }
 
     [Fact]
