@@ -111,8 +111,8 @@ public class MapTests : GameTest
         Play("click BackButton", "wait 1");
         Assert.Null(GameObject.Find("OptionsPanel"));
 
-        Printed("click ExitButton");
-        Assert.True(Host.QuitRequested);
+        Assert.Contains("[Quit]", Printed("click ExitButton"));
+        Assert.False(Player.Run("wait 1", output));   // the program stops reading commands
     }
 
     [Fact]
