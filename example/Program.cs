@@ -45,7 +45,7 @@ public static class Player
         {
             case "quit":
                 Application.Quit();
-                return false;
+                break;
             case "wait":
                 Host.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
@@ -80,14 +80,18 @@ public static class Player
         return float.Parse(word, CultureInfo.InvariantCulture);
     }
 
-    static Vector2? Centre(string name, TextWriter output)
+    /// <summary>The active object NAME, or null after saying there is none.</summary>
+    static GameObject Find(string name, TextWriter output)
     {
         GameObject go = GameObject.Find(name);
-        if (go == null)
-        {
-            output.WriteLine("no active object " + name);
-            return null;
-        }
+        if (go == null) output.WriteLine("no active object " + name);
+        return go;
+    }
+
+    static Vector2? Centre(string name, TextWriter output)
+    {
+        GameObject go = Find(name, output);
+        if (go == null) return null;
         RectTransform rect = go.GetComponent<RectTransform>();
         if (rect == null) return go.transform.position;
         Vector3[] corners = new Vector3[4];
@@ -123,12 +127,8 @@ public static class Player
     /// <summary>The editor's context menu: runs the [ContextMenu(item)] method of NAME's components.</summary>
     static void ContextMenu(string name, string item, TextWriter output)
     {
-        GameObject go = GameObject.Find(name);
-        if (go == null)
-        {
-            output.WriteLine("no active object " + name);
-            return;
-        }
+        GameObject go = Find(name, output);
+        if (go == null) return;
         foreach (MonoBehaviour behaviour in go.GetComponents<MonoBehaviour>())
         {
             foreach (System.Reflection.MethodInfo method in behaviour.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
@@ -149,9 +149,8 @@ public static class Player
         output.WriteLine("scene " + scene.buildIndex + " " + scene.name);
         if (name != null)
         {
-            GameObject go = GameObject.Find(name);
-            if (go == null) output.WriteLine("no active object " + name);
-            else Show(go.transform, 0, output);
+            GameObject go = Find(name, output);
+            if (go != null) Show(go.transform, 0, output);
             return;
         }
         foreach (GameObject root in Host.Roots())
