@@ -44,14 +44,15 @@ public class ADsManager: MonoBehaviour {
         rewardBasedVideo.OnAdLoaded += HandleRewardBasedVideoLoaded;
         // Called when an ad request failed to load.
         rewardBasedVideo.OnAdFailedToLoad += HandleRewardBasedVideoFailedToLoad;
-        // Called when an ad is shown.
-        rewardBasedVideo.OnAdOpening += HandleRewardBasedVideoOpened;
+        // Called when an ad is shown. This and the close handler touch the game's objects, so
+        // they run on the main thread: the SDK may raise its events on another one.
+        rewardBasedVideo.OnAdOpening += (sender, args) => UnityMainThreadDispatcher.Instance().Enqueue(() => HandleRewardBasedVideoOpened(sender, args));
         // Called when the ad starts to play.
         rewardBasedVideo.OnAdStarted += HandleRewardBasedVideoStarted;
         // Called when the user should be rewarded for watching a video.
         rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
         // Called when the ad is closed.
-        rewardBasedVideo.OnAdClosed += HandleRewardBasedVideoClosed;
+        rewardBasedVideo.OnAdClosed += (sender, args) => UnityMainThreadDispatcher.Instance().Enqueue(() => HandleRewardBasedVideoClosed(sender, args));
         // Called when the ad click caused the user to leave the application.
         rewardBasedVideo.OnAdLeavingApplication += HandleRewardBasedVideoLeftApplication;
 
@@ -475,9 +476,9 @@ public class ADsManager: MonoBehaviour {
 	public void HandleInterstitialLeftApplication(object sender, EventArgs args)
 	{
 		Debug.Log("TIMETRAP ADsManager : HandleInterstitialLeftApplication - Destroy ads");
-        // Leaving the app through an ad click loads the level right away, just as closing would.
-        AppController.Instance.helperCallbackLoadLevel();
-        CleanUpInterstitialAd();
+        // Leaving the app through an ad click loads the level from Update, as closing does; the
+        // cleanup there destroys the ad, so its later close loads nothing more.
+        isInterstitialClosed = true;
     }
 
     public void HandleRewardBasedVideoLoaded(object sender, EventArgs args)

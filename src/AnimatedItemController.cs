@@ -30,6 +30,7 @@ public class AnimatedItemController : MonoBehaviour
 
     private int currentKeypointIndex = 0;
     private int currentSpriteIndex = 0;
+    private Coroutine spriteCoroutine;
 
     private Vector3 startPosition = Vector3.zero;
 
@@ -37,6 +38,7 @@ public class AnimatedItemController : MonoBehaviour
     private Image thisImage;
     private Sprite firstSprite;
     private RectTransform thisRect;
+    private Vector2 startSize;
     private float kZoom = 1f;
     private float deviceHeight, deviceWidth;
     
@@ -57,7 +59,7 @@ public class AnimatedItemController : MonoBehaviour
             catch (Exception e)
             {
                 // A parse error is only logged; the lookups below then run on an empty document,
-                // so objectNode is null and CreateKeyPointList throws when it walks the children.
+                // so objectNode is null and CreateKeyPointList gives no keypoints.
                 Debug.LogError("In: " + xmlPath + " error: " + e.Message);
             }
 
@@ -82,6 +84,8 @@ public class AnimatedItemController : MonoBehaviour
         { 
             isPanorama = true;
         }
+        // The size before any zoom, which every fit scales from.
+        startSize = thisRect.sizeDelta;
         CalculateAspect();
         if (keypointsList.Count > 0 && isLooped)
         {
@@ -95,8 +99,7 @@ public class AnimatedItemController : MonoBehaviour
 
     private void Update()
     {
-        // A resolution change rescales again. The non-panorama branches multiply sizeDelta each
-        // time, so sizes compound across changes instead of resetting.
+        // A resolution change rescales again, from the size before any zoom.
         if (deviceHeight != Screen.height || deviceWidth != Screen.width)
         {
             CalculateAspect();
@@ -105,9 +108,15 @@ public class AnimatedItemController : MonoBehaviour
         // 0.
         if (animationSpritesList.Count > 0 && !isLooped && triggerActive)
         {
-            triggerActive = false;
+            // With keyframes too, the keypoint run below takes the same trigger.
+            triggerActive = keypointsList.Count > 0;
             currentSpriteIndex = 0;
-            StartCoroutine(AnimationCoroutine());
+            // A run still playing stops first, so only one chain advances the frame index.
+            if (spriteCoroutine != null)
+            {
+                StopCoroutine(spriteCoroutine);
+            }
+            spriteCoroutine = StartCoroutine(AnimationCoroutine());
         }
         if (keypointsList.Count > 0 && !isLooped && triggerActive)
         {
@@ -119,8 +128,8 @@ public class AnimatedItemController : MonoBehaviour
 
     /// <summary>
     /// Reads the zoom from the "BackgroundArt" object. The puzzle scene uses PuzzleResiser and
-    /// other scenes use LevelController. In panorama, sizeDelta is left alone and only kZoom is
-    /// multiplied, from 1, so it follows the art's zoom over all fits.
+    /// other scenes use LevelController, whose cummulativeZoom is the art's zoom over all fits. In
+    /// panorama, sizeDelta is left alone and only kZoom is taken.
     /// </summary>
     private void CalculateAspect()
     {
@@ -129,16 +138,16 @@ public class AnimatedItemController : MonoBehaviour
         if (GameLogicPuzzle.Instance != null && GameObject.Find("BackgroundArt") != null)
         {
             kZoom = GameObject.Find("BackgroundArt").GetComponent<PuzzleResiser>().kZoom;
-            thisRect.sizeDelta *= kZoom;
+            thisRect.sizeDelta = startSize * kZoom;
         }
         else if (!isPanorama && GameObject.Find("BackgroundArt") != null)
         {
-            kZoom = GameObject.Find("BackgroundArt").GetComponent<LevelController>().kZoom;
-            thisRect.sizeDelta *= kZoom;
+            kZoom = GameObject.Find("BackgroundArt").GetComponent<LevelController>().cummulativeZoom;
+            thisRect.sizeDelta = startSize * kZoom;
         }    
         else if (GameObject.Find("BackgroundArt") != null)
         {
-            kZoom *= GameObject.Find("BackgroundArt").GetComponent<LevelController>().kZoom;
+            kZoom = GameObject.Find("BackgroundArt").GetComponent<LevelController>().cummulativeZoom;
         }
     }
 
@@ -181,9 +190,7 @@ public class AnimatedItemController : MonoBehaviour
 
             if (attribute != null)
             {
-                // Rotation is parsed as an integer with the current culture, unlike the other
-                // fields.
-                rotate = int.Parse(attribute.Value);
+                rotate = float.Parse(attribute.Value, NumberStyles.Any, CultureInfo.InvariantCulture);
             }
             else
             {
@@ -239,9 +246,18 @@ public class AnimatedItemController : MonoBehaviour
             keypointList.Add(point);
         }
 
-        // Runs even when currentXmlNode is null, which throws; callers must pass a real node.
+        // No node (an unreadable file, or objectIndex past the last object) gives no keypoints.
+        if (currentXmlNode == null)
+        {
+            return keypointList;
+        }
         foreach (XmlNode xmlNode in currentXmlNode.ChildNodes)
         {
+            // Comments and text between the keys are not keypoints.
+            if (xmlNode.NodeType != XmlNodeType.Element)
+            {
+                continue;
+            }
             bool isFixed = false;
             string image = string.Empty;
             int counter = 0;
@@ -321,7 +337,7 @@ public class AnimatedItemController : MonoBehaviour
 
             if (attribute != null)
             {
-                rotate = int.Parse(attribute.Value);
+                rotate = float.Parse(attribute.Value, NumberStyles.Any, CultureInfo.InvariantCulture);
             }
             else
             {
@@ -451,12 +467,12 @@ public class AnimatedItemController : MonoBehaviour
             if (isLooped)
             {
                 currentSpriteIndex = 0;
-                StartCoroutine(AnimationCoroutine());
+                spriteCoroutine = StartCoroutine(AnimationCoroutine());
             }
         }
         else
         {
-            StartCoroutine(AnimationCoroutine());
+            spriteCoroutine = StartCoroutine(AnimationCoroutine());
         }
     }
 

@@ -29,13 +29,12 @@ public class CoverFlowScroll : MonoBehaviour {
 		for (int i = 0; i < buttonsArray.Length; i++)
 		{
 			// Each iteration overwrites the spacing with that button's width, so layout assumes
-			// equal widths. The start offset uses the last width and ignores
-			// spacingBetweenButtons.
+			// equal widths. The start offset uses the last width and the spacing.
 			distanceBetweenButtons = (int)buttonsArray[i].GetComponent<RectTransform>().sizeDelta.x;
 			buttonsArray[i].GetComponent<RectTransform>().anchoredPosition = new Vector2(0 + (distanceBetweenButtons + spacingBetweenButtons) * i, 0);
 		}
 
-		scrollPanel.anchoredPosition = new Vector2(startButtonIndex  * -distanceBetweenButtons, 0);
+		scrollPanel.anchoredPosition = new Vector2(startButtonIndex  * -(distanceBetweenButtons + spacingBetweenButtons), 0);
 	}
 
 

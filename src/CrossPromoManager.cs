@@ -131,11 +131,14 @@ public class CrossPromoManager : MonoBehaviour
 	public bool GetPackageID()
 	{
 		
-		if (!PlayerPrefs.HasKey("TimeFromLastPromo"))
+		// The time is kept in the invariant culture, so a change of the device's language or
+		// region between sessions reads it back alike.
+		DateTime timeFromLastPromo;
+		if (!PlayerPrefs.HasKey("TimeFromLastPromo") || !DateTime.TryParse(PlayerPrefs.GetString("TimeFromLastPromo"), CultureInfo.InvariantCulture, DateTimeStyles.None, out timeFromLastPromo))
 		{
-			// The first run starts the clock at now, so the hours-since-last-promo test starts
-			// from zero.
-			PlayerPrefs.SetString ("TimeFromLastPromo", DateTime.Now.ToString ());	
+			// The first run, or a time saved in another culture's format, starts the clock at
+			// now, so the hours-since-last-promo test starts from zero.
+			PlayerPrefs.SetString ("TimeFromLastPromo", DateTime.Now.ToString (CultureInfo.InvariantCulture));	
 		}
 
 		if (AppController.Instance.SessionCount >= int.Parse(AppController.Instance.TAGsManager.getTAGsValue(TAGsManager.promo_startPromoSessionCount)) || isMainMenu)
@@ -146,7 +149,7 @@ public class CrossPromoManager : MonoBehaviour
 			// session up to the start count passes, and with the outer test that means only the
 			// session equal to the start count reaches here.
 			if (PlayerPrefs.GetInt("SessionsFromLastPromo") >= int.Parse(AppController.Instance.TAGsManager.getTAGsValue(TAGsManager.promo_sessionsBetweenPromo)) ||
-				(float)DateTime.Now.Subtract (DateTime.Parse (PlayerPrefs.GetString ("TimeFromLastPromo"))).TotalHours >= float.Parse (AppController.Instance.TAGsManager.getTAGsValue (TAGsManager.promo_timeBetweenPromo), NumberStyles.Any, CultureInfo.InvariantCulture) || AppController.Instance.SessionCount <= int.Parse(AppController.Instance.TAGsManager.getTAGsValue(TAGsManager.promo_startPromoSessionCount)) || isMainMenu)
+				(float)DateTime.Now.Subtract (DateTime.Parse (PlayerPrefs.GetString ("TimeFromLastPromo"), CultureInfo.InvariantCulture)).TotalHours >= float.Parse (AppController.Instance.TAGsManager.getTAGsValue (TAGsManager.promo_timeBetweenPromo), NumberStyles.Any, CultureInfo.InvariantCulture) || AppController.Instance.SessionCount <= int.Parse(AppController.Instance.TAGsManager.getTAGsValue(TAGsManager.promo_startPromoSessionCount)) || isMainMenu)
             {
 				// Both "," and ";" separate IDs. After ArrangeIDs, games already opened come last,
 				// in the order they were opened.
@@ -203,7 +206,7 @@ public class CrossPromoManager : MonoBehaviour
             else
             {
 				Debug.Log(PlayerPrefs.GetInt("SessionsFromLastPromo") + " = SessionsFromLastPromo ? promo_sessionsBetweenPromo = " + int.Parse(AppController.Instance.TAGsManager.getTAGsValue(TAGsManager.promo_sessionsBetweenPromo)));
-				Debug.Log((float)DateTime.Now.Subtract (DateTime.Parse (PlayerPrefs.GetString ("TimeFromLastPromo"))).TotalHours + " = TimeFromLastPromo ? promo_timeBetweenPromo = " + float.Parse (AppController.Instance.TAGsManager.getTAGsValue (TAGsManager.promo_timeBetweenPromo), NumberStyles.Any, CultureInfo.InvariantCulture));
+				Debug.Log((float)DateTime.Now.Subtract (DateTime.Parse (PlayerPrefs.GetString ("TimeFromLastPromo"), CultureInfo.InvariantCulture)).TotalHours + " = TimeFromLastPromo ? promo_timeBetweenPromo = " + float.Parse (AppController.Instance.TAGsManager.getTAGsValue (TAGsManager.promo_timeBetweenPromo), NumberStyles.Any, CultureInfo.InvariantCulture));
 				// Only sessions with no promo add to the gap counter; ResetPromoTimer sets it back
 				// to 0.
 				PlayerPrefs.SetInt("SessionsFromLastPromo", PlayerPrefs.GetInt("SessionsFromLastPromo") + 1);
@@ -251,7 +254,7 @@ public class CrossPromoManager : MonoBehaviour
 
     private void ResetPromoTimer()
     {
-		PlayerPrefs.SetString ("TimeFromLastPromo", DateTime.Now.ToString ());
+		PlayerPrefs.SetString ("TimeFromLastPromo", DateTime.Now.ToString (CultureInfo.InvariantCulture));
 		PlayerPrefs.SetInt("SessionsFromLastPromo", 0);
 	}
 
@@ -261,24 +264,27 @@ public class CrossPromoManager : MonoBehaviour
 	/// </summary>
 	public bool IsAppInstalled(string bundleID)
 	{
-		AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
-		
-		Debug.Log(" ********LaunchOtherApp ");
-		AndroidJavaObject launchIntent = null;
-		try
+		// The Java handles are released at once, not left to the finalizer.
+		using (AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+		using (AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity"))
+		using (AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager"))
 		{
-			launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage",bundleID);
-		}
-		catch (Exception ex)
-		{
-			Debug.Log("exception" + ex.Message);
-		}
-		if (launchIntent == null)
-			return false;
-		else
+			
+			Debug.Log(" ********LaunchOtherApp ");
+			AndroidJavaObject launchIntent = null;
+			try
+			{
+				launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage",bundleID);
+			}
+			catch (Exception ex)
+			{
+				Debug.Log("exception" + ex.Message);
+			}
+			if (launchIntent == null)
+				return false;
+			launchIntent.Dispose();
 			return true;
+		}
 	}
 
 	void SetupPromoGraphics()

@@ -157,8 +157,8 @@ public class GUIHelper
 		// never goes below minFont, so very long text can still overflow.
 		int fontSize = maxFont;
 
-		// A temporary "Temp" object carries the Text used for measuring; the font comes from the
-		// app's default font resource.
+		// A temporary "Temp" object, destroyed once measured, carries the Text used for measuring;
+		// the font comes from the app's default font resource.
 		GameObject go = new GameObject("Temp");
 		Text text = go.AddComponent<Text>();
 		text.font = Resources.Load<Font>(hdoplatform.domain.AppController.Instance.GUIParams.TextParams.DefaultFont);
@@ -178,6 +178,7 @@ public class GUIHelper
 			textHeight = text.preferredHeight;
 		}
 
+		GameObject.Destroy(go);
 		return fontSize;
 	}
 }

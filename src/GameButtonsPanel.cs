@@ -608,7 +608,7 @@ public class GameButtonsPanel : MonoBehaviour
 		{
 			if(hintedObject)
 			{
-				hintedObject.GetComponent<PickItem>().lassoGO = tmpOval;
+				hintedObject.GetComponent<PickItem>().lassoGO = null;
 				hintedObject = null;
 			}
 			Destroy(tmpOval);

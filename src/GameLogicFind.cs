@@ -338,8 +338,8 @@ public class GameLogicFind : MonoBehaviour
 			{
 				if (item == null)
 				{
-					// Stops at the first null entry, so key items after it are not enabled.
-					break;
+					// A found and destroyed entry is skipped, so key items after it are enabled too.
+					continue;
 				}
 
 				if (item.tag == "key")

@@ -203,8 +203,7 @@ public class GameLogicFindPair : MonoBehaviour
 		{
 			AddRandomItemsToSelectedItems(ItemsToFind - needItems.Count());
 		}
-		// Must run before needItems are added, or items only in needItems but not yet in
-		// selectedItems would be switched off.
+		// Runs before needItems are added; RemoveInactiveItems keeps them on.
 		RemoveInactiveItems(0);
 		selectedItems.AddRange(needItems);
 		// Names are taken before shuffling and before ActivateSelectedItems empties selectedItems,
@@ -215,14 +214,14 @@ public class GameLogicFindPair : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Recursive walk that hides and removes every item not selected; index is stepped back after a
-	/// removal so the shifted next item is not skipped.
+	/// Recursive walk that hides and removes every item neither selected nor needed; index is
+	/// stepped back after a removal so the shifted next item is not skipped.
 	/// </summary>
 	private void RemoveInactiveItems(int index)
 	{
 		if (index < allActiveItems.Count)
 		{
-			if (!selectedItems.Contains(allActiveItems[index]))
+			if (!selectedItems.Contains(allActiveItems[index]) && !needItems.Contains(allActiveItems[index]))
 			{
 				allActiveItems[index].SetActive(false);
 				allActiveItems.Remove(allActiveItems[index]);
@@ -323,8 +322,8 @@ public class GameLogicFindPair : MonoBehaviour
 		{
 			isEndGame = true;
 		}
-		// Runs once; stops at the first null entry in needItems, so keys after it are never
-		// enabled.
+		// Runs once; skips null entries in needItems (items found and destroyed), so keys after
+		// them are enabled too.
 		if (isNullItems && !isCheckNull)
 		{
 			foreach (GameObject gameObject in needItems)
@@ -337,7 +336,7 @@ public class GameLogicFindPair : MonoBehaviour
 					}
 					continue;
 				}
-				break;
+				continue;
 			}
 			isCheckNull = true;
 		}

@@ -386,24 +386,28 @@ public class HintBonusPanelManager : MonoBehaviour
 	/// </summary>
 	public bool IsAppInstalled(string bundleID)
 	{
-		AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
-		AndroidJavaObject launchIntent = null;
-		try
+		// The Java handles are released at once, not left to the finalizer.
+		using (AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+		using (AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity"))
+		using (AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager"))
 		{
-			launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
+			AndroidJavaObject launchIntent = null;
+			try
+			{
+				launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", bundleID);
+			}
+			catch (System.Exception ex)
+			{
+				Debug.Log("exception" + ex.Message);
+			}
+
+
+			if (launchIntent == null)
+				return false;
+
+			launchIntent.Dispose();
+			return true;
 		}
-		catch (System.Exception ex)
-		{
-			Debug.Log("exception" + ex.Message);
-		}
-
-
-		if (launchIntent == null)
-			return false;
-
-		return true;
 	}
 	/// <summary>
 	/// Used on the end screen: moves on to AppController's LevelToLoad and then removes the dialog.

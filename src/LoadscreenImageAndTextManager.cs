@@ -258,9 +258,10 @@ public class LoadscreenImageAndTextManager : MonoBehaviour
         if (!currentKeypoint.isFixed)
         {
             // A finished non-fixed keypoint asks the parent to advance every element, keeping them
-            // in step. The pending tap is consumed after the end of the frame.
+            // in step. The advance this element gets back from the parent's next Update is
+            // consumed here, after that Update.
             thisRect.parent.GetComponent<LoadSceneAnimationController>().moveNext = true;
-            yield return new WaitForEndOfFrame();
+            yield return null;
             if (tryToIncreaseIndex > 0)
             {
                 tryToIncreaseIndex--;

@@ -28,11 +28,11 @@ public class MenuButtons : MonoBehaviour {
 
 		AppController.Instance.AudioManager.PlayMenuButton();
 
-		// Each panel open bumps the counter, and from the fifth open onward every level is
-		// unlocked.
+		// Each panel open bumps the counter, and in a debug build every level is unlocked from
+		// the fifth open onward.
 		AppController.Instance.trickCounter++;
 
-		if (AppController.Instance.trickCounter >= 5) {
+		if (AppController.Instance.trickCounter >= 5 && AppController.isDebugBuild) {
 			HdoUtils.HdoDebugWarning("All levels are opened now");
 			AppController.Instance.OpenAllLevels = true;
 		}

@@ -20,15 +20,18 @@ public class PanelFadeAnimationScript : MonoBehaviour {
         // start scale of panel is 30%, it grows to full size when openPanel is set
         // if its a child of another faded panel then no scaling needed
 
-        this.gameObject.GetComponentsInChildren<RectTransform>(true)[1].localScale = new Vector3(0.3f,0.3f,0.3f);
-        this.SetAlphaStartValue();
-
         // Counts this script too, so a count above 1 means a faded ancestor already handles the
         // scaling.
         if( this.gameObject.GetComponentsInParent<PanelFadeAnimationScript>().Length > 1)
         {
             this.applyScaling = false;
         }
+
+        if (this.applyScaling)
+        {
+            this.gameObject.GetComponentsInChildren<RectTransform>(true)[1].localScale = new Vector3(0.3f,0.3f,0.3f);
+        }
+        this.SetAlphaStartValue();
     }
 
     void Update(){
@@ -87,9 +90,13 @@ public class PanelFadeAnimationScript : MonoBehaviour {
     private IEnumerator OpenCoroutine()
     {
         // The panel is scaled from 0.3 to 1 in steps of 0.05, about 15 frames, so the speed
-        // depends on the frame rate; applyScaling is not checked here.
+        // depends on the frame rate; a panel inside a faded panel is not scaled.
         yield return new WaitForEndOfFrame();
         this.openPanel = false;
+        if (!this.applyScaling)
+        {
+            yield break;
+        }
 
         RectTransform panelRectTransform = this.gameObject.GetComponentsInChildren<RectTransform>(true)[1];
         Debug.Log(panelRectTransform.name);
@@ -139,7 +146,10 @@ public class PanelFadeAnimationScript : MonoBehaviour {
         }
 
         // Shrinks the panel back to 30% so the next open grows from the same size.
-        this.gameObject.GetComponentsInChildren<RectTransform>(true)[1].localScale = new Vector3(0.3f, 0.3f, 0.3f);
+        if (this.applyScaling)
+        {
+            this.gameObject.GetComponentsInChildren<RectTransform>(true)[1].localScale = new Vector3(0.3f, 0.3f, 0.3f);
+        }
     }
 
 }

@@ -52,14 +52,18 @@ public class PanoramaScrollingManager : MonoBehaviour
 		
 		distance = new float[buttonsArray.Count];
 		
-		// Null entries are skipped, so start lists fall out of step with buttonsArray when a slot
-		// is empty.
+		// An empty slot gets zero entries, so the start lists stay in step with buttonsArray.
 		for (int i = 0; i < buttonsArray.Count; i++)
 		{
 			if (buttonsArray[i] != null)
 			{
 				buttonsStartPosition.Add(buttonsArray[i].GetComponent<RectTransform>().anchoredPosition);
 				sizeStartValue.Add(buttonsArray[i].GetComponent<RectTransform>().sizeDelta);
+			}
+			else
+			{
+				buttonsStartPosition.Add(Vector2.zero);
+				sizeStartValue.Add(Vector2.zero);
 			}
 		}
 	}

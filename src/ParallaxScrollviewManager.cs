@@ -53,18 +53,29 @@ public class ParallaxScrollviewManager : MonoBehaviour
 	{
 		foreach (var item in buttonsArray)
 		{
+			// Empty slots are left for the loop below.
+			if (item == null)
+			{
+				continue;
+			}
 			// Spreads start x by speed so the layer lines up with the main panel when the panel is
 			// at x = 0; for example x = 100 becomes 165.
 			item.GetComponent<RectTransform>().anchoredPosition = new Vector2(item.GetComponent<RectTransform>().anchoredPosition.x + item.GetComponent<RectTransform>().anchoredPosition.x * (speed - 1f),
 				item.GetComponent<RectTransform>().anchoredPosition.y);
 		}
 		
+		// An empty slot gets zero entries, so the start lists stay in step with buttonsArray.
 		for (int i = 0; i < buttonsArray.Count; i++)
 		{
 			if (buttonsArray[i] != null)
 			{
 				buttonsStartPosition.Add(buttonsArray[i].GetComponent<RectTransform>().anchoredPosition);
 				sizeStartValue.Add(buttonsArray[i].GetComponent<RectTransform>().sizeDelta);
+			}
+			else
+			{
+				buttonsStartPosition.Add(Vector2.zero);
+				sizeStartValue.Add(Vector2.zero);
 			}
 		}
 	}

@@ -467,9 +467,8 @@ public class PickItem : MonoBehaviour
             }
             else
             {
-                // The index comes from this item's own pointNum, which is never changed from 0
-                // here; the slot used comes from the shared counter.
-                gameObject.GetComponent<TransNeedEl>().index = pointNum;
+                // The index is the slot the item goes to, from the shared counter.
+                gameObject.GetComponent<TransNeedEl>().index = GameLogicFind.Instance.pointNum;
                 StartCoroutine(ItemBackToUI(GameLogicFind.Instance.pointNum));
                 GameLogicFind.Instance.pointNum++;
             }

@@ -48,11 +48,10 @@ public class PremenuManager : MonoBehaviour
 	{
         if (Input.GetButtonDown ("Fire1")) 
 		{
-			 if(readyToSkip)
+			 // Only the first tap or the timeout starts the load.
+			 if(readyToSkip && !press)
 			 {
 				 press = true;
-				 // Every tap starts another load, so both a tap and the 5 second timeout can call
-				 // MoveToLevel.
 				 StartCoroutine(LoadNextScene());
 			 }
 		}
@@ -95,7 +94,11 @@ public class PremenuManager : MonoBehaviour
 	{
 		yield return new WaitForSeconds(5f);
 
-		StartCoroutine(LoadNextScene());
+		if (!press)
+		{
+			press = true;
+			StartCoroutine(LoadNextScene());
+		}
 	}
 
 	IEnumerator MoveToCenter()
@@ -107,7 +110,7 @@ public class PremenuManager : MonoBehaviour
 		alpha = 1;
 		
 		// Fades the background out over about one second, then fades the image in until alpha
-		// reaches 2; a tap stops either loop.
+		// reaches 2; a tap or the timeout's load stops either loop.
 		while (!press && backgroundI.color.a > 0)
 		{
 			if (alpha > 0)

@@ -71,8 +71,9 @@ public class PuzzlePick : MonoBehaviour
                 AppController.Instance.AudioManager.PlayRotate();
             }
 
-            StartCoroutine(MoveRotate());
+            // Set before the turn starts: a turn that ends without yielding clears it at once.
             pushButton = true;
+            StartCoroutine(MoveRotate());
         }
     }
 

@@ -59,9 +59,8 @@ public class RepositoryCatcher : MonoBehaviour
 				sec = 0;
 				min++;
 			}
-			// Shows mm:ss. sec is a float, so "00" rounds it: 59.6 s shows as "60" until the
-			// minute rolls over.
-			time.text = min.ToString("00") + ":" + sec.ToString("00");
+			// Shows mm:ss, the seconds rounded down, so 59.6 s shows as "59".
+			time.text = min.ToString("00") + ":" + Mathf.FloorToInt(sec).ToString("00");
 		}
 	}
 
@@ -112,7 +111,7 @@ public class RepositoryCatcher : MonoBehaviour
 	IEnumerator LockFadeOut(GameObject curLock)
 	{
 		Image lockImage = curLock.GetComponent<Image>();
-		while (lockImage.color.a > 1)
+		while (lockImage.color.a > 0)
 		{
 			lockImage.color = new Color(1, 1, 1, lockImage.color.a - 0.05f);
 			yield return new WaitForEndOfFrame();

@@ -30,7 +30,7 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
             Debug.Log("Loadscreen Scene Setup");
 
             // The "location" list in gamemap is offset by 2 from LevelToLoad; a LevelToLoad below
-            // 2 gives a negative index and no node.
+            // 2, or past the last location, gives no node and no script.
             int locationsIndex = AppController.Instance.LevelToLoad - 2;
             
             TextAsset gamemapAsset = (TextAsset)Resources.Load("Images/Map/gamemap", typeof(TextAsset));
@@ -50,6 +50,7 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
                 }
                 XmlNodeList locationNodes = doc.GetElementsByTagName("location");
                 XmlNode nameNode = locationNodes[locationsIndex];
+                if (null != nameNode)
                 {
                     XmlAttribute attr = nameNode.Attributes["script"];
                     if (null != attr)
@@ -489,6 +490,11 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
                 XmlNodeList frameNodes = doc.GetElementsByTagName("Frame");
                 foreach (XmlNode node in frameNodes)
                 {
+                    // A Frame needs both attributes, so frames and delays stay in step.
+                    if (null == node.Attributes["FrameName"] || null == node.Attributes["FrameDelay"])
+                    {
+                        continue;
+                    }
                     attr = node.Attributes["FrameName"];
                     if (null != attr)
                     {
@@ -497,8 +503,6 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
                     attr = node.Attributes["FrameDelay"];
                     if (null != attr)
                     {
-                        // Frames and delays are filled separately, so a Frame without a FrameDelay
-                        // shifts every later delay against its frame.
                         delays.Add(int.Parse(attr.Value));
                     }
                 }
@@ -591,6 +595,11 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
         List<Keypoint> newList = new List<Keypoint>();
         foreach (XmlNode node in currentXmlNode.ChildNodes)
         {
+            // Comments and text between the keys are not keypoints.
+            if (node.NodeType != XmlNodeType.Element)
+            {
+                continue;
+            }
             bool isFixedStep = false;
             float alpha = 0;
             float duration = 0;

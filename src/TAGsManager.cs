@@ -74,10 +74,10 @@ public class TAGsManager : MonoBehaviour {
 
 	void Update() {
 		if (firebaseIsInitialized && isConfigFetched) {
-			// Hours since the last fetch, measured against local time.
-			double timeSpan = (DateTime.Now.Subtract (FirebaseRemoteConfig.Info.FetchTime)).TotalHours;
-			// Refetches once more than 15 hours have passed, since timeSpan - 3 must exceed 12.
-			if ((float)timeSpan - 3  > 12) {
+			// Hours since the last fetch; the fetch time is in UTC.
+			double timeSpan = (DateTime.UtcNow.Subtract (FirebaseRemoteConfig.Info.FetchTime)).TotalHours;
+			// Refetches once more than 12 hours have passed.
+			if ((float)timeSpan > 12) {
 				// Cleared first so Update does not start a second fetch while this one runs.
 				isConfigFetched = false;
 				InitializeFirebaseComponents ();
@@ -90,6 +90,11 @@ public class TAGsManager : MonoBehaviour {
 		System.Threading.Tasks.Task.WhenAll(new Task[] {
 			InitializeRemoteConfig()
 		}).ContinueWith(task => {
+			// A failed fetch (no network, say) activates nothing and leaves the refetch timer off,
+			// so it is not retried at once; the values in use stay.
+			if (task.IsFaulted) {
+				return;
+			}
 			// Fetched values take effect only after activation. The flag is set afterwards, so the
 			// refetch timer starts from here.
 			FirebaseRemoteConfig.ActivateFetched ();

@@ -212,7 +212,7 @@ public class TransformKeys : MonoBehaviour
             }
         }
 
-        Debug.Log("closiestSlot = " + closiestSlot.name + "; minDist = " + minDist);
+        Debug.Log("closiestSlot = " + closiestSlot + "; minDist = " + minDist);
 
         // This is the snap radius. A background with sizeDelta.x of 1920 snaps only within 96
         // units.

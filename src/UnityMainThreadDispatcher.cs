@@ -34,6 +34,14 @@ public class UnityMainThreadDispatcher : MonoBehaviour {
 			});
 		}
 	}
+
+	public void Enqueue(Action action)
+	{
+		lock (_executionQueue)
+		{
+			_executionQueue.Enqueue(action);
+		}
+	}
 			
 	public static bool Exists() {
 		return _instance != null;

@@ -24,7 +24,7 @@ namespace Firebase.RemoteConfig
 
         internal ConfigInfo(DateTime fetchTime) { this.fetchTime = fetchTime; }
 
-        /// <summary>When the last successful fetch finished (the Unix epoch before any fetch).</summary>
+        /// <summary>When the last successful fetch finished, in UTC (the Unix epoch before any fetch).</summary>
         public DateTime FetchTime { get { return fetchTime; } }
     }
 
@@ -93,7 +93,7 @@ namespace Firebase.RemoteConfig
             lock (sync)
             {
                 fetched = values;
-                fetchTime = DateTime.Now;
+                fetchTime = DateTime.UtcNow;
             }
             return Task.CompletedTask;
         }

@@ -57,6 +57,7 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine);
         }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.routine == routine); }
+        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
         /// <summary>Calls the method of that name (any access level) after time seconds of game time.</summary>

@@ -52,7 +52,7 @@ public class MapTests : GameTest
     }
 
     [Fact]
-    public void LevelStandsLockAboveMaxPlayedLevelAndFivePanelOpensOpenAllLevels()
+    public void LevelStandsLockAboveMaxPlayedLevelAndFivePanelOpensOpenAllLevelsInADebugBuild()
     {
         OpenMap(() => PlayerPrefs.SetInt("FindGame2", 1));
         Play("click CloseButton", "wait 1", "click LevelsButton", "wait 1");
@@ -64,6 +64,10 @@ public class MapTests : GameTest
         Play("click BackButton", "wait 1");
         for (int i = 0; i < 4; i++)
             Play("click OptionsButton", "wait 1", "click BackButton", "wait 1");
+        Assert.False(AppController.Instance.OpenAllLevels);
+        Assert.True(Button(5).lockImage.activeSelf);
+        Setting("UNITY_DEBUG_BUILD", "1");
+        Play("click OptionsButton", "wait 1", "click BackButton", "wait 1");
         Assert.True(AppController.Instance.OpenAllLevels);
         Assert.False(Button(5).lockImage.activeSelf);
     }

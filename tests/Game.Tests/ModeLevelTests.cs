@@ -66,6 +66,19 @@ public class ModeLevelTests : GameTest
         Assert.Equal((start + 90) % 360, five.transform.eulerAngles.z, 1);
         Assert.True(AppController.Instance.AudioManager.RotateSource.isPlaying);
 
+        // With a turn step as large as the piece's angle, the turn from 270 to 0 ends at once; the
+        // piece still turns on the next tap.
+        float step = AppController.Instance.GUIParams.Timings.PuzzleRotationAngleSpeed;
+        AppController.Instance.GUIParams.Timings.PuzzleRotationAngleSpeed = 90;
+        for (int i = 0; i < 4; i++)
+        {
+            start = Mathf.Round(five.transform.eulerAngles.z);
+            Tap(five);
+            Play("wait 0.1");
+            Assert.Equal((start + 90) % 360, Mathf.Round(five.transform.eulerAngles.z));
+        }
+        AppController.Instance.GUIParams.Timings.PuzzleRotationAngleSpeed = step;
+
         int turned = puzzle.allActiveItems.Count(piece => piece.transform.eulerAngles.z != 0);
         GameButtonsPanel.Instance.Hits(null);
         Play("wait 1");
@@ -86,12 +99,13 @@ public class ModeLevelTests : GameTest
         GameButtonsPanel.Instance.Hits(null);
         Assert.False(GameButtonsPanel.Instance.DialogGO.activeSelf);
 
-        // The clock shows whole seconds; the score is 5000 x 120 s / the time, at least 5 s.
+        // The clock shows whole seconds, rounded down; the score is 5000 x 120 s / the time, at
+        // least 5 s.
         string[] clock = GameObject.Find("ScoreHolder/Score").GetComponent<Text>().text.Split(':');
         float seconds = int.Parse(clock[0]) * 60 + int.Parse(clock[1]);
         Play("wait 3");
         Assert.NotNull(GameObject.Find("EndDialog"));
-        Assert.InRange(EndScreenController.Instance.score, (int)(600000 / Mathf.Max(5, seconds + 0.5f)), (int)(600000 / Mathf.Max(5, seconds - 0.5f)));
+        Assert.InRange(EndScreenController.Instance.score, (int)(600000 / Mathf.Max(5, seconds + 1)), (int)(600000 / Mathf.Max(5, seconds)));
         Assert.Equal(3, AppController.GetStarsForLevel(4));
     }
 
