@@ -444,7 +444,10 @@ public class ADsManager: MonoBehaviour {
     public void HandleInterstitialClosed(object sender, EventArgs args)
     {
         Debug.Log("TIMETRAP ADsManager : Interstitial was closed");
-        isInterstitialClosed = true;
+        // An ad left through a click has already loaded the level and been destroyed; its late
+        // close loads nothing more.
+        if (sender == _InterstitialHighest || sender == _InterstitialHigh || sender == _InterstitialLow)
+            isInterstitialClosed = true;
     }
 
 	public void HandleInterstitialOpened(object sender, EventArgs args)
@@ -476,8 +479,8 @@ public class ADsManager: MonoBehaviour {
 	public void HandleInterstitialLeftApplication(object sender, EventArgs args)
 	{
 		Debug.Log("TIMETRAP ADsManager : HandleInterstitialLeftApplication - Destroy ads");
-        // Leaving the app through an ad click loads the level from Update, as closing does; the
-        // cleanup there destroys the ad, so its later close loads nothing more.
+        // Leaving the app through an ad click loads the level from Update, as closing does, and
+        // not from the SDK's thread.
         isInterstitialClosed = true;
     }
 
