@@ -138,7 +138,8 @@ public class CrossPromoManager : MonoBehaviour
 		{
 			// The first run, or a time saved in another culture's format, starts the clock at
 			// now, so the hours-since-last-promo test starts from zero.
-			PlayerPrefs.SetString ("TimeFromLastPromo", DateTime.Now.ToString (CultureInfo.InvariantCulture));	
+			timeFromLastPromo = DateTime.Now;
+			PlayerPrefs.SetString ("TimeFromLastPromo", timeFromLastPromo.ToString (CultureInfo.InvariantCulture));	
 		}
 
 		if (AppController.Instance.SessionCount >= int.Parse(AppController.Instance.TAGsManager.getTAGsValue(TAGsManager.promo_startPromoSessionCount)) || isMainMenu)
@@ -149,7 +150,7 @@ public class CrossPromoManager : MonoBehaviour
 			// session up to the start count passes, and with the outer test that means only the
 			// session equal to the start count reaches here.
 			if (PlayerPrefs.GetInt("SessionsFromLastPromo") >= int.Parse(AppController.Instance.TAGsManager.getTAGsValue(TAGsManager.promo_sessionsBetweenPromo)) ||
-				(float)DateTime.Now.Subtract (DateTime.Parse (PlayerPrefs.GetString ("TimeFromLastPromo"), CultureInfo.InvariantCulture)).TotalHours >= float.Parse (AppController.Instance.TAGsManager.getTAGsValue (TAGsManager.promo_timeBetweenPromo), NumberStyles.Any, CultureInfo.InvariantCulture) || AppController.Instance.SessionCount <= int.Parse(AppController.Instance.TAGsManager.getTAGsValue(TAGsManager.promo_startPromoSessionCount)) || isMainMenu)
+				(float)DateTime.Now.Subtract (timeFromLastPromo).TotalHours >= float.Parse (AppController.Instance.TAGsManager.getTAGsValue (TAGsManager.promo_timeBetweenPromo), NumberStyles.Any, CultureInfo.InvariantCulture) || AppController.Instance.SessionCount <= int.Parse(AppController.Instance.TAGsManager.getTAGsValue(TAGsManager.promo_startPromoSessionCount)) || isMainMenu)
             {
 				// Both "," and ";" separate IDs. After ArrangeIDs, games already opened come last,
 				// in the order they were opened.
@@ -206,7 +207,7 @@ public class CrossPromoManager : MonoBehaviour
             else
             {
 				Debug.Log(PlayerPrefs.GetInt("SessionsFromLastPromo") + " = SessionsFromLastPromo ? promo_sessionsBetweenPromo = " + int.Parse(AppController.Instance.TAGsManager.getTAGsValue(TAGsManager.promo_sessionsBetweenPromo)));
-				Debug.Log((float)DateTime.Now.Subtract (DateTime.Parse (PlayerPrefs.GetString ("TimeFromLastPromo"), CultureInfo.InvariantCulture)).TotalHours + " = TimeFromLastPromo ? promo_timeBetweenPromo = " + float.Parse (AppController.Instance.TAGsManager.getTAGsValue (TAGsManager.promo_timeBetweenPromo), NumberStyles.Any, CultureInfo.InvariantCulture));
+				Debug.Log((float)DateTime.Now.Subtract (timeFromLastPromo).TotalHours + " = TimeFromLastPromo ? promo_timeBetweenPromo = " + float.Parse (AppController.Instance.TAGsManager.getTAGsValue (TAGsManager.promo_timeBetweenPromo), NumberStyles.Any, CultureInfo.InvariantCulture));
 				// Only sessions with no promo add to the gap counter; ResetPromoTimer sets it back
 				// to 0.
 				PlayerPrefs.SetInt("SessionsFromLastPromo", PlayerPrefs.GetInt("SessionsFromLastPromo") + 1);

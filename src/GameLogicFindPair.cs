@@ -334,9 +334,7 @@ public class GameLogicFindPair : MonoBehaviour
 					{
 						gameObject.gameObject.GetComponent<TransNeedEl>().enabled = true;
 					}
-					continue;
 				}
-				continue;
 			}
 			isCheckNull = true;
 		}

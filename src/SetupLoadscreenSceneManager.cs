@@ -496,15 +496,9 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
                         continue;
                     }
                     attr = node.Attributes["FrameName"];
-                    if (null != attr)
-                    {
-                        frames.Add(Resources.Load<Sprite>(path + "/" + attr.Value.Replace(".png", string.Empty).Replace(".jpg", string.Empty)));
-                    }
+                    frames.Add(Resources.Load<Sprite>(path + "/" + attr.Value.Replace(".png", string.Empty).Replace(".jpg", string.Empty)));
                     attr = node.Attributes["FrameDelay"];
-                    if (null != attr)
-                    {
-                        delays.Add(int.Parse(attr.Value));
-                    }
+                    delays.Add(int.Parse(attr.Value));
                 }
                 newImageAndTextObject.name = path.Split('/')[path.Split('/').Length - 1];
                 // If the animation XML holds no frames, frames[0] throws.

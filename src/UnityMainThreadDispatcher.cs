@@ -25,14 +25,11 @@ public class UnityMainThreadDispatcher : MonoBehaviour {
 
 	public void Enqueue(IEnumerator action)
 	{
-		lock (_executionQueue)
-		{
-			// Only the StartCoroutine call is deferred; the coroutine itself then steps on the
-			// main thread like any other.
-			_executionQueue.Enqueue(() => {
-				StartCoroutine(action);
-			});
-		}
+		// Only the StartCoroutine call is deferred; the coroutine itself then steps on the main
+		// thread like any other.
+		Enqueue(() => {
+			StartCoroutine(action);
+		});
 	}
 
 	public void Enqueue(Action action)
