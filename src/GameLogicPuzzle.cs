@@ -52,14 +52,14 @@ public class GameLogicPuzzle : MonoBehaviour
 		scope.transform.parent.gameObject.SetActive(true);
 		scope.text = GUIHelper.GetScopeString();
 		keepPreviewHintCount = hdoplatform.domain.AppController.Instance.hdoPlayer.FeaturePreviewHint;
-		string @string = LanguageController.Instance.GetString("Solve the puzzle");
-		if (@string.Equals(string.Empty))
+		string taskPanelText = LanguageController.Instance.GetString("Solve the puzzle");
+		if (taskPanelText.Equals(string.Empty))
 		{
 			HdoUtils.HdoDebugError("TIMETRAP GameLogicPuzzle : taskPanelText is empty in " + SceneManager.GetActiveScene().name);
 		}
 		if (null != findText && null != findText.GetComponent<TextPanelWorker>())
 		{
-			findText.GetComponent<TextPanelWorker>().DisplayText(true, @string);
+			findText.GetComponent<TextPanelWorker>().DisplayText(true, taskPanelText);
 		}
 		else
 		{
@@ -110,14 +110,14 @@ public class GameLogicPuzzle : MonoBehaviour
 
 	public void RandomRotatePuzzles(List<GameObject> items)
 	{
-		int num;
+		int steps;
 		foreach (GameObject item in items)
 		{
 			// The upper bound is exclusive, so with 90 degrees this gives 1 to 3 and a piece never
 			// starts unrotated; no value reaches the cases that mark a piece solved.
-			num = UnityEngine.Random.Range(1, Mathf.CeilToInt(360f / rotationAngle));
-			Debug.Log(num);
-			switch (num)
+			steps = UnityEngine.Random.Range(1, Mathf.CeilToInt(360f / rotationAngle));
+			Debug.Log(steps);
+			switch (steps)
 			{
 			case 0:
 				puzzlesRot[items.IndexOf(item)] = 1;
@@ -146,22 +146,22 @@ public class GameLogicPuzzle : MonoBehaviour
 
 	public void CheckPuzzleRotation()
 	{
-		int num = 0;
-		foreach (int num2 in puzzlesRot)
+		int solvedCount = 0;
+		foreach (int solved in puzzlesRot)
 		{
-			num += num2;
+			solvedCount += solved;
 		}
-		HdoUtils.HdoDebugOut("Puzzle:: puzzlesRot=" + puzzlesRot + " sum=" + num);
+		HdoUtils.HdoDebugOut("Puzzle:: puzzlesRot=" + puzzlesRot + " sum=" + solvedCount);
 		// The level is solved only when the slots sum to the piece count, that is when every slot
 		// is 1.
-		if (num != allActiveItems.Count)
+		if (solvedCount != allActiveItems.Count)
 		{
 			return;
 		}
-		foreach (GameObject allActiveItem in allActiveItems)
+		foreach (GameObject item in allActiveItems)
 		{
 			// Stops further turning of pieces once solved.
-			allActiveItem.GetComponent<CanvasGroup>().blocksRaycasts = false;
+			item.GetComponent<CanvasGroup>().blocksRaycasts = false;
 		}
 		endGame = true;
 		// The Wiring scene first fades its lamps in, so it waits a second longer before the end
@@ -199,10 +199,10 @@ public class GameLogicPuzzle : MonoBehaviour
 	public void GameEnd()
 	{
 		HdoUtils.HdoDebugOut("TIMETRAP - GameLogicPuzzle - GameEnd");
-		GameObject gameObject = GameObject.Find("GuiPanel");
-		if (null != gameObject)
+		GameObject guiPanel = GameObject.Find("GuiPanel");
+		if (null != guiPanel)
 		{
-			gameObject.GetComponent<GUIPanelResizer>().HintButton.transform.Find("timer").gameObject.SetActive(false);
+			guiPanel.GetComponent<GUIPanelResizer>().HintButton.transform.Find("timer").gameObject.SetActive(false);
 		}
 		dialogWin.SetActive(true);
 		hdoplatform.domain.AppController.Instance.PlayedLevelsRateCount++;
