@@ -12,7 +12,7 @@ public class MoveTo : MonoBehaviour
     /// <summary>
     /// Set once the ScaleTo ending has run, so a level-end dialog or level change starts only once.
     /// </summary>
-    private bool check = false;
+    private bool levelEndStarted = false;
 
     private GameObject level;
     private Button thisButton;
@@ -39,14 +39,14 @@ public class MoveTo : MonoBehaviour
         }
 
         thisButton.interactable = true;
-        StartCoroutine(WaitASecond(thisButton));
+        StartCoroutine(ReplaceClickListeners(thisButton));
     }
 
     /// <summary>
     /// Two frames pass before the listeners are replaced, so listeners other components attach in
     /// their first frames are cleared too and only OnPushObj remains.
     /// </summary>
-    private IEnumerator WaitASecond(Button thisButton)
+    private IEnumerator ReplaceClickListeners(Button thisButton)
     {
         yield return null;
         thisButton.onClick.RemoveAllListeners();
@@ -63,7 +63,7 @@ public class MoveTo : MonoBehaviour
     public void OnPushObj()
     {
         // Turning off raycasts stops a second tap from starting the sequence again; stopping
-        // coroutines cancels WaitASecond if it is still pending.
+        // coroutines cancels ReplaceClickListeners if it is still pending.
         GetComponent<Image>().raycastTarget = false;
         StopAllCoroutines();
         ActivateTrigger();
@@ -236,7 +236,7 @@ public class MoveTo : MonoBehaviour
             yield return null;
         }
 
-        if (!check)
+        if (!levelEndStarted)
         {
             var levelParams = AppController.getLevelParameters(SceneManager.GetActiveScene().name);
             if (levelParams.ItemScore > 0)
@@ -248,7 +248,7 @@ public class MoveTo : MonoBehaviour
                 AppController.Instance.MoveToLevel(SceneManager.GetActiveScene().buildIndex + 1, false);
             }
 
-            check = true;
+            levelEndStarted = true;
         }
     }
 }
