@@ -159,7 +159,6 @@ public class MoveTo : MonoBehaviour
         gameObject.transform.SetAsLastSibling();
         var startPosition = gameObject.transform.position;
         var movetoPosition = new Vector3(Screen.width / 2, Screen.height / 2, startPosition.z);
-        var countMove = 0;
         var size = 1f;
         var dist = 1.5f;
         // dist falls from 1.5 to 1, so each phase lasts about 0.5 s of frame time. In that time
@@ -218,7 +217,7 @@ public class MoveTo : MonoBehaviour
         var scroll = canvas.GetComponentInChildren<ScrollRect>();
         var RT = obj.GetComponent<RectTransform>();
 
-        var newNormalizedPosition = (Vector2)(RT.anchorMin + RT.anchorMax) / 2f;
+        var newNormalizedPosition = (RT.anchorMin + RT.anchorMax) / 2f;
 
         var originalScale = canvas.GetComponent<CanvasScaler>().scaleFactor;
         var targetScale = Mathf.Max(2, originalScale + 0.5f);
@@ -228,10 +227,10 @@ public class MoveTo : MonoBehaviour
 
         while (elapsedTime < time)
         {
-            var newVolume = Vector2.Lerp(scroll.normalizedPosition,
+            var position = Vector2.Lerp(scroll.normalizedPosition,
                 newNormalizedPosition, (elapsedTime / time));
             canvas.GetComponent<CanvasScaler>().scaleFactor = Mathf.Lerp(originalScale, targetScale, (elapsedTime / time));
-            scroll.normalizedPosition = newVolume;
+            scroll.normalizedPosition = position;
             elapsedTime += Time.deltaTime;
             yield return null;
         }
