@@ -499,7 +499,7 @@ public class GameButtonsPanel : MonoBehaviour
                         PlayerPrefs.SetInt ("isInstantHintBonusShown", 1);
 
                         // Show bonus dialog !
-                        GameObject HPDialog = Instantiate (hdoplatform.domain.AppController.Instance.instantHintBonusPanelPrefab) as GameObject;
+                        GameObject HPDialog = Instantiate (hdoplatform.domain.AppController.Instance.instantHintBonusPanelPrefab);
                         HPDialog.name = "InstantHintBonusDialog";
                         HPDialog.transform.SetParent (GameObject.Find ("DialogCanvas").transform);
                         HPDialog.GetComponent<RectTransform> ().offsetMin = Vector2.zero;
@@ -525,7 +525,7 @@ public class GameButtonsPanel : MonoBehaviour
 			scrollToObj = GameObject.Find ("LevelCanvasLeft");
 			// Marks the difference logic as moving for the length of the scroll; both scroll
 			// coroutines clear the flag when they end.
-			if ((bool)scrollToObj && (bool)GameLogicDifference.Instance) {
+			if (scrollToObj && GameLogicDifference.Instance) {
 				GameLogicDifference.Instance.moving = true;
 			}
 		}
@@ -561,12 +561,12 @@ public class GameButtonsPanel : MonoBehaviour
         float elapsedTime = 0f;
         // The last lerp step is below 1, so the panel may stop just short of the target.
         while (elapsedTime < time) {
-            Vector2 newVolume = Vector2.Lerp(startPosition, endPosition, (elapsedTime / time));
-            scrollPanel.anchoredPosition = newVolume;
+            Vector2 position = Vector2.Lerp(startPosition, endPosition, (elapsedTime / time));
+            scrollPanel.anchoredPosition = position;
             elapsedTime += Time.deltaTime;
             yield return null;
         }
-        if ((bool)GameLogicDifference.Instance) {
+        if (GameLogicDifference.Instance) {
 			GameLogicDifference.Instance.moving = false;
 		}
 	}
@@ -575,12 +575,12 @@ public class GameButtonsPanel : MonoBehaviour
 	{
 		float elapsedTime = 0f;
 		while (elapsedTime < time) {
-			Vector2 newVolume = Vector2.Lerp (startPosition, endPosition, (elapsedTime / time));
-			scroll.normalizedPosition = newVolume;
+			Vector2 position = Vector2.Lerp (startPosition, endPosition, (elapsedTime / time));
+			scroll.normalizedPosition = position;
 			elapsedTime += Time.deltaTime;
 			yield return null;
 		}
-		if ((bool)GameLogicDifference.Instance) {
+		if (GameLogicDifference.Instance) {
 			GameLogicDifference.Instance.moving = false;
 		}
 	}
@@ -744,7 +744,7 @@ public class GameButtonsPanel : MonoBehaviour
 		// The block time is split evenly over the hint images, each hidden in turn. Example:
 		// timeout 10 with 5 images hides one every 2 seconds. With an empty list the division
 		// gives infinity or NaN, the loop never runs, and the block is lifted at once.
-		float timeStep = (float)timeout / (float)hintImages.Count;
+		float timeStep = (float)timeout / hintImages.Count;
 
 		for(int i = 0; i < hintImages.Count; i++)
 		{
