@@ -12,7 +12,7 @@ public class TransformKeys : MonoBehaviour
 
     public CanvasGroup cvsGrp;
 
-    private bool checkPress;
+    private bool isDragging;
 
     private Vector3 startPosKey;
 
@@ -86,7 +86,7 @@ public class TransformKeys : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (checkPress)
+        if (isDragging)
         {
             // Screen pixels are written straight into world position. The piece follows the cursor
             // exactly only when the canvas maps one to one onto the screen.
@@ -150,7 +150,7 @@ public class TransformKeys : MonoBehaviour
             mouseOverPosition = null;
             Debug.Log("TransformKeys Instance = " + Instance.gameObject.name);
             
-            checkPress = true;
+            isDragging = true;
 
             // With raycasts off, pointer events pass through the dragged piece to whatever lies
             // beneath it.
@@ -230,7 +230,7 @@ public class TransformKeys : MonoBehaviour
     /// </summary>
     public void SetPosition()
     {
-        checkPress = false;
+        isDragging = false;
         PlaceKeysController placeController = mouseOverPosition.GetComponent<PlaceKeysController>();
         placeController.keyAtThePlace = gameObject;
         
@@ -247,9 +247,9 @@ public class TransformKeys : MonoBehaviour
     /// </summary>
     public void OnMouseUp()
     {
-        if (checkPress)
+        if (isDragging)
         {
-            checkPress = false;
+            isDragging = false;
             cvsGrp.blocksRaycasts = true;
             cvsGrp.interactable = true;
 
