@@ -68,13 +68,13 @@ public class GameLogicFind : MonoBehaviour
 	private int k;
 	private int j;
 	private int count;
-	private int time;
+	private int timerSeconds;
 	private float sec;
 	private int min;
 
 	private int keepPreviewHintCount;
 
-	private string str;
+	private string translation;
 
 	private bool logicInitialized = false;
     private bool isCheckNull;
@@ -93,7 +93,7 @@ public class GameLogicFind : MonoBehaviour
         {
             InitGameLogicFind();
         }
-		initCacher ();
+		InitBackCatcher ();
 
         isPanorama = PanoramaScrollingManager.Instance != null;
 	}
@@ -102,16 +102,16 @@ public class GameLogicFind : MonoBehaviour
 	/// Turns the parent of "Items" into a background button once, so taps on empty space go to
 	/// BackCatcher. The check for an existing Button stops a second setup.
 	/// </summary>
-	private void initCacher () {
+	private void InitBackCatcher () {
 		GameObject items = GameObject.Find ("Items");
 		if (items != null) {
 			GameObject areaObject = items.transform.parent.gameObject;
 			if (areaObject != null && areaObject.GetComponent<Button>() == null) {
-				Button b = areaObject.AddComponent<Button> ();
-				BackCatcher cacher = areaObject.AddComponent<BackCatcher> ();
-				b.transition = Selectable.Transition.None;
-				b.onClick.AddListener (() => {
-                    cacher.OnBackgroundTap();
+				Button button = areaObject.AddComponent<Button> ();
+				BackCatcher catcher = areaObject.AddComponent<BackCatcher> ();
+				button.transition = Selectable.Transition.None;
+				button.onClick.AddListener (() => {
+                    catcher.OnBackgroundTap();
                 });
 			}
 		}
@@ -120,10 +120,10 @@ public class GameLogicFind : MonoBehaviour
 	public void InitGameLogicFind()
     {
         HdoUtils.HdoDebugOut("NORTEVIK GameLogicFind : InitGameLogicFind()");
-        sLevelParameters item = AppController.getLevelParameters(SceneManager.GetActiveScene().name);
+        sLevelParameters levelParameters = AppController.getLevelParameters(SceneManager.GetActiveScene().name);
         // A negative ItemScore turns off clicking and skips all setup, so selectedItems and the
         // panel stay empty for this level.
-        if (item.ItemScore < 0)
+        if (levelParameters.ItemScore < 0)
         {
             AppController.IgnoreClicking(true);
             return;
@@ -151,15 +151,15 @@ public class GameLogicFind : MonoBehaviour
 
         if (PlayerPrefs.GetInt("timer") != 0)
         {
-            this.time = PlayerPrefs.GetInt("timer");
+            this.timerSeconds = PlayerPrefs.GetInt("timer");
             isTimer = true;
             // The stored timer value is used once: it is reset to 0 here, so a later load of the
             // level runs without the countdown unless it is set again.
             PlayerPrefs.SetInt("timer", 0);
             // Splits the stored seconds into minutes and seconds; 135 gives min 2 and sec 15. The
-            // integer division runs before the cast, so the floor is applied to a whole number.
-            this.sec = (float)time - Mathf.Floor(((float)(time / 60))) * 60;
-            this.min = Mathf.FloorToInt((float)(time / 60));
+            // integer division runs first, so the floor is applied to a whole number.
+            this.sec = timerSeconds - Mathf.Floor(timerSeconds / 60) * 60;
+            this.min = Mathf.FloorToInt(timerSeconds / 60);
             score.text = "00:00";
             score.gameObject.transform.parent.gameObject.SetActive(true);
             multi.gameObject.SetActive(false);
@@ -265,8 +265,8 @@ public class GameLogicFind : MonoBehaviour
         var selectedItemCount = 0;
         for (int i = 0; i < this.selectedItems.Count; i++)
         {
-            GameObject obj = this.selectedItems[i];
-            if (null != obj && itemName.Equals(obj.gameObject.name))
+            GameObject selectedItem = this.selectedItems[i];
+            if (null != selectedItem && itemName.Equals(selectedItem.gameObject.name))
             {
                 selectedItemCount++;
             }
@@ -294,8 +294,8 @@ public class GameLogicFind : MonoBehaviour
         {
             if (null != this.selectedItems[i])
             {
-                GameObject obj = this.selectedItems[i];
-                if (null != obj && itemName.Equals(obj.gameObject.name))
+                GameObject selectedItem = this.selectedItems[i];
+                if (null != selectedItem && itemName.Equals(selectedItem.gameObject.name))
                 {
                     this.selectedItems[i].gameObject.GetComponent<Button>().interactable = true;
                     this.selectedItems[i].gameObject.GetComponent<CanvasGroup>().blocksRaycasts = true;
@@ -309,13 +309,13 @@ public class GameLogicFind : MonoBehaviour
 
     public string TranslateWord(string name)
     {
-        str = LanguageController.Instance.GetString(name);
+        translation = LanguageController.Instance.GetString(name);
         // Falls back to the object name when no translation is found.
-        if (str == null || str == string.Empty)
+        if (translation == null || translation == string.Empty)
         {
-            str = name;
+            translation = name;
         }
-        return str;
+        return translation;
     }
 
 	void Update () {
@@ -539,25 +539,25 @@ public class GameLogicFind : MonoBehaviour
 		List<GameObject> singles = new List<GameObject> ();
 		// The first maxItems entries decide which names are picked. Each name is checked against
 		// all available items, so its copies beyond that range are also found.
-		List<GameObject> _availableItems = availableItems.GetRange (0, maxItems);
+		List<GameObject> itemsToGroup = availableItems.GetRange (0, maxItems);
 
-        while (_availableItems.Count > 0)
+        while (itemsToGroup.Count > 0)
         {
-            var item = _availableItems[0];
+            var item = itemsToGroup[0];
             var name = item.name;
-            var curList = ItemsHelper.GetElementsWithName (availableItems, name);
+            var sameNameItems = ItemsHelper.GetElementsWithName (availableItems, name);
 
             // Names that appear more than once are kept as whole groups, so every copy of a
             // repeated word can be shown together.
-            if (curList.Count == 1)
+            if (sameNameItems.Count == 1)
             {
                 singles.Add(item);
-                _availableItems.Remove(item);
+                itemsToGroup.Remove(item);
             }
             else
             {
-                doubles.Add(curList);
-                ItemsHelper.RemoveListFromList(_availableItems, curList);
+                doubles.Add(sameNameItems);
+                ItemsHelper.RemoveListFromList(itemsToGroup, sameNameItems);
             }
         }
         
