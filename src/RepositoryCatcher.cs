@@ -18,7 +18,7 @@ public class RepositoryCatcher : MonoBehaviour
 	int index, stage = 1;
 	float sec;
 	int min;
-	Text time;
+	Text timerLabel;
 	public bool endGame, isHashed;
 	void Awake()
 	{
@@ -34,8 +34,8 @@ public class RepositoryCatcher : MonoBehaviour
 			// slots. With no GameLogicFind, endGame stays set, so the timer never runs.
 			if (GameLogicFind.Instance.activeItems.Count == 0 && Instance.slots.Count != 0)
 			{
-				time = GameLogicFind.Instance.score;
-				time.gameObject.transform.parent.gameObject.SetActive(true);
+				timerLabel = GameLogicFind.Instance.score;
+				timerLabel.gameObject.transform.parent.gameObject.SetActive(true);
 			}
 		}
 		else
@@ -49,7 +49,7 @@ public class RepositoryCatcher : MonoBehaviour
 			if (Input.touchCount > 0)
 				if ((Input.GetTouch(0).phase == TouchPhase.Ended) && (movingObj != null)) OnMouseUp();
 		
-		if (!endGame && time != null)
+		if (!endGame && timerLabel != null)
 		{
 			sec += Time.deltaTime;
 			// Resetting to zero drops the fraction past 60, so each minute loses less than one
@@ -60,7 +60,7 @@ public class RepositoryCatcher : MonoBehaviour
 				min++;
 			}
 			// Shows mm:ss, the seconds rounded down, so 59.6 s shows as "59".
-			time.text = min.ToString("00") + ":" + Mathf.FloorToInt(sec).ToString("00");
+			timerLabel.text = min.ToString("00") + ":" + Mathf.FloorToInt(sec).ToString("00");
 		}
 	}
 
@@ -123,12 +123,12 @@ public class RepositoryCatcher : MonoBehaviour
 	{
 		Vector3 mousePosition = Input.mousePosition; //get the mouse's position
 
-		Vector2 temp;
-		RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform)transform, (Vector2)mousePosition, null, out temp);
+		Vector2 pressPoint;
+		RectTransformUtility.ScreenPointToLocalPointInRectangle((RectTransform)transform, (Vector2)mousePosition, null, out pressPoint);
 		RectTransform trans = (RectTransform)transform;
 		// Converts the press to bottom-left local space, matching the InverseTransformPoint
 		// results below. This assumes the tray's pivot is at the origin for those values.
-		Vector2 localPos = new Vector2(temp.x + trans.pivot.x * trans.rect.width, temp.y + trans.pivot.y * trans.rect.height);
+		Vector2 localPos = new Vector2(pressPoint.x + trans.pivot.x * trans.rect.width, pressPoint.y + trans.pivot.y * trans.rect.height);
 		HdoUtils.HdoDebugWarning("REPO_CATCHER : local: x=" + localPos.x + " y=" + localPos.y);
 		List<string> items = new List<string>();
 		items.AddRange(repoItemsName());
