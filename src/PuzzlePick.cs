@@ -6,7 +6,7 @@ public class PuzzlePick : MonoBehaviour
 {
 
     private bool rotat = false;
-    private bool pushButton = false;
+    private bool isRotating = false;
 
     /// <summary>
     /// Finds the active puzzle piece whose centre lies nearest the pointer and rotates that one,
@@ -15,42 +15,42 @@ public class PuzzlePick : MonoBehaviour
     public void PuzzlePush()
     {
         RectTransform rt = GameObject.Find("Items").GetComponent<RectTransform>();
-        Vector2 ms;
+        Vector2 pressPoint;
         Vector2 mouse = Input.mousePosition;
 
-        RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, mouse, null, out ms);
+        RectTransformUtility.ScreenPointToLocalPointInRectangle(rt, mouse, null, out pressPoint);
         // Both pointer and pieces are shifted by the same pivot offset, so distances stay correct
         // whatever the pivot of Items is.
-        Vector2 msc = new Vector2(ms.x + (rt.pivot.x * rt.rect.width), ms.y + (rt.pivot.y * rt.rect.height));
+        Vector2 localPos = new Vector2(pressPoint.x + (rt.pivot.x * rt.rect.width), pressPoint.y + (rt.pivot.y * rt.rect.height));
 
         float distMin = float.MaxValue;
         GameObject itemSel = null;
-        System.Collections.Generic.List<GameObject> gms = new System.Collections.Generic.List<GameObject>();
+        System.Collections.Generic.List<GameObject> pieces = new System.Collections.Generic.List<GameObject>();
 
         if (GameLogicPuzzle.Instance != null && GameLogicPuzzle.Instance.allActiveItems != null)
         {
             for (int i = 0; i < GameLogicPuzzle.Instance.allActiveItems.Count; i++)
             {
-                GameObject temp = GameLogicPuzzle.Instance.allActiveItems[i].gameObject;
-                if (temp != null)
-                    gms.Add(temp);
+                GameObject piece = GameLogicPuzzle.Instance.allActiveItems[i].gameObject;
+                if (piece != null)
+                    pieces.Add(piece);
             }
         }
-        for (int i = 0; i < gms.Count; i++)
+        for (int i = 0; i < pieces.Count; i++)
         {
-            GameObject gm = gms[i];
+            GameObject piece = pieces[i];
 
-            if (gm != null)
+            if (piece != null)
             {
 
-                RectTransform item = gm.GetComponent<RectTransform>();
+                RectTransform item = piece.GetComponent<RectTransform>();
                 Vector2 itemCoords = new Vector2(item.localPosition.x + (rt.pivot.x * rt.rect.width), item.localPosition.y + (rt.pivot.y * rt.rect.height));
-                float distance = Vector2.Distance(itemCoords, msc);
+                float distance = Vector2.Distance(itemCoords, localPos);
                 Debug.Log("distance " + distance);
                 if (distance < distMin)
                 {
                     distMin = distance;
-                    itemSel = gm;
+                    itemSel = piece;
                 }
             }
 
@@ -63,8 +63,8 @@ public class PuzzlePick : MonoBehaviour
 
     public void RotatePuzzle()
     {
-        // pushButton blocks new turns until the current one finishes.
-        if (!pushButton)
+        // isRotating blocks new turns until the current one finishes.
+        if (!isRotating)
         {
             if (AppController.Instance.AudioManager.RotateSource != null)
             {
@@ -72,7 +72,7 @@ public class PuzzlePick : MonoBehaviour
             }
 
             // Set before the turn starts: a turn that ends without yielding clears it at once.
-            pushButton = true;
+            isRotating = true;
             StartCoroutine(MoveRotate());
         }
     }
@@ -119,7 +119,7 @@ public class PuzzlePick : MonoBehaviour
             GameLogicPuzzle.Instance.puzzlesRot[int.Parse(gameObject.name) - 1] = 0;
         }
 
-        pushButton = false;
+        isRotating = false;
         GameLogicPuzzle.Instance.CheckPuzzleRotation();
 
         StopCoroutine(MoveRotate());
