@@ -49,10 +49,10 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
                     Debug.LogError("In: " + filePath + " error: " + e.Message);
                 }
                 XmlNodeList locationNodes = doc.GetElementsByTagName("location");
-                XmlNode nameNode = locationNodes[locationsIndex];
-                if (null != nameNode)
+                XmlNode locationNode = locationNodes[locationsIndex];
+                if (null != locationNode)
                 {
-                    XmlAttribute attr = nameNode.Attributes["script"];
+                    XmlAttribute attr = locationNode.Attributes["script"];
                     if (null != attr)
                     {
                         // Resources.Load takes paths without an extension, so ".xml" is stripped
@@ -79,8 +79,8 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
                 {
                     Debug.LogError("In: " + filePath + " error: " + e.Message);
                 }
-                XmlNodeList sceneNode = doc.GetElementsByTagName("scene");
-                XmlNode node = sceneNode[0];
+                XmlNodeList sceneNodes = doc.GetElementsByTagName("scene");
+                XmlNode node = sceneNodes[0];
                 {
                     XmlAttribute attr = node.Attributes["name"];
                     if (null != attr)
@@ -221,7 +221,7 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
         float zPos = 0;
 
         float alpha = 0;
-        float zoom = 0;
+        float scale = 0;
 
         int textTopOffset = 0;
         int textBottomOffset = 0;
@@ -293,11 +293,11 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
             attr = currentXmlNode.Attributes["scale"];
             if (null != attr)
             {
-                zoom = float.Parse(attr.Value, NumberStyles.Any, CultureInfo.InvariantCulture);
+                scale = float.Parse(attr.Value, NumberStyles.Any, CultureInfo.InvariantCulture);
             }
             else
             {
-                zoom = -1;
+                scale = -1;
             }
         }
         {
@@ -566,9 +566,9 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
             imageTransform.offsetMin = new Vector2(0, 0);
             imageTransform.offsetMax = new Vector2(0, 0);
         }
-        if (zoom != -1)
+        if (scale != -1)
         {
-            imageTransform.transform.localScale = new Vector3(zoom,zoom,zoom);
+            imageTransform.transform.localScale = new Vector3(scale,scale,scale);
         }
         else
         {
@@ -586,7 +586,7 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
     {
         int numberOfAnim = 0;
         float realDuration = 0;
-        List<Keypoint> newList = new List<Keypoint>();
+        List<Keypoint> keypoints = new List<Keypoint>();
         foreach (XmlNode node in currentXmlNode.ChildNodes)
         {
             // Comments and text between the keys are not keypoints.
@@ -746,8 +746,8 @@ public class SetupLoadscreenSceneManager : MonoBehaviour
                 toPos = new Vector3(toX, toY, 0);
             }
             Keypoint newKeypoint = new Keypoint(duration,scale,alpha,toPos,dx,dy,isFixedStep,autoAnimNumber, rotate, string.Empty);
-            newList.Add(newKeypoint);      
+            keypoints.Add(newKeypoint);      
         }
-        return newList;
+        return keypoints;
     }
 }
