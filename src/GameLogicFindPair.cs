@@ -132,14 +132,14 @@ public class GameLogicFindPair : MonoBehaviour
 
 	private void initCacher()
 	{
-		GameObject gameObject = GameObject.Find("Items");
-		if (gameObject != null)
+		GameObject items = GameObject.Find("Items");
+		if (items != null)
 		{
-			GameObject gameObject2 = gameObject.transform.parent.gameObject;
-			if (gameObject2 != null && gameObject2.GetComponent<Button>() == null)
+			GameObject areaObject = items.transform.parent.gameObject;
+			if (areaObject != null && areaObject.GetComponent<Button>() == null)
 			{
-				Button button = gameObject2.AddComponent<Button>();
-				BackCatcher cacher = gameObject2.AddComponent<BackCatcher>();
+				Button button = areaObject.AddComponent<Button>();
+				BackCatcher cacher = areaObject.AddComponent<BackCatcher>();
 				button.transition = Selectable.Transition.None;
 				button.onClick.AddListener(delegate
 				{
@@ -154,8 +154,7 @@ public class GameLogicFindPair : MonoBehaviour
 		HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : InitGameLogicFind()");
 		if (logicInitialized)
 		{
-			TextPanelWorker component = TextPanel.GetComponent<TextPanelWorker>();
-			component.ArrangeWords();
+			TextPanel.GetComponent<TextPanelWorker>().ArrangeWords();
 			return;
 		}
 		// Set before any work, so a later call only re-arranges the panel and never re-selects
@@ -239,23 +238,23 @@ public class GameLogicFindPair : MonoBehaviour
 	public void AddSelectedItemsToTextPanel()
 	{
 		HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : AddSelectedItemsToTextPanel");
-		TextPanelWorker component = TextPanel.GetComponent<TextPanelWorker>();
+		TextPanelWorker textPanelWorker = TextPanel.GetComponent<TextPanelWorker>();
 		if (index < selectedItems.Count)
 		{
 			TextPanelWorker.AddWordResult addWordResult;
 			do
 			{
-				string text = selectedItems[index].gameObject.name;
+				string itemName = selectedItems[index].gameObject.name;
 				string translatedString = TranslateWord(selectedItems[index].gameObject.name);
 				// All copies with one name share a single panel word, and the count tells the
 				// panel how many to find.
-				int selectedItemCount = GetSelectedItemCount(text);
-				addWordResult = component.TryAddWord(text, translatedString, selectedItemCount);
+				int selectedItemCount = GetSelectedItemCount(itemName);
+				addWordResult = textPanelWorker.TryAddWord(itemName, translatedString, selectedItemCount);
 				if (addWordResult == TextPanelWorker.AddWordResult.WasAdded)
 				{
 					// Activation removes the matched items from selectedItems, so the same index
 					// now points at the next unhandled item and is not advanced.
-					ActivateSelectedItems(text);
+					ActivateSelectedItems(itemName);
 				}
 				else if (addWordResult == TextPanelWorker.AddWordResult.AlreadyAdded)
 				{
@@ -264,37 +263,37 @@ public class GameLogicFindPair : MonoBehaviour
 			}
 			while (addWordResult != TextPanelWorker.AddWordResult.NoFreeSpace && index < selectedItems.Count);
 		}
-		component.ArrangeWords();
+		textPanelWorker.ArrangeWords();
 	}
 
 	private int GetSelectedItemCount(string itemName)
 	{
-		int num = 0;
+		int selectedItemCount = 0;
 		for (int i = 0; i < selectedItems.Count; i++)
 		{
-			GameObject gameObject = selectedItems[i];
-			if (null != gameObject && itemName.Equals(gameObject.gameObject.name))
+			GameObject item = selectedItems[i];
+			if (null != item && itemName.Equals(item.name))
 			{
-				num++;
+				selectedItemCount++;
 			}
 		}
-		return num;
+		return selectedItemCount;
 	}
 
 	private void ActivateSelectedItems(string itemName)
 	{
 		HdoUtils.HdoDebugOut("NORTEVIK GameLogicFindPair : ActivateSelectedItems - " + itemName);
 		// Walks backwards because matching entries are removed as it goes.
-		for (int num = selectedItems.Count - 1; num >= 0; num--)
+		for (int i = selectedItems.Count - 1; i >= 0; i--)
 		{
-			GameObject gameObject = selectedItems[num];
-			if (null != gameObject && itemName.Equals(gameObject.gameObject.name))
+			GameObject item = selectedItems[i];
+			if (null != item && itemName.Equals(item.name))
 			{
-				selectedItems[num].gameObject.GetComponent<Button>().interactable = true;
-				selectedItems[num].gameObject.GetComponent<CanvasGroup>().blocksRaycasts = true;
-				selectedItems[num].gameObject.GetComponent<CanvasGroup>().ignoreParentGroups = false;
-				activeItems.Add(selectedItems[num].gameObject);
-				selectedItems.RemoveAt(num);
+				selectedItems[i].GetComponent<Button>().interactable = true;
+				selectedItems[i].GetComponent<CanvasGroup>().blocksRaycasts = true;
+				selectedItems[i].GetComponent<CanvasGroup>().ignoreParentGroups = false;
+				activeItems.Add(selectedItems[i]);
+				selectedItems.RemoveAt(i);
 			}
 		}
 	}
@@ -326,13 +325,13 @@ public class GameLogicFindPair : MonoBehaviour
 		// them are enabled too.
 		if (isNullItems && !isCheckNull)
 		{
-			foreach (GameObject gameObject in needItems)
+			foreach (GameObject item in needItems)
 			{
-				if (!(gameObject == null))
+				if (item != null)
 				{
-					if (gameObject.tag == "key")
+					if (item.tag == "key")
 					{
-						gameObject.gameObject.GetComponent<TransNeedEl>().enabled = true;
+						item.GetComponent<TransNeedEl>().enabled = true;
 					}
 				}
 			}
@@ -401,9 +400,9 @@ public class GameLogicFindPair : MonoBehaviour
 		// cost 2000 points.
 		if (countPress >= maxCountPress)
 		{
-			EndScreenResiser obj = FindObjectOfType<EndScreenResiser>();
+			EndScreenResiser endScreen = FindObjectOfType<EndScreenResiser>();
 			// No penalty while the score dialog is shown; the tap count is dropped instead.
-			if (obj != null && obj.gameObject.activeSelf)
+			if (endScreen != null && endScreen.gameObject.activeSelf)
 			{
 				HdoUtils.HdoDebugOut("Skip bonus - score dialog is opened");
 				countPress = 0;
@@ -439,10 +438,10 @@ public class GameLogicFindPair : MonoBehaviour
 		// This is the same list, not a copy, so shuffling it reorders allActiveItems too.
 		list = allActiveItems;
 		ItemsHelper.RandomizeList(list);
-		int num = 0;
+		int selectedCount = 0;
 		for (int i = 0; i < list.Count; i++)
 		{
-			if (num >= maxItems * 2 || selectedItems.Contains(list[i]))
+			if (selectedCount >= maxItems * 2 || selectedItems.Contains(list[i]))
 			{
 				continue;
 			}
@@ -452,7 +451,7 @@ public class GameLogicFindPair : MonoBehaviour
 				if (GUIHelper.GetSpriteName(item) == spriteName)
 				{
 					selectedItems.Add(item);
-					num++;
+					selectedCount++;
 				}
 			}
 		}
