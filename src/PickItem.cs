@@ -50,7 +50,7 @@ public class PickItem : MonoBehaviour
         if (isPick) return;
         if (null != lassoGO)
         {
-            lassoGO.transform.gameObject.SetActive(false);
+            lassoGO.SetActive(false);
         }
 
         if (GameLogicFindPair.Instance == null)
@@ -358,8 +358,8 @@ public class PickItem : MonoBehaviour
         // Input is switched off so the item cannot be tapped again while it animates.
         gameObject.GetComponent<CanvasGroup>().blocksRaycasts = false;
         int countMove = 0;
-        bool moveright = false;
-        bool moveleft = true;
+        bool moveBack = false;
+        bool moveToCentre = true;
         // countMove is 0 on the first pass, so the loop always runs exactly once: one move out and
         // one move back.
         while (playmoveto)
@@ -369,7 +369,7 @@ public class PickItem : MonoBehaviour
             {
                 playmoveto = false;
             }
-            if (moveleft)
+            if (moveToCentre)
             {
                 // Each half lasts about half a second, as dist goes from 1.5 down to below 1 by
                 // frame time.
@@ -385,10 +385,10 @@ public class PickItem : MonoBehaviour
                     yield return new WaitForSeconds(Time.deltaTime);
                 }
                 dist = 1.5f;
-                moveleft = false;
-                moveright = true;
+                moveToCentre = false;
+                moveBack = true;
             }
-            if (moveright)
+            if (moveBack)
             {
                 while (dist >= 1)
                 {
@@ -402,19 +402,19 @@ public class PickItem : MonoBehaviour
                     yield return new WaitForSeconds(Time.deltaTime);
                 }
                 dist = 1.5f;
-                moveleft = true;
-                moveright = false;
+                moveToCentre = true;
+                moveBack = false;
             }
             countMove++;
         }
         // Scale is reset because the per-frame size steps do not land exactly on 1.
-        gameObject.transform.localScale = new Vector3(1, 1, 1);
+        gameObject.transform.localScale = Vector3.one;
         this.VerificationItem();
     }
 
     private void VerificationItem()
     {
-        var flag = false;
+        var isNeeded = false;
 
         // Pair mode never marks an item as needed, so pair items always take the fly-away branch.
         if (GameLogicFindPair.Instance == null)
@@ -425,13 +425,13 @@ public class PickItem : MonoBehaviour
                 if (item == null) break;
                 if (gameObject.name != null && gameObject.name == item.name)
                 {
-                    flag = true;
+                    isNeeded = true;
                     break;
                 }
             }
         }
 
-        if (flag)
+        if (isNeeded)
         {
             if (gameObject.tag == "Message")
             {
@@ -583,8 +583,8 @@ public class PickItem : MonoBehaviour
         gameObject.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 0.5f);
         gameObject.GetComponent<RectTransform>().anchorMin = new Vector2(0f, 0f);
         gameObject.GetComponent<RectTransform>().anchorMax = new Vector2(1f, 1f);
-        gameObject.GetComponent<RectTransform>().offsetMax = new Vector2(0f, 0f);
-        gameObject.GetComponent<RectTransform>().offsetMin = new Vector2(0f, 0f);
+        gameObject.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+        gameObject.GetComponent<RectTransform>().offsetMin = Vector2.zero;
         // textItem is the entry stored when this item was picked; removal here does not check
         // Count.
         GameLogicFind.Instance.TextPanel.GetComponent<TextPanelWorker>().removeComponent(textItem);
