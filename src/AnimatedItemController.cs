@@ -167,8 +167,8 @@ public class AnimatedItemController : MonoBehaviour
         if (currentXmlNode != null)
         {
             bool isFixed = true;
-            int deltaTime = 0;
-            float time = 0;
+            int counter = 0;
+            float deltaTime = 0;
             float scale = 0;
             float pX = -1, pY = -1;
             float alpha = 0;
@@ -233,14 +233,14 @@ public class AnimatedItemController : MonoBehaviour
                 pos = new Vector3(-1, -1, -1);
             }
 
-            Keypoint point = new Keypoint(time,
+            Keypoint point = new Keypoint(deltaTime,
                                             scale,
                                             alpha,
                                             pos,
                                             0,
                                             0,
                                             isFixed,
-                                            deltaTime,
+                                            counter,
                                             rotate,
                                             string.Empty);
             keypointList.Add(point);
@@ -268,7 +268,7 @@ public class AnimatedItemController : MonoBehaviour
             float scale = 0;
             float pX = -1;
             float pY = -1;
-            float doubtX = -1, doubtY = -1;
+            float deltaX = -1, deltaY = -1;
             float alpha = 0;
             float rotate = 0;
 
@@ -381,7 +381,7 @@ public class AnimatedItemController : MonoBehaviour
             if (attribute != null)
             {
                 kDeltaX = 1;
-                doubtX = float.Parse(attribute.Value, NumberStyles.Any, CultureInfo.InvariantCulture);
+                deltaX = float.Parse(attribute.Value, NumberStyles.Any, CultureInfo.InvariantCulture);
             }
 
             attribute = xmlNode.Attributes["dy"];
@@ -389,19 +389,19 @@ public class AnimatedItemController : MonoBehaviour
             if (attribute != null)
             {
                 kDeltaY = 1;
-                doubtY = float.Parse(attribute.Value, NumberStyles.Any, CultureInfo.InvariantCulture);
+                deltaY = float.Parse(attribute.Value, NumberStyles.Any, CultureInfo.InvariantCulture);
             }
 
             // dx and dy replace x and y and mark that axis relative, so the new position is offset
             // from the previous target instead of from the origin.
             if (kDeltaX == 1)
             {
-                pX = doubtX;
+                pX = deltaX;
             }
 
             if (kDeltaY == 1)
             {
-                pY = doubtY;
+                pY = deltaY;
             }
 
             if (pX != -1 || pY != -1)
@@ -480,7 +480,7 @@ public class AnimatedItemController : MonoBehaviour
     {
         // For example, deltaTime 0.5 gives 30 steps. A zero-length keypoint still takes one step
         // so the division below is safe.
-        int countSteps = Mathf.CeilToInt(currentKeypoint.deltaTime * (float)kNumberOfFramesPerSecond);
+        int countSteps = Mathf.CeilToInt(currentKeypoint.deltaTime * kNumberOfFramesPerSecond);
         if (countSteps == 0) countSteps = 1;
 
         float currentRotate = thisRect.eulerAngles.z;
@@ -565,10 +565,10 @@ public class AnimatedItemController : MonoBehaviour
         {
             if (currentKeypoint.isFixed)
             {
-                float envScale = currentScale + scaleStep * (i + 1);
+                float stepScale = currentScale + scaleStep * (i + 1);
                 thisImage.color = new Color(1, 1, 1, currentAlpha + alphaStep * (i + 1));
                 this.transform.Rotate(0, 0, rotateStep);
-                thisRect.localScale = new Vector3(envScale, envScale, envScale);
+                thisRect.localScale = new Vector3(stepScale, stepScale, stepScale);
 
                 // The sprite swaps once, halfway through the keypoint, so it falls in the middle
                 // of any fade.
