@@ -160,12 +160,12 @@ public class ADsManager: MonoBehaviour {
         // Load the interstitial with the request.
         _InterstitialHighest.LoadAd(request);
 
-        Parameter[] parameters2 = new Parameter[] {
+        Parameter[] parameters = new Parameter[] {
             new Parameter("AdUnitID", adUnitId),
             new Parameter(FirebaseAnalytics.ParameterLevelName, SceneManager.GetActiveScene().name),
             new Parameter(FirebaseAnalytics.ParameterLevel, (long)SceneManager.GetActiveScene().buildIndex),
         };
-        FirebaseAnalytics.LogEvent ("RequestInterstitialHighestAd", parameters2);
+        FirebaseAnalytics.LogEvent ("RequestInterstitialHighestAd", parameters);
 	}
 
 	public void RequestInterstitialHighAd() {
@@ -216,12 +216,12 @@ public class ADsManager: MonoBehaviour {
         // Load the interstitial with the request.
 		_InterstitialHigh.LoadAd(request);
 
-        Parameter[] parameters14 = new Parameter[] {
+        Parameter[] parameters = new Parameter[] {
             new Parameter("AdUnitID", adUnitId),
             new Parameter(FirebaseAnalytics.ParameterLevelName, SceneManager.GetActiveScene().name),
             new Parameter(FirebaseAnalytics.ParameterLevel, (long)SceneManager.GetActiveScene().buildIndex),
         };
-        FirebaseAnalytics.LogEvent ("RequestInterstitialHighAd", parameters14);
+        FirebaseAnalytics.LogEvent ("RequestInterstitialHighAd", parameters);
     }
 
 	public void RequestInterstitialLowAd() {
@@ -261,12 +261,12 @@ public class ADsManager: MonoBehaviour {
         // Load the interstitial with the request.
 		_InterstitialLow.LoadAd(request);
 
-        Parameter[] parameters17 = new Parameter[] {
+        Parameter[] parameters = new Parameter[] {
             new Parameter("AdUnitID", adUnitId),
             new Parameter(FirebaseAnalytics.ParameterLevelName, SceneManager.GetActiveScene().name),
             new Parameter(FirebaseAnalytics.ParameterLevel, (long)SceneManager.GetActiveScene().buildIndex),
         };
-        FirebaseAnalytics.LogEvent ("RequestInterstitialLowAd", parameters17);
+        FirebaseAnalytics.LogEvent ("RequestInterstitialLowAd", parameters);
     }
 
 	public void RequestRewardedVideo() {
@@ -463,12 +463,12 @@ public class ADsManager: MonoBehaviour {
 		} else if (isHighestInterstitialLoaded) {
 			adUnitsID = "InterstitialHighest";
 		}
-        Parameter[] parameters13 = new Parameter[] {
+        Parameter[] parameters = new Parameter[] {
             new Parameter("AdUnitID", adUnitsID),
             new Parameter(FirebaseAnalytics.ParameterLevelName, SceneManager.GetActiveScene().name),
             new Parameter(FirebaseAnalytics.ParameterLevel, (long)SceneManager.GetActiveScene().buildIndex),
         };
-        FirebaseAnalytics.LogEvent("OpenInterstitial", parameters13);
+        FirebaseAnalytics.LogEvent("OpenInterstitial", parameters);
     }
 
     void HandleInterstitialClosing(object sender, EventArgs args)
