@@ -151,11 +151,11 @@ public class NewCrossPromoManager : MonoBehaviour
 		if (!string.IsNullOrEmpty(url))
 		{
 			HdoUtils.HdoDebugOut("Open rate url: " + url);
-			Parameter[] promoGameId = {
+			Parameter[] parameters = {
 				new Parameter(FirebaseAnalytics.ParameterLevelName, SceneManager.GetActiveScene().name),
 				new Parameter("GameID", currentPromoID)
 			};
-			FirebaseAnalytics.LogEvent("OpenGalleryCrossPromo", promoGameId);
+			FirebaseAnalytics.LogEvent("OpenGalleryCrossPromo", parameters);
 			Application.OpenURL(url);
 		}
 		else
