@@ -562,12 +562,12 @@ public class PickItem : MonoBehaviour
         gameObject.GetComponent<Button>().interactable = true;
         gameObject.GetComponent<CanvasGroup>().blocksRaycasts = true;
 
-        float dist = 10f;
-        // Moves at most 10 units per step, so a long path takes several frames; dist starts at 10
-        // only to enter the loop.
-        while (dist > 1)
+        float distance = 10f;
+        // Moves at most 10 units per step, so a long path takes several frames; distance starts at
+        // 10 only to enter the loop.
+        while (distance > 1)
         {
-            dist = Vector3.Distance(this.transform.position, GameLogicFind.Instance.panelUIPoint[index].transform.position);
+            distance = Vector3.Distance(this.transform.position, GameLogicFind.Instance.panelUIPoint[index].transform.position);
             gameObject.transform.position = Vector3.MoveTowards(gameObject.transform.position,
                 GameLogicFind.Instance.panelUIPoint[index].transform.position, 10f);
             yield return new WaitForSeconds(Time.deltaTime);
