@@ -74,24 +74,24 @@ public class EndScreenController : MonoBehaviour {
             float _minTime = 5.0f;
             // Times are clamped to at least 5 seconds so very fast runs cannot inflate the
             // multiplier. Example: base 1000, baseTime 60, 20 s gives 1000*60/20 = 3000.
-            float _score = Mathf.Max(_minTime, value);
+            float _time = Mathf.Max(_minTime, value);
              _fScore = (int)_baseScore;
-            if (_score < _baseTime)
+            if (_time < _baseTime)
             {
-                _fScore = (int)(_fScore * (_baseTime / _score));
+                _fScore = (int)(_fScore * (_baseTime / _time));
             }
             Instance.score = (int)_fScore;
             Instance.scores.text = ((int)_fScore).ToString();
             endscreenImage.SetActive(true);
             // Under a third of the base time gives 3 stars, under half gives 2, and anything else
             // 1. Each finish adds to the total starsCount, even on a replay.
-            if (_score < _baseTime * 0.33)
+            if (_time < _baseTime * 0.33)
             {
                 PlayerPrefs.SetInt("starsCount", PlayerPrefs.GetInt("starsCount") + 3);
                 AppController.SetStarsForLevel(sceneBuildIndex, 3);
                 StartCoroutine(ThreeStarsAnimation());
             }
-            else if (_score < _baseTime * 0.5)
+            else if (_time < _baseTime * 0.5)
             {
                 PlayerPrefs.SetInt("starsCount", PlayerPrefs.GetInt("starsCount") + 2);
                 AppController.SetStarsForLevel(sceneBuildIndex, 2);
@@ -140,11 +140,11 @@ public class EndScreenController : MonoBehaviour {
                     // The first "%d" is replaced with the played count and the second with the
                     // items left; a single Replace call would fill both with the same number.
                     System.Text.RegularExpressions.Regex regex = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape("%d"));
-                    string temp;
-                    temp = regex.Replace(resultMessage, playedItemsCount.ToString(), 1);
+                    string filledMessage;
+                    filledMessage = regex.Replace(resultMessage, playedItemsCount.ToString(), 1);
                     int itemsLeft = maxPlayedItemsCount - playedItemsCount;
-                    temp = regex.Replace(temp, itemsLeft.ToString(), 1);
-                    text.text = temp;
+                    filledMessage = regex.Replace(filledMessage, itemsLeft.ToString(), 1);
+                    text.text = filledMessage;
                 }
                 else
                 {
