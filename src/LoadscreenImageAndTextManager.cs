@@ -148,7 +148,7 @@ public class LoadscreenImageAndTextManager : MonoBehaviour
             rotateStep = currentKeypoint.rotate / countSteps;
 
             Vector3 toPosition = new Vector3();
-            Vector2 difference = new Vector2();
+            Vector2 moveStep = new Vector2();
 
             bool doMove = false;
 
@@ -159,14 +159,14 @@ public class LoadscreenImageAndTextManager : MonoBehaviour
                     (currentKeypoint.pos.y == -1f ? startPosition.y : currentKeypoint.pos.y),
                 0f);
                 doMove = true;
-                // Positions are kept negated: the rect moves by subtracting difference, and the
+                // Positions are kept negated: the rect moves by subtracting moveStep, and the
                 // final snap uses -toPosition. isDeltaDistanceX/Y measure from the previous
                 // keypoint instead of the start.
                 toPosition = new Vector3(
                     (currentKeypoint.isDeltaDistanceX == 1 ? fromPosition.x : startPosition.x) - currentKeypoint.pos.x,
                     (currentKeypoint.isDeltaDistanceY == 1 ? fromPosition.y : startPosition.y) - currentKeypoint.pos.y,
                 0f);
-                difference = new Vector2((toPosition.x - fromPosition.x) / countSteps, (toPosition.y - fromPosition.y) / countSteps);
+                moveStep = new Vector2((toPosition.x - fromPosition.x) / countSteps, (toPosition.y - fromPosition.y) / countSteps);
                 fromPosition = toPosition;
             }
 
@@ -206,7 +206,7 @@ public class LoadscreenImageAndTextManager : MonoBehaviour
 
                     if (doMove)
                     {
-                        thisRect.anchoredPosition -= new Vector2(difference.x, difference.y);
+                        thisRect.anchoredPosition -= moveStep;
                     }
                     yield return null;
                 }
