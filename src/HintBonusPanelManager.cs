@@ -46,12 +46,12 @@ public class HintBonusPanelManager : MonoBehaviour
 		// key is unset this yields a single empty entry, which removes nothing.
 		string[] downloadedGamesIdList = PlayerPrefs.GetString("DownloadedGamesID").Split(',');
 
-		List<string> tmpListGames = null;
+		List<string> promoGames = null;
 
 		// Scene 7 puts trapforhunter ahead of photohunt in the list; every other scene puts
 		// photohunt first.
 		if (SceneManager.GetActiveScene().buildIndex == 7)
-			tmpListGames = new List<string>(new string[] {
+			promoGames = new List<string>(new string[] {
 				"com.zenvozo.sherlockholmes.trapforhunter",
 				"com.zenvozo.find.objects.photohunt",
 				"com.zenvozo.findthehiddenobjects.captainnemo",
@@ -63,7 +63,7 @@ public class HintBonusPanelManager : MonoBehaviour
 				"com.zenvozo.hiddenobjectadventure.aroundtheworld",
 				"com.zenvozo.timetrap" });
 		else
-			tmpListGames = new List<string>(new string[] {
+			promoGames = new List<string>(new string[] {
 				"com.zenvozo.find.objects.photohunt",
 				"com.zenvozo.sherlockholmes.trapforhunter",
 				"com.zenvozo.findthehiddenobjects.captainnemo",
@@ -75,18 +75,18 @@ public class HintBonusPanelManager : MonoBehaviour
 				"com.zenvozo.hiddenobjectadventure.aroundtheworld",
 				"com.zenvozo.timetrap" });
 
-		foreach (var element in downloadedGamesIdList)
+		foreach (var downloadedID in downloadedGamesIdList)
 		{
-			tmpListGames.Remove(element);
+			promoGames.Remove(downloadedID);
 
 		}
 
 
 		// Clears currentPromoID for each installed game, so it ends as null when every candidate
 		// is installed. It also stays null when the list is empty.
-		for (int i = 0; i < tmpListGames.Count; i++)
+		for (int i = 0; i < promoGames.Count; i++)
 		{
-			currentPromoID = tmpListGames[i];
+			currentPromoID = promoGames[i];
 			if (IsAppInstalled(currentPromoID))
 			{
 				currentPromoID = null;
@@ -139,13 +139,13 @@ public class HintBonusPanelManager : MonoBehaviour
 			description1TextText.text = LanguageController.Instance.GetString("Just now! Download our new hit and get 10 x Preview Hints as a reward");
 
 
-		Parameter[] Parameters = {
+		Parameter[] parameters = {
 				new Parameter(FirebaseAnalytics.ParameterLevelName,  SceneManager.GetActiveScene().name),
 				new Parameter(FirebaseAnalytics.ParameterLevel, SceneManager.GetActiveScene().buildIndex),
 				new Parameter("BonusType", itemID),
 			new Parameter ("GameID", currentPromoID)
 			};
-		FirebaseAnalytics.LogEvent("OpenNewCrossPromo", Parameters);
+		FirebaseAnalytics.LogEvent("OpenNewCrossPromo", parameters);
 	}
 
 	public void DownloadButton()
