@@ -228,14 +228,14 @@ public class CrossPromoManager : MonoBehaviour
 	/// </summary>
 	private string[] ArrangeIDs(string[] listOfIDs)
 	{
-		string[] recentlyPlayedTitles = PlayerPrefs.GetString("OpenedPromoIDs").Split(new[] { "," },StringSplitOptions.RemoveEmptyEntries);
-		if (recentlyPlayedTitles.Length > 0)
+		string[] openedPromoIDs = PlayerPrefs.GetString("OpenedPromoIDs").Split(new[] { "," },StringSplitOptions.RemoveEmptyEntries);
+		if (openedPromoIDs.Length > 0)
 		{
-			for (int j = 0; j < recentlyPlayedTitles.Length; j++)
+			for (int j = 0; j < openedPromoIDs.Length; j++)
 			{
 				for (int i = 0; i < listOfIDs.Length; i++)
 				{
-					if (recentlyPlayedTitles[j] == listOfIDs[i])
+					if (openedPromoIDs[j] == listOfIDs[i])
 					{
 						for (int m = i; m < listOfIDs.Length; m++)
 						{
@@ -244,7 +244,7 @@ public class CrossPromoManager : MonoBehaviour
 								listOfIDs[m] = listOfIDs[m + 1];
 							}
 						}
-						listOfIDs[listOfIDs.Length - 1] = recentlyPlayedTitles[j];
+						listOfIDs[listOfIDs.Length - 1] = openedPromoIDs[j];
 						break;
 					}
 				}
