@@ -225,7 +225,7 @@ public class HintInfoManager : MonoBehaviour
         float panelHeight = Screen.height * 800 / Screen.width;
         float menuPanelSize = GetComponentInParent<GUIPanelResizer>().menuButtonSize;
         float hintPanelSize = GetComponentInParent<GUIPanelResizer>().hintButtonSize;
-        float tapBGSize = GetComponentInParent<GUIPanelResizer>().scopeBGSize;
+        float scopeBGSize = GetComponentInParent<GUIPanelResizer>().scopeBGSize;
         // Height of the bottom strip left uncovered for the scope. With MinZoom 0.8 and a height
         // of 1422, it is about 284 units.
         float lensHiding = (1 - hdoplatform.domain.AppController.Instance.GUIParams.MinZoom) * panelHeight;
@@ -238,11 +238,11 @@ public class HintInfoManager : MonoBehaviour
         PhotoHintInfoBlockers[3].GetComponent<RectTransform>().sizeDelta = new Vector2(hintPanelSize, panelHeight);
         PhotoHintInfoBlockers[3].GetComponent<RectTransform>().anchoredPosition = new Vector2(panelWidth - hintPanelSize, 0f);
 
-        BlockToActivate.GetComponent<RectTransform>().sizeDelta = new Vector2(tapBGSize, lensHiding);
+        BlockToActivate.GetComponent<RectTransform>().sizeDelta = new Vector2(scopeBGSize, lensHiding);
         BlockToActivate.GetComponent<RectTransform>().anchoredPosition = new Vector2(menuPanelSize, 0f);
 
         PhotoHintInfo.GetComponent<RectTransform>().sizeDelta = new Vector2(hintPanelSize * 4f, hintPanelSize);
-        PhotoHintInfo.GetComponent<RectTransform>().anchoredPosition = new Vector2(menuPanelSize + tapBGSize / 2f, lensHiding);
+        PhotoHintInfo.GetComponent<RectTransform>().anchoredPosition = new Vector2(menuPanelSize + scopeBGSize / 2f, lensHiding);
 
         SecondPhotoHintInfo.GetComponent<RectTransform>().sizeDelta = new Vector2(hintPanelSize * 4f, hintPanelSize);
         SecondPhotoHintInfo.GetComponent<RectTransform>().anchoredPosition = new Vector2(panelWidth / 2f, lensHiding);
