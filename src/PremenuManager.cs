@@ -22,7 +22,7 @@ public class PremenuManager : MonoBehaviour
 	float alpha;
 	float scale;
 
-	bool press = false;
+	bool loadStarted = false;
 
 	bool readyToSkip = false;
 
@@ -49,9 +49,9 @@ public class PremenuManager : MonoBehaviour
         if (Input.GetButtonDown ("Fire1")) 
 		{
 			 // Only the first tap or the timeout starts the load.
-			 if(readyToSkip && !press)
+			 if(readyToSkip && !loadStarted)
 			 {
-				 press = true;
+				 loadStarted = true;
 				 StartCoroutine(LoadNextScene());
 			 }
 		}
@@ -94,9 +94,9 @@ public class PremenuManager : MonoBehaviour
 	{
 		yield return new WaitForSeconds(5f);
 
-		if (!press)
+		if (!loadStarted)
 		{
-			press = true;
+			loadStarted = true;
 			StartCoroutine(LoadNextScene());
 		}
 	}
@@ -111,7 +111,7 @@ public class PremenuManager : MonoBehaviour
 		
 		// Fades the background out over about one second, then fades the image in until alpha
 		// reaches 2; a tap or the timeout's load stops either loop.
-		while (!press && backgroundI.color.a > 0)
+		while (!loadStarted && backgroundI.color.a > 0)
 		{
 			if (alpha > 0)
 			{
@@ -129,7 +129,7 @@ public class PremenuManager : MonoBehaviour
 		
 		alpha = 0;
 		
-		while (!press && alpha < 2)
+		while (!loadStarted && alpha < 2)
 		{
 			if (alpha <= 2)
 			{
