@@ -123,24 +123,24 @@ public class GUIPanelResizer : MonoBehaviour {
 
     private void ResizeMainPanel()
     {
-        float BottomPanelNativeHeight = 0.0f;
+        float bottomPanelHeightShare = 0.0f;
         float currentHeightInInch = _GUIParams.ScreenHeightInInchs;
         // Panel height is a share of the screen: 19% under 3 inches and 14% over 10.
         if (currentHeightInInch < 3)
         {
-            BottomPanelNativeHeight = 0.19f;
+            bottomPanelHeightShare = 0.19f;
         }
         else if (currentHeightInInch > 10)
         {
-            BottomPanelNativeHeight = 0.14f;
+            bottomPanelHeightShare = 0.14f;
         }
         else
         {
             // Linear between (3 in, 0.19) and (10 in, 0.14). For example, 6.5 inches gives 0.165.
-            BottomPanelNativeHeight = (maxHeightInInch * minHeightInPercent - minHeightInInch * maxHeightInPercent + (maxHeightInPercent - minHeightInPercent) * currentHeightInInch) / (maxHeightInInch - minHeightInInch);
+            bottomPanelHeightShare = (maxHeightInInch * minHeightInPercent - minHeightInInch * maxHeightInPercent + (maxHeightInPercent - minHeightInPercent) * currentHeightInInch) / (maxHeightInInch - minHeightInInch);
         }
         // Game zoom cannot go below the share of the screen left above the panel.
-        _GUIParams.MinZoom = 1 - BottomPanelNativeHeight;
+        _GUIParams.MinZoom = 1 - bottomPanelHeightShare;
 
 
 		float baseScreenPanelWidth = 800;
@@ -151,22 +151,22 @@ public class GUIPanelResizer : MonoBehaviour {
 		RectTransform menuButton = MenuImage.GetComponent<RectTransform>();
 		// Menu and hint buttons are 1% of the screen taller than the panel and keep their sprite
 		// aspect.
-		float menuButtonHeight = (BottomPanelNativeHeight + 0.01f) * baseScreenPanelHeight;
-		float menuButtonZoom = (BottomPanelNativeHeight + 0.01f) * baseScreenPanelHeight / MenuImage.GetComponent<Image>().sprite.rect.size.y;
+		float menuButtonHeight = (bottomPanelHeightShare + 0.01f) * baseScreenPanelHeight;
+		float menuButtonZoom = (bottomPanelHeightShare + 0.01f) * baseScreenPanelHeight / MenuImage.GetComponent<Image>().sprite.rect.size.y;
 		float menuButtonWidth = MenuImage.GetComponent<Image>().sprite.rect.size.x * menuButtonZoom;
 		menuButtonSize = menuButtonWidth;
 		menuButton.sizeDelta = new Vector2(menuButtonWidth, menuButtonHeight);
 
 		RectTransform hintButton = HintButton.GetComponent<RectTransform>();
-		float hintButtonHeight = (BottomPanelNativeHeight + 0.01f) * baseScreenPanelHeight;
-		float hintButtonZoom = (BottomPanelNativeHeight + 0.01f) * baseScreenPanelHeight / HintButton.GetComponent<Image>().sprite.rect.size.y;
+		float hintButtonHeight = (bottomPanelHeightShare + 0.01f) * baseScreenPanelHeight;
+		float hintButtonZoom = (bottomPanelHeightShare + 0.01f) * baseScreenPanelHeight / HintButton.GetComponent<Image>().sprite.rect.size.y;
 		float hintButtonWidth = HintButton.GetComponent<Image>().sprite.rect.size.x * hintButtonZoom;
 		hintButtonSize = hintButtonWidth;
 		hintButton.sizeDelta = new Vector2(hintButtonWidth, hintButtonHeight);
 
 		RectTransform scopeButtonRoot = ScopeBack.GetComponent<RectTransform>();
-		float scopeButtonRootHeight = BottomPanelNativeHeight * baseScreenPanelHeight;
-		float scopeButtonRootZoom = BottomPanelNativeHeight * baseScreenPanelHeight / ScopeBack.GetComponent<Image>().sprite.rect.size.y;
+		float scopeButtonRootHeight = bottomPanelHeightShare * baseScreenPanelHeight;
+		float scopeButtonRootZoom = bottomPanelHeightShare * baseScreenPanelHeight / ScopeBack.GetComponent<Image>().sprite.rect.size.y;
 		float scopeButtonRootWidth = ScopeBack.GetComponent<Image>().sprite.rect.size.x * scopeButtonRootZoom;
 		scopeBGSize = scopeButtonRootWidth;
 		scopeButtonRoot.sizeDelta = new Vector2(scopeButtonRootWidth, scopeButtonRootHeight);
@@ -174,7 +174,7 @@ public class GUIPanelResizer : MonoBehaviour {
 		scopeButtonRoot.anchoredPosition = new Vector2 (MenuImage.GetComponent<RectTransform>().sizeDelta.x * 0.95f, 0);
 
 		RectTransform scopeButton = ScopeButton.GetComponent<RectTransform>();
-		float scopeButtonHeight = BottomPanelNativeHeight * baseScreenPanelHeight * 0.85f;
+		float scopeButtonHeight = bottomPanelHeightShare * baseScreenPanelHeight * 0.85f;
 		float scopeButtonZoom = scopeButtonHeight / ScopeButton.GetComponent<Image>().sprite.rect.size.y;
 		float scopeButtonWidth = ScopeButton.GetComponent<Image>().sprite.rect.size.x * scopeButtonZoom;
 		scopeButtonSize = scopeButtonWidth;
@@ -184,43 +184,43 @@ public class GUIPanelResizer : MonoBehaviour {
 		RectTransform bottomPanel = BottomPanel.GetComponent<RectTransform>();
 		// The panel takes the width left after the buttons. Only 80% of the scope background is
 		// counted, since it overlaps.
-		bottomPanel.sizeDelta = new Vector2(baseScreenPanelWidth - menuButtonSize - scopeBGSize * 0.8f - hintButtonSize, baseScreenPanelHeight * BottomPanelNativeHeight);
+		bottomPanel.sizeDelta = new Vector2(baseScreenPanelWidth - menuButtonSize - scopeBGSize * 0.8f - hintButtonSize, baseScreenPanelHeight * bottomPanelHeightShare);
 		bottomPanel.anchoredPosition = new Vector2(scopeButtonRoot.anchoredPosition.x + scopeButtonRoot.sizeDelta.x, 0);
 			
 		RectTransform levelPanel = LevelPanel.GetComponent<RectTransform>();
 		// Level views start at the top of the bottom panel.
-		levelPanel.anchorMin = new Vector2 (0f, BottomPanelNativeHeight);
+		levelPanel.anchorMin = new Vector2 (0f, bottomPanelHeightShare);
 		levelPanel.offsetMin = new Vector2 (0f, 0f);
 
 		if (SecondLevelPanel != null) {
 			RectTransform SecondLevelPanelRT = SecondLevelPanel.GetComponent<RectTransform>();
-			SecondLevelPanelRT.anchorMin = new Vector2 (0f, BottomPanelNativeHeight);
+			SecondLevelPanelRT.anchorMin = new Vector2 (0f, bottomPanelHeightShare);
 			SecondLevelPanelRT.offsetMin = new Vector2 (0f, 0f);
 		}
 
 		if (parallax.Length != 0) {
 			foreach (GameObject go in parallax) {
-				go.GetComponent<RectTransform> ().anchorMin = new Vector2 (0f, BottomPanelNativeHeight);
+				go.GetComponent<RectTransform> ().anchorMin = new Vector2 (0f, bottomPanelHeightShare);
 				go.GetComponent<RectTransform> ().offsetMin = new Vector2 (0f, 0f);
 			}
 		}
 
 		// Scaling the level canvas by the remaining share matches MinZoom.
-		LevelPanel.GetComponentInParent<CanvasScaler>().scaleFactor = 1 - BottomPanelNativeHeight;
+		LevelPanel.GetComponentInParent<CanvasScaler>().scaleFactor = 1 - bottomPanelHeightShare;
 		if (SecondLevelPanel != null) {
-			SecondLevelPanel.GetComponentInParent<CanvasScaler>().scaleFactor = 1 - BottomPanelNativeHeight;
+			SecondLevelPanel.GetComponentInParent<CanvasScaler>().scaleFactor = 1 - bottomPanelHeightShare;
 		}
 
 		RectTransform taskPanel = TaskPanel.GetComponent<RectTransform>();
 		taskPanel.anchoredPosition = new Vector2(bottomPanel.anchoredPosition.x + bottomPanel.sizeDelta.x * 0.05f, 0);
 		// The task panel is inset 5% on each side and is 1.5% of the screen shorter than the
 		// panel.
-		taskPanel.sizeDelta = new Vector2(bottomPanel.sizeDelta.x * 0.9f, (BottomPanelNativeHeight - 0.015f) * baseScreenPanelHeight);
+		taskPanel.sizeDelta = new Vector2(bottomPanel.sizeDelta.x * 0.9f, (bottomPanelHeightShare - 0.015f) * baseScreenPanelHeight);
 
 		if (RepositoryPanel != null) {
 			RectTransform repositoryPanel = RepositoryPanel.GetComponent<RectTransform> ();
 			repositoryPanel.anchoredPosition = new Vector2 (bottomPanel.anchoredPosition.x + bottomPanel.sizeDelta.x * 0.05f, 0);
-			repositoryPanel.sizeDelta = new Vector2 (bottomPanel.sizeDelta.x * 0.9f, (BottomPanelNativeHeight - 0.015f) * baseScreenPanelHeight);
+			repositoryPanel.sizeDelta = new Vector2 (bottomPanel.sizeDelta.x * 0.9f, (bottomPanelHeightShare - 0.015f) * baseScreenPanelHeight);
 
 			// A cell width of 50 keeps the grid as set up. Any other width is replaced by square
 			// cells of the panel height.
