@@ -41,8 +41,8 @@ public class GUIHelper
 		componentRect.sizeDelta = new Vector2(GUIParams.ASPECT * componentImage.mainTexture.width, GUIParams.ASPECT * componentImage.mainTexture.height);
 		// Measures x from the right edge of the native layout, so the element keeps its distance
 		// from the right side of the screen when widths differ.
-		float converterOpposite = GUIParams.ASPECT * (GuiNativeSize.x - NativeComponentsCoords.x);
-		componentRect.localPosition = new Vector3(GUIParams.ScreenWidth - converterOpposite, GUIParams.ASPECT * (GuiNativeSize.y - NativeComponentsCoords.y - componentImage.mainTexture.height), componentRect.position.z);
+		float distanceFromRight = GUIParams.ASPECT * (GuiNativeSize.x - NativeComponentsCoords.x);
+		componentRect.localPosition = new Vector3(GUIParams.ScreenWidth - distanceFromRight, GUIParams.ASPECT * (GuiNativeSize.y - NativeComponentsCoords.y - componentImage.mainTexture.height), componentRect.position.z);
 	}
 
 	/// <summary>
@@ -119,23 +119,23 @@ public class GUIHelper
 		if (eventSystem.IsPointerOverGameObject())
 		{
 			var pointerData = ExtendedStandaloneInputModule.GetPointerEventData(-1);
-			var hoveredElement = pointerData.hovered;
+			var hoveredObjects = pointerData.hovered;
 
-			foreach (var hitedGO in hoveredElement)
+			foreach (var hitGO in hoveredObjects)
 			{
 				// When more than one game logic singleton exists, the later check overwrites the
 				// result, so the last non-null one decides.
 				if (GameLogicFind.Instance != null)
-					result = GameLogicFind.Instance.activeItems.Contains(hitedGO);
+					result = GameLogicFind.Instance.activeItems.Contains(hitGO);
 
 				if (GameLogicFindPair.Instance != null)
-					result = GameLogicFindPair.Instance.activeItems.Contains(hitedGO);
+					result = GameLogicFindPair.Instance.activeItems.Contains(hitGO);
 
 				if (GameLogicDifference.Instance != null)
-					result = GameLogicDifference.Instance.selectedElementsRight.Contains(hitedGO) || GameLogicDifference.Instance.selectedElementsLeft.Contains(hitedGO);
+					result = GameLogicDifference.Instance.selectedElementsRight.Contains(hitGO) || GameLogicDifference.Instance.selectedElementsLeft.Contains(hitGO);
 				if (result)
 				{
-					Debug.Log(String.Concat("we hit active item with name ", hitedGO.name));
+					Debug.Log(String.Concat("we hit active item with name ", hitGO.name));
 					break;
 				}
 
@@ -144,10 +144,10 @@ public class GUIHelper
 		return result;
 	}
 
-	public static string GetSpriteName(GameObject tmpGO)
+	public static string GetSpriteName(GameObject item)
 	{
 		// Strips "_copy" so duplicated sprites resolve to the same name as their source.
-		return tmpGO.GetComponent<Image>().sprite.name.Replace("_copy", string.Empty);
+		return item.GetComponent<Image>().sprite.name.Replace("_copy", string.Empty);
 	}
 
 	//по тексту, стилю, мин. и макс. размеру вернет оптимальный размер шрифта для пользовательского интерфейса
