@@ -20,13 +20,13 @@ public class PickDifferenceItem : MonoBehaviour
 
     public void PickDiffRight()
     {
-        foreach (var compare in GameLogicDifference.Instance.selectedElementsLeft)
+        foreach (var twin in GameLogicDifference.Instance.selectedElementsLeft)
         {
             // Matching is by name only. The first entry with this name in the other list is taken.
-            if (compare.name == itemName)
+            if (twin.name == itemName)
             {
-                compare.gameObject.GetComponent<Button>().interactable = false;
-                CreatCycle(gameObject, compare);
+                twin.GetComponent<Button>().interactable = false;
+                CreateCircles(gameObject, twin);
                 // RemoveAt uses the position counted during the loop. The break is required
                 // because changing the list ends a foreach over it.
                 GameLogicDifference.Instance.selectedElementsLeft.RemoveAt(index);
@@ -48,12 +48,12 @@ public class PickDifferenceItem : MonoBehaviour
 
     public void PickDiffLeft()
     {
-        foreach (var compare in GameLogicDifference.Instance.selectedElementsRight)
+        foreach (var twin in GameLogicDifference.Instance.selectedElementsRight)
         {
-            if (compare.name == itemName)
+            if (twin.name == itemName)
             {
-                compare.GetComponent<Button>().interactable = false;
-                CreatCycle(gameObject, compare);
+                twin.GetComponent<Button>().interactable = false;
+                CreateCircles(gameObject, twin);
                 GameLogicDifference.Instance.selectedElementsRight.RemoveAt(index);
                 break;
             }
@@ -70,7 +70,7 @@ public class PickDifferenceItem : MonoBehaviour
         }
     }
 
-    void CreatCycle(GameObject gameThis, GameObject gameOther)
+    void CreateCircles(GameObject gameThis, GameObject gameOther)
     {
         // Circles are the item size plus 10, never under 35. A 20×50 item gets a 35×60 circle.
         float minSize = 35;
