@@ -127,8 +127,8 @@ public class PanelFadeAnimationScript : MonoBehaviour {
                 image.color = new Color(image.color.r, image.color.g, image.color.b, (image.color.a - alpha));
             }
 
-            foreach (Text tex in allTextElements) {
-                tex.color = new Color(tex.color.r, tex.color.g, tex.color.b, (tex.color.a - (alpha * 3)));
+            foreach (Text text in allTextElements) {
+                text.color = new Color(text.color.r, text.color.g, text.color.b, (text.color.a - (alpha * 3)));
             }
 
             alpha += 0.01f;
@@ -141,8 +141,8 @@ public class PanelFadeAnimationScript : MonoBehaviour {
             image.color = new Color(image.color.r, image.color.g, image.color.b, 0);
         }
 
-        foreach (Text tex in allTextElements){
-            tex.color = new Color(tex.color.r, tex.color.g, tex.color.b, 0);
+        foreach (Text text in allTextElements){
+            text.color = new Color(text.color.r, text.color.g, text.color.b, 0);
         }
 
         // Shrinks the panel back to 30% so the next open grows from the same size.
