@@ -75,9 +75,9 @@ public class TAGsManager : MonoBehaviour {
 	void Update() {
 		if (firebaseIsInitialized && isConfigFetched) {
 			// Hours since the last fetch; the fetch time is in UTC.
-			double timeSpan = (DateTime.UtcNow.Subtract (FirebaseRemoteConfig.Info.FetchTime)).TotalHours;
+			double hoursSinceFetch = (DateTime.UtcNow.Subtract (FirebaseRemoteConfig.Info.FetchTime)).TotalHours;
 			// Refetches once more than 12 hours have passed.
-			if ((float)timeSpan > 12) {
+			if ((float)hoursSinceFetch > 12) {
 				// Cleared first so Update does not start a second fetch while this one runs.
 				isConfigFetched = false;
 				InitializeFirebaseComponents ();
