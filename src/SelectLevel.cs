@@ -30,11 +30,11 @@ public class SelectLevel : MonoBehaviour {
 
 		// The button number is zero-based, and scene indices are one higher, so "Level0Button"
 		// loads build index 1.
-		int levelNumber = currentLevelNumber + 1;
+		int sceneIndex = currentLevelNumber + 1;
 
 		// The first two buttons are always open. Others open once their number is below
 		// MaxPlayedLevel, e.g. with MaxPlayedLevel 4, buttons 0 to 3 are open.
-		if(currentLevelNumber < AppController.Instance.MaxPlayedLevel || levelNumber <= 2){
+		if(currentLevelNumber < AppController.Instance.MaxPlayedLevel || sceneIndex <= 2){
 			levelIsClosed = false;
 		}else{
 			levelIsClosed = true;
