@@ -54,9 +54,9 @@ public class CoverFlowScroll : MonoBehaviour {
             buttonsArray [i].GetComponent<RectTransform>().localEulerAngles = new Vector3(0, -1 * Mathf.Sign(distance[i]) * Mathf.Sign(maxAngle) * Mathf.Min(Mathf.Abs(maxAngle), Mathf.Abs(distance[i]) * 0.15f * angleChangeSpeed), 0);
 
             // For example, with speed 10 each 100 units costs 1.0 of scale, floored at minScale.
-            float scaleDegree = 1 - Mathf.Abs(distance[i]) * 0.001f * scaleChangeSpeed;
-            scaleDegree = Mathf.Max(minScale, scaleDegree);
-            buttonsArray[i].GetComponent<RectTransform>().localScale = new Vector3(scaleDegree, scaleDegree, scaleDegree);
+            float scale = 1 - Mathf.Abs(distance[i]) * 0.001f * scaleChangeSpeed;
+            scale = Mathf.Max(minScale, scale);
+            buttonsArray[i].GetComponent<RectTransform>().localScale = new Vector3(scale, scale, scale);
         }
 
 		if (targetNearestButton)
