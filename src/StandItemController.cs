@@ -93,18 +93,18 @@ public class StandItemController : MonoBehaviour
     public void LoadLevel()
     {
         AppController.Instance.AudioManager.PlayMenuButton();
-        // Build indices 0 and 1 load the level without the menu flag; the rest pass true.
-        bool loadMenu = !(SceneManager.GetActiveScene().buildIndex <= 1);
-        AppController.Instance.MoveToLevel(AppController.GetIndexByLevelName(GetComponentInParent<StandRowManager>().levelName) + 1, loadMenu);
+        // Build indices 0 and 1 move without the transition animation.
+        bool animation = !(SceneManager.GetActiveScene().buildIndex <= 1);
+        AppController.Instance.MoveToLevel(AppController.GetIndexByLevelName(GetComponentInParent<StandRowManager>().levelName) + 1, animation);
     }
 
     public void LoadLevelWithTimer()
     {
         AppController.Instance.AudioManager.PlayMenuButton();
-        bool loadMenu = !(SceneManager.GetActiveScene().buildIndex <= 1);
+        bool animation = !(SceneManager.GetActiveScene().buildIndex <= 1);
 
         // The chosen time limit is stored for the level to read before the move.
         PlayerPrefs.SetInt("timer", time);
-        AppController.Instance.MoveToLevel(AppController.GetIndexByLevelName(GetComponentInParent<StandRowManager>().levelName) + 1, loadMenu);
+        AppController.Instance.MoveToLevel(AppController.GetIndexByLevelName(GetComponentInParent<StandRowManager>().levelName) + 1, animation);
     }
 }
