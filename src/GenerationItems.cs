@@ -62,7 +62,7 @@ public class GenerationItems : MonoBehaviour {
 
 					// The position given here is replaced once the parent, anchors and pivot are
 					// set, by the localPosition below.
-					GameObject g = Instantiate (tmp, posObj, Quaternion.identity)as GameObject;
+					GameObject g = Instantiate (tmp, posObj, Quaternion.identity);
 					g.transform.SetParent (canvas.transform);
 					RectTransform rectItem = g.GetComponent<RectTransform> ();
 				    rectItem.localScale = new Vector3 (1, 1, 1);

@@ -85,7 +85,7 @@ public class PlaceKeysController : MonoBehaviour, IBeginDragHandler, IDragHandle
         // The clear waits to the end of frame so an enter on the next slot can cancel it first.
         yield return new WaitForEndOfFrame();
         Instance = this;
-        if ((bool)TransformKeys.Instance)
+        if (TransformKeys.Instance)
         {
             TransformKeys.Instance.mouseOverPosition = null;
         }
