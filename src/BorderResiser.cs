@@ -23,9 +23,9 @@ public class BorderResiser : MonoBehaviour
         // Wait one frame so layout has set the sizes read below.
         yield return null;
         // Each border gets half the height gap: a 500-high parent and 300-high panel give 100.
-        size = (transform.gameObject.transform.parent.GetComponent<RectTransform>().sizeDelta.y - GetComponent<RectTransform>().sizeDelta.y) / 2;
-        foreach (GameObject obj in borders){
-            obj.GetComponent<RectTransform>().sizeDelta = new Vector2(0, size);
+        size = (transform.parent.GetComponent<RectTransform>().sizeDelta.y - GetComponent<RectTransform>().sizeDelta.y) / 2;
+        foreach (GameObject border in borders){
+            border.GetComponent<RectTransform>().sizeDelta = new Vector2(0, size);
         }
     }
     IEnumerator ClosePanel(){
@@ -34,8 +34,8 @@ public class BorderResiser : MonoBehaviour
 
             // Shrinks 100 units per second, whatever the frame rate.
             size -= Time.deltaTime * 100;
-            foreach (GameObject obj in borders){
-                obj.GetComponent<RectTransform>().sizeDelta = new Vector2(0, size);
+            foreach (GameObject border in borders){
+                border.GetComponent<RectTransform>().sizeDelta = new Vector2(0, size);
             }
             yield return null;
         }
