@@ -22,8 +22,7 @@ public class EndScreenResiser : MonoBehaviour {
 		// Fills the end-screen message with the localized replay prompt, then hides it. Requires a
 		// Text on ScoreMessage and a ready LanguageController.
 		Text message = ScoreMessage.GetComponent<Text> ();
-		string text = LanguageController.Instance.GetString ("replay_prompt_msg");
-		message.text = text;
+		message.text = LanguageController.Instance.GetString ("replay_prompt_msg");
 		ScoreMessage.SetActive (false);
 	}
 
