@@ -41,11 +41,11 @@ public class GameButtonsScrollBar : MonoBehaviour {
 
 	public void ShopInGame(){
 		AppController.Instance.AudioManager.PlayMenuButton();
-		Parameter[] pram = {
+		Parameter[] parameters = {
 			new Parameter(FirebaseAnalytics.ParameterLevelName, SceneManager.GetActiveScene().name),
 			new Parameter(FirebaseAnalytics.ParameterLevel, SceneManager.GetActiveScene().buildIndex)
 		};
-		FirebaseAnalytics.LogEvent("OpenShop", pram);
+		FirebaseAnalytics.LogEvent("OpenShop", parameters);
 
 		GameButtonsPanel.Instance.ShopGO.GetComponent<ShopPanelManager>().OpenShopDialog();
 		GameButtonsPanel.Instance.ShopGO.GetComponent<PanelFadeAnimationScript>().resetPanel = true;
@@ -92,10 +92,10 @@ public class GameButtonsScrollBar : MonoBehaviour {
 		}
 	}
 
-	void ShakeDisplay(Transform _trans) {
+	void ShakeDisplay(Transform target) {
 		// Each shaken rect calls MoveToNextLvl when its 3-second shake ends, so with rect2 set
 		// that call happens twice.
-		_trans.DOShakePosition(3, 5, 30, 90, false, true).OnComplete(() => MoveToNextLvl());
+		target.DOShakePosition(3, 5, 30, 90, false, true).OnComplete(() => MoveToNextLvl());
 	}
 
 	void MoveToNextLvl(){
