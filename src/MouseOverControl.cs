@@ -23,7 +23,7 @@ public class MouseOverControl : MonoBehaviour, IBeginDragHandler, IEndDragHandle
     }
 
     // This function is called when dragging ends.
-    public void OnEndDrag(PointerEventData _EventData)
+    public void OnEndDrag(PointerEventData data)
     {
         dragging = false;
     }
