@@ -38,14 +38,14 @@ public class StarsCounterManager : MonoBehaviour {
 
 	public void AddNewStars() {
 		starsCount++;
-		string startStarsCount = starsCount.ToString();
+		string digits = starsCount.ToString();
 		if (starsCount <= 999) {
-			StartCoroutine (SetDigitTo (thirdDigit, int.Parse (startStarsCount [startStarsCount.Length - 1].ToString ())));
-			if (startStarsCount.Length >= 2) {
-				StartCoroutine (SetDigitTo (secondDigit, int.Parse (startStarsCount [startStarsCount.Length - 2].ToString ())));
+			StartCoroutine (SetDigitTo (thirdDigit, int.Parse (digits [digits.Length - 1].ToString ())));
+			if (digits.Length >= 2) {
+				StartCoroutine (SetDigitTo (secondDigit, int.Parse (digits [digits.Length - 2].ToString ())));
 			} 
-			if (startStarsCount.Length >= 3) {
-				StartCoroutine (SetDigitTo (firstDigit, int.Parse (startStarsCount [startStarsCount.Length - 3].ToString ())));
+			if (digits.Length >= 3) {
+				StartCoroutine (SetDigitTo (firstDigit, int.Parse (digits [digits.Length - 3].ToString ())));
 			}
 		} else {
 			StartCoroutine (SetDigitTo (thirdDigit, 9));
