@@ -127,10 +127,10 @@ public class GameLogicFindPair : MonoBehaviour
 		{
 			InitGameLogicFind();
 		}
-		initCacher();
+		InitBackCatcher();
 	}
 
-	private void initCacher()
+	private void InitBackCatcher()
 	{
 		GameObject items = GameObject.Find("Items");
 		if (items != null)
@@ -139,11 +139,11 @@ public class GameLogicFindPair : MonoBehaviour
 			if (areaObject != null && areaObject.GetComponent<Button>() == null)
 			{
 				Button button = areaObject.AddComponent<Button>();
-				BackCatcher cacher = areaObject.AddComponent<BackCatcher>();
+				BackCatcher catcher = areaObject.AddComponent<BackCatcher>();
 				button.transition = Selectable.Transition.None;
 				button.onClick.AddListener(delegate
 				{
-					cacher.OnBackgroundTap();
+					catcher.OnBackgroundTap();
 				});
 			}
 		}
