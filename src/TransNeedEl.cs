@@ -11,7 +11,7 @@ public class TransNeedEl : MonoBehaviour
     public int index;           // the panel slot (GameLogicFind.panelUIPoint) it was sent to
     public string repoID;       // the waitID of its place
 
-    private bool checkPress;
+    private bool isDragging;
     private Transform slot;
 
     /// <summary>
@@ -25,7 +25,7 @@ public class TransNeedEl : MonoBehaviour
 
     void Update()
     {
-        if (checkPress)
+        if (isDragging)
         {
             // Screen pixels are world positions on the overlay canvas.
             gameObject.GetComponent<RectTransform>().position = Input.mousePosition;
@@ -37,7 +37,7 @@ public class TransNeedEl : MonoBehaviour
     /// </summary>
     public void OnMouseDown()
     {
-        if (!enabled || checkPress)
+        if (!enabled || isDragging)
         {
             return;
         }
@@ -50,16 +50,16 @@ public class TransNeedEl : MonoBehaviour
         rect.sizeDelta = size;
         rect.position = Input.mousePosition;
         transform.SetAsLastSibling();
-        checkPress = true;
+        isDragging = true;
     }
 
     public void OnMouseUp()
     {
-        if (!checkPress)
+        if (!isDragging)
         {
             return;
         }
-        checkPress = false;
+        isDragging = false;
 
         GameObject place = GetPlaceUnderPointer();
         if (place != null)
