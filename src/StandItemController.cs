@@ -93,7 +93,7 @@ public class StandItemController : MonoBehaviour
     public void LoadLevel()
     {
         AppController.Instance.AudioManager.PlayMenuButton();
-        // Build indices 0 and 1 move without the transition animation.
+        // Build indices 0 and 1 pass false as the animation flag; the rest pass true.
         bool animation = !(SceneManager.GetActiveScene().buildIndex <= 1);
         AppController.Instance.MoveToLevel(AppController.GetIndexByLevelName(GetComponentInParent<StandRowManager>().levelName) + 1, animation);
     }
